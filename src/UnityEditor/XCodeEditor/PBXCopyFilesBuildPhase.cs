@@ -1,0 +1,12 @@
+namespace UnityEditor.XCodeEditor
+{
+	/// <summary>
+	/// The (guid, dictionary) constructor is what PBXDictionary&lt;T&gt; calls through reflection.
+	/// </summary>
+	public class PBXCopyFilesBuildPhase : PBXBuildPhase
+	{
+		public PBXCopyFilesBuildPhase( string guid, PBXDictionary dictionary ) : base( guid, dictionary )
+		{
+		}
+	}
+}
