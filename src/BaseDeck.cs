@@ -138,7 +138,7 @@ public abstract class BaseDeck : MonoBehaviour
     /// </summary>
     private  Dictionary < int, int > m_UnitPosition = new Dictionary<int, int>();
 
-    public GameObject CreateMainObject ( CardTableRow tb, Vector3 pos, bool heros, BaseAction owner )
+    public GameObject CreateMainObject ( CardTableRow tb, Vector3 pos, bool heros, BaseAction owner = null )
     {
         if ( null == tb )
             return null;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class BuildInfo
 {
@@ -30,4 +29,5 @@ public class BuildInfo
     public static string _BUNDLE_ID_PC { get { return (string)m_Data["BUNDLE_ID_PC"]; } }
 	public static long _MARKET_TYPE { get { return (long)m_Data["MARKET_TYPE"]; } }
 	public static long _SERVER_TYPE { get { return (long)m_Data["SERVER_TYPE"]; } }
+	public static string _CONNECT_URL { get { return m_Data.ContainsKey("CONNECT_URL") ? (string)m_Data["CONNECT_URL"] : null; } }
 }

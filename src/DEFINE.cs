@@ -47,6 +47,18 @@ public class DEFINE
         RIGHT = 1,      // 우측
     };
 
+    public enum eElemental
+    {
+        Fire = 1,
+        Earth = 2,
+        Water = 3,
+    };
+
+    public enum eArenaWaveType
+    {
+        Enemy = 0,      // 1 is the boss wave (MainLoopArenaStage)
+    };
+
 	public enum eDefeatTerms
 	{
 		NONE			= 0,

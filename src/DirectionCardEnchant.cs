@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using M2Web_Card;
+using static M2Web_Card;
 
 public class DirectionCardEnchant : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataTable;
 using System;
 
 #region class GameManager
@@ -323,7 +322,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     /// <param name="cnt">사망한 횟수</param>
     /// <param name="offset">보정시간(기본 5초)</param>
-    public static float GetRevivalTime(int cnt,float offset)
+    public static float GetRevivalTime(int cnt,float offset = 0f)
     {
         // Each death adds (5 - offset) seconds to a 10 second base. For example, cnt 3 with offset
         // 2 gives 10 + 3*3 = 19. An offset above 5 shortens the time with each death.
@@ -375,7 +374,7 @@ public class GameManager : MonoBehaviour
             if ( item._Data._IsDead )   continue;
             // Only units whose alliance equals the enum's default value are healed, and each is
             // healed by its full max HP.
-            if ( (int)item._Data._Alliance != (int)default(DEFINE.eUNIT_ALLIANCE) )  continue;
+            if ( (int)item._Data._Alliance != (int)default(DEFINE.eAlliance) )  continue;
             item.TakeHeal(item._Data._MaxHP);
         }
 

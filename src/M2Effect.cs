@@ -44,7 +44,7 @@ public class M2Effect {
         return EffectManager.instance.PlayEffect(effect_t.m_Path, tr, effect_t.m_LocalRotationIdentity);
     }
 
-    public static EffectBase Play(string key, Vector3 pos)
+    public static EffectBase Play(string key, Vector3 pos = default(Vector3))
     {
         if (key == null)
             return null;

@@ -22,6 +22,7 @@ public class M2Web : MonoBehaviour {
 
 	public static string PHP_CONNECT_URL_CDN {
 		get {
+			if (BuildInfo._CONNECT_URL != null) return BuildInfo._CONNECT_URL + "CDN/";
             if( Debug.isDebugBuild)
 			    return "http://cdn.m2game.example/M2_Asset_TWN/Connect/CDN/";
 			else
@@ -31,6 +32,7 @@ public class M2Web : MonoBehaviour {
 
 	public static string PHP_CONNECT_URL_SERVER {
 		get{
+			if (BuildInfo._CONNECT_URL != null) return BuildInfo._CONNECT_URL + "Server/";
             if( Debug.isDebugBuild)
 			    return "http://cdn.m2game.example/M2_Asset_TWN/Connect/Server/";
 			else

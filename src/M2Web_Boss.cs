@@ -80,7 +80,7 @@ public class M2Web_Boss
 			M2Web_Town._EnableRareBoss	=	false;
 			foreach(WebBossData bossdata in BossData)
 			{
-				if(bossdata._State == EBossState.Enable)
+				if(bossdata._State == WebBossData.eState.BATTLE)
 				{
 					M2Web_Town._EnableBoss	=	true;
 					if(bossdata._IsRare)

@@ -228,7 +228,7 @@ public class MainLoopBattleStage : MonoBehaviour
 		// never sent.
 		if (animterm)
 		{
-			if( tb.m_WaveBuff != eBuffType.None )
+			if( tb.m_WaveBuff != 0 )
 			{
 				// 윈도우 버프선택 있음.
 				animterm.Play(EventAnimationWaveVictory);
@@ -607,7 +607,7 @@ public class MainLoopBattleStage : MonoBehaviour
 				m_DeckPlayer._Soul =  m_DeckPlayer._MaxSoul * m_SelectInfo._PerSoul * 0.01f;
 			
 				foreach (var i in m_SelectInfo._BuffList) {
-					GameManager._MainHero.TakeBuff(null,(eBuffType)i);
+					GameManager._MainHero.TakeBuff(null,i);
 				}
 			}
 		}

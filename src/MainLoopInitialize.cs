@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SWS;
 
 public class MainLoopInitialize : MonoBehaviour
 {

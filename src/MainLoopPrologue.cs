@@ -145,7 +145,7 @@ public class MainLoopPrologue : MonoBehaviour
 		}
 
 		string[] allSound = null;
-		SheetSound sheet = TableManager._SOUND_MANAGER;
+		SoundManagerTableRow sheet = TableManager._SOUND_MANAGER;
 		
 		// Only pages 0–4 have voice columns; other pages play nothing.
 		switch(m_nPage)

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using StageTable = ScenarioStageTable;
-using StageTableRow = ScenarioStageTableRow;
 
 /// <summary>
 /// Drives one scenario stage: builds both decks, the hero, the two bases, waves and map, then turns

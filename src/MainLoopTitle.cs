@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using StageTable = ScenarioStageTable;
-using StageTableRow = ScenarioStageTableRow;
 
 /// <summary>
 /// Title scene: checks the server, shows a maintenance notice or loads the config URL, checks the

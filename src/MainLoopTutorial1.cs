@@ -342,12 +342,12 @@ public class MainLoopTutorial1 : MonoBehaviour
 
 
 	void InitPlayerDeck() {
-		playerDeck.Initialize(DEFINE.eAlliance.LEFT, new ItemTableRow(), START_POSITION);
+		playerDeck.Initialize(DEFINE.eAlliance.LEFT, new ItemTableRow(), START_POSITION, new int[] { });
 	}
 	
 	// 몬스터 출전 데크 생성
 	void InitAIDeck() {
-		aiDeck.Initialize(DEFINE.eAlliance.RIGHT, new ItemTableRow(), START_POSITION);
+		aiDeck.Initialize(DEFINE.eAlliance.RIGHT, new ItemTableRow(), START_POSITION, new int[] { });
 	}
 
 	void InitMonster()

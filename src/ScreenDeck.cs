@@ -412,7 +412,7 @@ public class ScreenDeck : UIScreen
                 WebCardData.eDeckEquipResult result = WebCardData.IsDeckEquip(c);
                 if (result == WebCardData.eDeckEquipResult.SUCCESS)
                 {
-                    InsertCard(c, (WebCardData.eLocation)(WebCardData.eLocation.DECK_LOC_SLOT_0 + i));
+                    InsertCard(c, (WebCardData.eLocation)(WebCardData.eLocation.DECK_0 + i));
                     break;
                 }
             }
@@ -709,7 +709,7 @@ public class ScreenDeck : UIScreen
                 continue;
             }
             // A slot with no queued card at its location is shown empty.
-            WebCardData cd = WebCardData._DeckQueue.Find(lhs => (int)lhs._Location == i + (int)WebCardData.eLocation.DECK_LOC_SLOT_0 );
+            WebCardData cd = WebCardData._DeckQueue.Find(lhs => (int)lhs._Location == i + (int)WebCardData.eLocation.DECK_0 );
             if (cd != null)
             {
                 uiDeckSlot[i].Show(cd);
@@ -734,9 +734,9 @@ public class ScreenDeck : UIScreen
             return;
         }
 
-        // The slot index maps to DECK_LOC_SLOT_0 + index, the same location used when cards were
+        // The slot index maps to DECK_0 + index, the same location used when cards were
         // queued.
-        WebCardData.eLocation loc = (WebCardData.eLocation)(slot._Index + WebCardData.eLocation.DECK_LOC_SLOT_0);
+        WebCardData.eLocation loc = (WebCardData.eLocation)(slot._Index + WebCardData.eLocation.DECK_0);
         WebCardData cd = WebCardData._DeckQueue.Find(rhs => rhs._Location == loc);
         // Tapping a filled slot in DECK_SETTING removes the card from both the list selection and
         // the queue, keeping the two in step; tapping an empty slot only redraws.
@@ -824,7 +824,7 @@ public class ScreenDeck : UIScreen
             }
 
             // An occupied slot is skipped, so the card goes to the next empty one.
-            WebCardData slot = WebCardData._DeckQueue.Find(lhs => (int)lhs._Location == (int)WebCardData.eLocation.DECK_LOC_SLOT_0 + i);
+            WebCardData slot = WebCardData._DeckQueue.Find(lhs => (int)lhs._Location == (int)WebCardData.eLocation.DECK_0 + i);
             if (slot != null)
             {
                 // 슬롯이 열려 있지 않으면? 장착을 시도 한다.
@@ -839,7 +839,7 @@ public class ScreenDeck : UIScreen
             {
                 case WebCardData.eDeckEquipResult.SUCCESS:
                     WebCardData push = cd.Clone() as WebCardData;
-                    push.ChangeLocation(WebCardData.eLocation.DECK_LOC_SLOT_0 + i);
+                    push.ChangeLocation(WebCardData.eLocation.DECK_0 + i);
 
                     WebCardData._DeckQueue.Add(push);
                     UICardList.instance.AddSelection(push);

@@ -527,7 +527,7 @@ public class ScreenTown : UIScreen
         if (this.townMenuStart != null)
             this.townMenuStart.Show();
 
-        M2Sound.PlayRandomVoice((SoundManagerTableRow.ePlayMode)TableManager._SOUND_MANAGER.m_PlayMode);
+        M2Sound.PlayRandomVoice(TableManager._SOUND_MANAGER.m_PlayMode);
     }
 
     private void EventChangedFreePoint(bool tf)

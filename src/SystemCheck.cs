@@ -48,7 +48,7 @@ public class SystemCheck : MonoBehaviour {
 		
 		// The exit prompt is offered only in the Town scene, and only when no message box is
 		// already showing, so repeated presses do not stack prompts.
-		if( Application.loadedLevel == (int)SCENE.eScene.Town)
+		if( Application.loadedLevel == (int)SCENE.eScene.TOWN)
 		{
 			if( UIMessageBox._IsSafeShow == false)
 				UIMessagePopup.ShowMessageBox( M2String.To("POPUP_TITLE_GAME_EXIT"), M2String.To("POPUP_MESSAGE_GAME_EXIT"), UIMessagePopup.eBoxType.YES_NO, EventQuit);
@@ -102,7 +102,7 @@ public class SystemCheck : MonoBehaviour {
 		sb.Append(PatchManager.instance.MinorVer);
 		sb.Append(")");
 
-		if( M2Web._ServerType != eServerType.LIVE)
+		if( M2Web._ServerType != M2Web.eServerType.RELEASE)
 			sb.Append(M2Web._ServerType);
 
 		GUI.Box( new Rect( 5, Screen.height - 25, 295, 25), sb.ToString());

@@ -1,5 +1,5 @@
 using UnityEngine;
-using M2Web_Card;
+using static M2Web_Card;
 
 /// <summary>
 /// List cell showing one card with its deck or hero mark, its evolution-stage mark and a selection

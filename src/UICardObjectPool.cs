@@ -1,6 +1,5 @@
 using UnityEngine;
-using FlatBuffers;
-using M2Web_Card;
+using static M2Web_Card;
 
 public class UICardObjectPool : MonoBehaviour {
 

@@ -36,7 +36,7 @@ public class UIEventBox : MonoBehaviour
 	private static readonly Vector3	PORTRAIT_OFFSET 		= new Vector3(240f, 77f);
 	protected List<EventTableRow>		m_PlayEventList			= new List<EventTableRow>();
 	
-	public static void Show(int idx, bool oncam, System.Action closeeve)
+	public static void Show(int idx, bool oncam = false, System.Action closeeve = null)
 	{
 		instance.ShowWindow(idx, oncam, closeeve);
 	}

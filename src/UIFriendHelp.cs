@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using m2d = M2Data;
 
 /// <summary>
 /// Button that summons the player's designated help friend's hero into battle, with a cooldown

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using m2d = M2Data;
 
 /// <summary>
 /// One-shot help button that summons the hero of a randomly picked friend, then hides itself.

@@ -15,7 +15,7 @@ public class UIHeroIcon : MonoBehaviour
         m_SP = GetComponent<SimpleSprite>();
     }
 
-    public void SetIcon(string icon, int type)
+    public void SetIcon(string icon, int type = 2)
     {
         // The path holds the type number right after "HeroIcons", so type 2 loads from
         // Texture/HeroIcons2/.

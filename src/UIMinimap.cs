@@ -93,7 +93,7 @@ public class UIMinimap : MonoBehaviour
 			if (!m_List.ContainsKey(idx))
 			{
 				UIStateToggleBtn obj = GetIcon();
-				if (temp[i]._Data._Alliance == eAlliance.MINE)
+				if (temp[i]._Data._Alliance == DEFINE.eAlliance.LEFT)
 				{
 					if (temp[i]._Data._IsHero)
 					{

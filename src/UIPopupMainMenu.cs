@@ -214,7 +214,7 @@ public class UIPopupMainMenu : MonoBehaviour
         buf.Append(LcBuild.BUILD_DATE.Day);
         buf.Append(")");
 
-        if (M2Web._ServerType != M2Web.eServer.MAIN)
+        if (M2Web._ServerType != M2Web.eServerType.RELEASE)
             buf.Append(M2Web._ServerType);
 
         txtGameVersion.Text = buf.ToString();

@@ -1,4 +1,3 @@
-using PaymentUtility;
 using UnityEngine;
 using LcUtil;
 public class UIPopupPurchase : MonoBehaviour

@@ -77,7 +77,8 @@ public class UIRuneInfo : MonoBehaviour
 			Destroy( m_Object );
 		}
 		
-		UITutorialPoint.SafeHide();
+		if (UITutorialPoint._IsSafeShow)
+			UITutorialPoint.instance.Hide();
 	}
 	
 	public void Show()

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using FlatBuffers;
-using M2Web_Rune;
+using static M2Web_Rune;
 
 /// <summary>
 /// Combines the runes placed in the mix slots into one new rune; a mix is sent only when every slot

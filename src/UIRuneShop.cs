@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using M2Web_Order;
+using static M2Web_Order;
 
 /// <summary>
 /// Sells two rune boxes: box 0 is bought through the platform store, and box 1 is paid with in-game
@@ -59,12 +59,12 @@ public class UIRuneShop : MonoBehaviour {
 
 	void OnEnable() {
 		M2Web_User._EventChangedCoin += EventCoinChanged;
-		WebOrder._EventSuccess_RuneList += WebSuccess_RuneList;
+		M2Web_Order._EventSuccess_RuneList += WebSuccess_RuneList;
 		M2SDK._EventPurchaseSuccess += EventPruchase;
 	}
 	void OnDisable() {
 		M2Web_User._EventChangedCoin -= EventCoinChanged;
-		WebOrder._EventSuccess_RuneList -= WebSuccess_RuneList;
+		M2Web_Order._EventSuccess_RuneList -= WebSuccess_RuneList;
 		M2SDK._EventPurchaseSuccess -= EventPruchase;
 	}
 

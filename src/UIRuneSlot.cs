@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using M2Web_Rune;
+using static M2Web_Rune;
 
 /// <summary>
 /// One rune cell. It shows a rune by its data or by its item table index, or shows an empty frame.

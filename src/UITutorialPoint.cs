@@ -160,7 +160,7 @@ public class UITutorialPoint : MonoBehaviour
         }
     }
 
-    public void Hide(bool tf)
+    public void Hide(bool tf = true)
     {
         this.gameObject.SetActive(!tf);
     }

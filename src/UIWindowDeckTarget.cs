@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SimpleJSON;
 
 /// <summary>
 /// Panel showing the card picked as the target of enhancing, awakening or refining; the same object

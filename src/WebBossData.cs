@@ -11,6 +11,7 @@ public class WebBossData : System.ICloneable
 		BATTLE = 0,
 		WIN,
 		LOSE,
+		NONE,
 
 		_MAX,
 	}

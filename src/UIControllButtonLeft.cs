@@ -1,0 +1,6 @@
+/// <summary>
+/// Hero control: move left while held.
+/// </summary>
+public class UIControllButtonLeft : UIControllButton
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Hero control: move right while held.
+/// </summary>
+public class UIControllButtonRight : UIControllButton
+{
+}

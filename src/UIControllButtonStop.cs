@@ -1,0 +1,6 @@
+/// <summary>
+/// Hero control: stop, or advance and attack.
+/// </summary>
+public class UIControllButtonStop : UIControllButton
+{
+}

@@ -1,0 +1,48 @@
+// Stand-in for MiniJSON (the single-file JSON reader): parsing is handed to System.Text.Json,
+// the result is turned into MiniJSON's value model.
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace MiniJSON
+{
+	public static class Json
+	{
+		/// <summary>Object → Dictionary&lt;string,object&gt;, array → List&lt;object&gt;, whole number → long, other number → double; invalid text → null.</summary>
+		public static object Deserialize(string json)
+		{
+			if (json == null)
+				return null;
+			try {
+				using (JsonDocument doc = JsonDocument.Parse(json))
+					return Convert(doc.RootElement);
+			} catch (JsonException) {
+				return null;
+			}
+		}
+
+		static object Convert(JsonElement e)
+		{
+			switch (e.ValueKind) {
+			case JsonValueKind.Object:
+				var dict = new Dictionary<string, object>();
+				foreach (JsonProperty p in e.EnumerateObject())
+					dict[p.Name] = Convert(p.Value);
+				return dict;
+			case JsonValueKind.Array:
+				var list = new List<object>();
+				foreach (JsonElement item in e.EnumerateArray())
+					list.Add(Convert(item));
+				return list;
+			case JsonValueKind.String: return e.GetString();
+			case JsonValueKind.Number:
+				long l;
+				if (e.TryGetInt64(out l))
+					return l;
+				return e.GetDouble();
+			case JsonValueKind.True: return true;
+			case JsonValueKind.False: return false;
+			default: return null;
+			}
+		}
+	}
+}

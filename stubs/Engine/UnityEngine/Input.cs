@@ -1,0 +1,83 @@
+// Stand-in for the Unity engine (UnityEngine 4.x): Input, Touch, KeyCode, Screen, GUI (immediate-mode GUI, drawn nowhere)
+namespace UnityEngine
+{
+	public enum KeyCode { A, D, E, Q, S, W, Escape, LeftArrow, RightArrow, F1, F3, F4, F5, F6, F7, F8, F10, F11 }
+	public enum IMECompositionMode { Auto, On, Off }
+
+	public struct Touch
+	{
+		public Vector2 position;
+	}
+
+	// No device here: nothing is pressed and nothing touches the screen.
+	public static class Input
+	{
+		public static IMECompositionMode imeCompositionMode { get; set; }
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static int touchCount { get { return 0; } }
+		public static Touch GetTouch(int index) { return default(Touch); }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
+	public static class Screen
+	{
+		public static int width { get; set; } = 960;
+		public static int height { get; set; } = 640;
+		public static int sleepTimeout { get; set; }
+	}
+
+	public class TouchScreenKeyboard
+	{
+		public string text;
+		public bool active;
+		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text, active = true }; }
+	}
+
+	public enum TextAnchor { UpperLeft, MiddleLeft }
+
+	public class GUIStyleState
+	{
+		public Texture2D background;
+	}
+
+	public class GUIStyle
+	{
+		public TextAnchor alignment;
+		public int fontSize;
+		public GUIStyleState normal = new GUIStyleState();
+		public static GUIStyle none { get { return new GUIStyle(); } }
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other) { alignment = other.alignment; fontSize = other.fontSize; normal = new GUIStyleState { background = other.normal.background }; }
+	}
+
+	public class GUISkin
+	{
+		public GUIStyle box = new GUIStyle();
+	}
+
+	// Nothing is drawn and nothing clicks: controls return the value they were given.
+	public static class GUI
+	{
+		public static GUISkin skin { get; set; } = new GUISkin();
+		public static bool Button(Rect position, string text) { return false; }
+		public static void Box(Rect position, string text) { }
+		public static void Box(Rect position, string text, GUIStyle style) { }
+		public static void Label(Rect position, string text, GUIStyle style) { }
+		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
+		public static string TextArea(Rect position, string text) { return text; }
+		public static string TextField(Rect position, string text) { return text; }
+		public static bool Toggle(Rect position, bool value, string text) { return value; }
+		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
+		public static void EndScrollView() { }
+	}
+}

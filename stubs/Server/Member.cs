@@ -1,0 +1,116 @@
+// Stand-in for the game's server and CDN: one player's state, kept in memory by MemberNo.
+namespace StubServer;
+
+public sealed class Card
+{
+	public long GetNum;
+	public int CardIndex, DeckOrder;
+	public long CardExp;
+	public Dictionary<string, object> Json() => new() { ["GetNum"] = GetNum, ["CardIndex"] = CardIndex, ["DeckOrder"] = DeckOrder, ["CardExp"] = CardExp };
+}
+
+public sealed class Rune
+{
+	public long GetNum;
+	public int RuneID, EquipOrder;
+	public Dictionary<string, object> Json() => new() { ["GetNum"] = GetNum, ["RuneID"] = RuneID, ["EquipOrder"] = EquipOrder };
+}
+
+public sealed class Present
+{
+	public long UID;
+	public int ContentsID, Amount, PresentReason, StageID;
+	public Dictionary<string, object> Json() => new() { ["UID"] = UID, ["ContentsID"] = ContentsID, ["Amount"] = Amount, ["PresentReason"] = PresentReason, ["StageID"] = StageID };
+}
+
+public sealed class Member
+{
+	public const int BpChargeSec = 300, HeroOrder = 1, LibraryOrder = 100, InvenOrder = 100;
+	readonly Tables _t;
+	public readonly long No;
+	public string NickName, SessionKey, KeyRequest, KeyResponse;
+	public int Level = 1, RuneInvenMax = 30;
+	public long Exp, Coin = 10000, Kina = 100, Ticket = 1, FriendPoint = 100;
+	public long PotionHP, PotionSP, PotionCoolTime, PotionBpMax;
+	public DateTime BlessEnd = DateTime.MinValue, BpFullAt = DateTime.MinValue, LastLogin = DateTime.Now, LastFreePoint = DateTime.MinValue;
+	public int StageIndex, MaxBattleLevel = 1, PlayBattleLevel = 1;
+	public readonly List<Card> Cards = new();
+	public readonly List<Rune> Runes = new();
+	public readonly List<Present> Presents = new();
+	public readonly HashSet<int> CardDict = new();
+	public readonly List<(int Group, int Stage)> BattleClears = new();
+	public readonly Dictionary<int, int> SpecialClears = new();		// OpenID -> last cleared StageID
+	public readonly Dictionary<long, string> Friends = new();		// "A" friends, "R" asked by me, "Q" asking me
+	public readonly HashSet<DateTime> LoginEventDays = new();
+	long _nextNum = 1;
+
+	/// <summary>
+	/// A new player: level 1, balances, the first hero card of CardTable as hero, the first two
+	/// deck cards in the deck, a third in the library, and the first rune in the inventory.
+	/// </summary>
+	public Member(long no, string nick, Tables t)
+	{
+		_t = t;
+		No = no;
+		NickName = string.IsNullOrEmpty(nick) ? "T" + no % 100000 : nick;
+		var cards = t.Rows("CardTable");
+		var hero = cards.FirstOrDefault(r => r.I("PossibleHero") == 1);
+		if (hero != null) AddCard(int.Parse(hero.Key), HeroOrder);
+		int order = 2;
+		foreach (var r in cards.Where(r => r.I("PossibleDeck") == 1 && r.I("PossibleHero") == 0).Take(3))
+			AddCard(int.Parse(r.Key), order <= 3 ? order++ : LibraryOrder);
+		var rune = t.Rows("ItemTable").FirstOrDefault();
+		if (rune != null) AddRune(int.Parse(rune.Key), InvenOrder);
+	}
+
+	public Card AddCard(int index, int order)
+	{
+		var c = new Card { GetNum = _nextNum++, CardIndex = index, DeckOrder = order };
+		Cards.Add(c);
+		CardDict.Add(index);
+		return c;
+	}
+
+	public Rune AddRune(int id, int order)
+	{
+		var r = new Rune { GetNum = _nextNum++, RuneID = id, EquipOrder = order };
+		Runes.Add(r);
+		return r;
+	}
+
+	public Present AddPresent(int contents, int amount, int reason, int stage = 0)
+	{
+		var p = new Present { UID = _nextNum++, ContentsID = contents, Amount = amount, PresentReason = reason, StageID = stage };
+		Presents.Add(p);
+		return p;
+	}
+
+	public Card Hero => Cards.FirstOrDefault(c => c.DeckOrder == HeroOrder);
+	public int BpMax => _t.Get("AccountTable", Level)?.I("MaxBp") ?? 0;
+
+	/// <summary>Seconds until BP is full; one point comes back every BpChargeSec.</summary>
+	public long BpMaxTime => Math.Max(0, (long)Math.Ceiling((BpFullAt - DateTime.Now).TotalSeconds));
+	public long Bp => Math.Max(0, BpMax - (BpMaxTime + BpChargeSec - 1) / BpChargeSec);
+
+	public bool UseBp(int cost)
+	{
+		if (Bp < cost) return false;
+		BpFullAt = (BpFullAt > DateTime.Now ? BpFullAt : DateTime.Now).AddSeconds(cost * BpChargeSec);
+		return true;
+	}
+
+	/// <summary>The account values a reply carries as UserInfo (the keys M2Web_User.WebUserInfo reads).</summary>
+	public Dictionary<string, object> UI() => new() {
+		["Level"] = Level, ["Exp"] = Exp, ["Coin"] = Coin, ["Kina"] = Kina, ["Ticket"] = Ticket, ["KakaoFriendPoint"] = FriendPoint,
+		["FreePoint"] = LastFreePoint.Date != DateTime.Today ? 1 : 0,
+		["Bp_Max"] = BpMax, ["Bp_MaxTime"] = BpMaxTime, ["BPAutoChargeTime"] = BpChargeSec,
+		["Potion_HP"] = PotionHP, ["Potion_SP"] = PotionSP, ["Potion_CoolTime"] = PotionCoolTime, ["Potion_BpMax"] = PotionBpMax,
+		["BlessTime"] = Math.Max(0, (long)(BlessEnd - DateTime.Now).TotalSeconds), ["RuneInvenMax"] = RuneInvenMax,
+	};
+
+	/// <summary>A friend row as the social pages list it.</summary>
+	public Dictionary<string, object> FriendRow(string status) => new() {
+		["MemberNo"] = No, ["NickName"] = NickName, ["Level"] = Level, ["HeroCard"] = Hero?.CardIndex ?? 0,
+		["LastLogin"] = (int)(DateTime.Now - LastLogin).TotalMinutes, ["FriendStatus"] = status,
+	};
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using Xunit;
+
+public class GuiKitTests
+{
+	[Fact]
+	public void MessagePopupButtonsAnswerAndShowTheNextQueuedBox()
+	{
+		EngineLoop.Reset();
+		UIMessagePopup.m_Que.Clear();
+		bool? answer = null;
+		UIMessagePopup.ShowMessageBox("First", "Go on?", UIMessagePopup.eBoxType.YES_NO, r => answer = r);
+		UIMessagePopup.ShowMessageBox("Second", "Done", UIMessagePopup.eBoxType.OK);
+		EngineLoop.Frame();
+		UIMessagePopup p = UIMessagePopup.instance;
+		Assert.Equal("First", p.txtTitle.Text);
+
+		p.btnOK_One.Tap();	// hidden in a YES/NO box: the tap does not reach it
+		Assert.Null(answer);
+		p.btnNo.Tap();
+		Assert.False(answer);
+		Assert.Equal("Second", p.txtTitle.Text);
+		Assert.True(p.btnNo.IsHidden());
+		Assert.False(p.btnOK_One.IsHidden());
+
+		p.btnOK_One.Tap();
+		Assert.False(p.gameObject.activeSelf);
+		Assert.Empty(UIMessagePopup.m_Que);
+	}
+}

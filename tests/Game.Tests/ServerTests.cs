@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using StubServer;
+using UnityEngine;
+using Xunit;
+
+public class ServerTests
+{
+	static GameServer Start([CallerFilePath] string here = "")
+	{
+		EngineLoop.Reset();
+		string root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../.."));
+		EngineLoop.ResourcesRoot = Path.Combine(root, "Resources");
+		var server = new GameServer(0, Path.Combine(root, "data"));
+		server.Start();
+		return server;
+	}
+
+	static PatchManager NewPatchManager(GameServer server)
+	{
+		var pm = new GameObject("PatchManager").AddComponent<PatchManager>();
+		EngineLoop.Frame();
+		PatchManager.PatchRootURL = server.BaseUrl + "Patch/";
+		return pm;
+	}
+
+	[Fact]
+	public void PatchManagerLoadsEveryTableFromTheServedBundle()
+	{
+		using GameServer server = Start();
+		PatchManager pm = NewPatchManager(server);
+		pm.GetCurrentPatchVer();
+		Assert.True(EngineLoop.RunUntil(() => pm.PatchProgress == PatchProgressState.readytostart, 600));
+		Assert.Equal(1, PlayerPrefs.GetInt("LocalMinorPatchVer"));
+		Assert.Equal(new[] { "CSV.unity3d", "Sound.unity3d", "Voice.unity3d" }, pm.PatchedBundlesList);
+
+		bool loaded = false;
+		pm.RunLoadBundle("CSV.unity3d", (name, bundle) => { TableManager.instance.AllLoadTable(bundle); loaded = true; });
+		Assert.True(EngineLoop.RunUntil(() => loaded, 600));
+
+		// every table of data/CSV has rows, and the rows refer to each other
+		foreach (PropertyInfo p in typeof(TableManager).GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.Name.StartsWith("m_"))) {
+			var data = p.PropertyType.GetField("m_Data")?.GetValue(p.GetValue(TableManager.instance)) as System.Collections.ICollection;
+			Assert.True(data != null && data.Count > 0, p.Name);
+		}
+		Assert.Equal("FX_PRC01_Win", TableManager._SOUND_MANAGER.m_ScenarioVictory);
+		foreach (CardTableRow c in TableManager._CARD.m_Data.Values) {
+			Assert.NotNull(TableManager._DATA.GetRow(c.m_DataTable));
+			Assert.NotNull(DataManager.Sum(c));
+			Assert.NotNull(TableManager._RESOURCE.GetRow(c.m_ResourceTable));
+			Assert.NotNull(TableManager._ILLUST.GetRow(c.m_illustTable));
+		}
+		foreach (ScenarioStageTableRow s in TableManager._SCENARIO_STAGE.m_Data.Values) {
+			Assert.NotNull(TableManager._CARD.GetRow(s.m_HomeBaseCardID));
+			Assert.True(TableManager._WAVE.ContainsKey(s.m_WaveGroup), "wave group " + s.m_WaveGroup);
+		}
+		Assert.NotNull(TableManager._SCENARIO_STAGE.GetRow(999));
+		Assert.NotNull(TableManager._CARD.GetRow(100));
+	}
+
+	[Fact]
+	public void LoginThenDownloadSceneFillsCaches()
+	{
+		using GameServer server = Start();
+		var build = (Dictionary<string, object>)typeof(BuildInfo).GetField("m_Data", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		object connect = build["CONNECT_URL"];
+		build["CONNECT_URL"] = server.BaseUrl;
+		M2Web.PHP_URL_CONFIG_INFO = server.BaseUrl + "Game/";
+		bool loggedIn = false, done = false;
+		Action onLogin = () => loggedIn = true, onDict = () => done = true;
+		M2Web_Auth.WebLogin._LoginSuc += onLogin;
+		M2Web_Card.WebUserCardDict._EventSuccess += onDict;
+		try {
+			M2Web._MemberNo = 900001;
+			M2Web._NickName = "T900001";
+			M2Web._SessionTicket = "900001_ST";
+			M2Web.SendData(new M2Web_Auth.WebLogin(), true);
+			Assert.True(EngineLoop.RunUntil(() => loggedIn, 600));
+			Assert.Single(server.Pages.Members);
+
+			NewPatchManager(server);
+			EngineLoop.RegisterScene(2, "DownloadFile", typeof(MainLoopDownloadFile));
+			Application.LoadLevel(2);
+			Assert.True(EngineLoop.RunUntil(() => done, 3000), "login batch did not finish: " + PatchManager.instance.PatchProgress);
+		} finally {
+			build["CONNECT_URL"] = connect;
+			M2Web.PHP_URL_CONFIG_INFO = null;
+			M2Web_Auth.WebLogin._LoginSuc -= onLogin;
+			M2Web_Card.WebUserCardDict._EventSuccess -= onDict;
+		}
+		Assert.Contains("CSV.unity3d", PatchManager.instance.PatchedBundlesList);
+		Assert.Equal(server.Pages.Members[900001].SessionKey, M2_WebInfo.INSTANCE.SessionKey);
+		Assert.NotNull(TableManager._CARD.GetRow(WebCardData._HeroCard._TableIndex));
+		Assert.Equal(4, WebCardData._Count);
+		Assert.Equal(4, WebCardData._AlbumList.Count);
+		Assert.Equal(1, M2Web_User._Level);
+		Assert.Equal(10000, M2Web_User._Coin);
+		Assert.Equal(TableManager._ACCOUNT.GetRow(1).m_MaxBp, M2Web_User._MaxBP);
+		Assert.Equal(1, WebRuneData._Count);
+		Assert.Equal(0, M2Web_Scenario._ClearStageIndex);
+		Assert.Single(WebSpecialScenarioData._Datas);
+		Assert.Single(WebBoosterData._TicketBooster);
+		Assert.NotNull(TableManager._BILLING.m_Data.Values.FirstOrDefault(b => b.m_BillingName == WebBoosterData._KinaBooster1[0]._BillingName));
+	}
+}
