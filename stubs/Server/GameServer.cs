@@ -110,7 +110,7 @@ public sealed class GameServer : IDisposable
 		JsonValueKind.Object => e.EnumerateObject().ToDictionary(p => p.Name, p => Value(p.Value)),
 		JsonValueKind.Array => e.EnumerateArray().Select(Value).ToList(),
 		JsonValueKind.String => e.GetString(),
-		JsonValueKind.Number => e.TryGetInt64(out long l) ? l : e.GetDouble(),
+		JsonValueKind.Number => e.TryGetInt64(out long l) ? (object)l : e.GetDouble(),
 		JsonValueKind.True => true,
 		JsonValueKind.False => false,
 		_ => null,

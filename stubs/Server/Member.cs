@@ -23,7 +23,7 @@ public sealed class Present
 	public Dictionary<string, object> Json() => new() { ["UID"] = UID, ["ContentsID"] = ContentsID, ["Amount"] = Amount, ["PresentReason"] = PresentReason, ["StageID"] = StageID };
 }
 
-public sealed class Member
+public sealed partial class Member
 {
 	public const int BpChargeSec = 300, HeroOrder = 1, LibraryOrder = 100, InvenOrder = 100;
 	readonly Tables _t;
@@ -111,6 +111,6 @@ public sealed class Member
 	/// <summary>A friend row as the social pages list it.</summary>
 	public Dictionary<string, object> FriendRow(string status) => new() {
 		["MemberNo"] = No, ["NickName"] = NickName, ["Level"] = Level, ["HeroCard"] = Hero?.CardIndex ?? 0,
-		["LastLogin"] = (int)(DateTime.Now - LastLogin).TotalMinutes, ["FriendStatus"] = status,
+		["LastLogin"] = (int)(DateTime.Today - LastLogin.Date).TotalDays, ["FriendStatus"] = status,
 	};
 }

@@ -27,7 +27,17 @@ public sealed partial class Pages
 		T = t;
 		Login();
 		Town();
+		CardPages();
+		ShopPages();
+		PlayPages();
+		SocialPages();
 	}
+
+	// The other groups of pages, each in its own file (Pages<Group>.cs).
+	partial void CardPages();
+	partial void ShopPages();
+	partial void PlayPages();
+	partial void SocialPages();
 
 	public Dictionary<string, object> Call(string page, Dictionary<string, object> req)
 	{
@@ -110,8 +120,8 @@ public sealed partial class Pages
 		Map["Town/TownNotifyInfo.php"] = (m, r) => {
 			var reply = new Dictionary<string, object> {
 				["BossWarning"] = 0, ["BossWarning_Rare"] = 0, ["SpecialBoosterOnOff"] = 0,
-				["FriendRequestCount"] = m.Friends.Values.Count(s => s == "Q"), ["PresentCount"] = m.Presents.Count, ["CardExpMul"] = "0",
-				["Bp_Max"] = m.BpMax, ["Bp_MaxTime"] = m.BpMaxTime, ["BPAutoChargeTime"] = Member.BpChargeSec, ["NewNotice"] = 0, ["WeekNotice"] = "",
+				["FriendRequestCount"] = m.Friends.Values.Count(s => s == "Q"), ["PresentCount"] = m.Presents.Count, ["CardExpMul"] = CardExpMul.ToString(System.Globalization.CultureInfo.InvariantCulture),
+				["Bp_Max"] = m.BpMax, ["Bp_MaxTime"] = m.BpMaxTime, ["BPAutoChargeTime"] = Member.BpChargeSec, ["NewNotice"] = Notices.Any(n => !m.ReadNotices.Contains(n.No)) ? 1 : 0, ["WeekNotice"] = "",
 			};
 			for (int i = 0; i < 5; ++i) reply["TownBannerURL" + i] = "";
 			return reply;
@@ -139,7 +149,7 @@ public sealed partial class Pages
 	Dictionary<string, object> Special(Member m, Row g)
 	{
 		int open = int.Parse(g.Key);
-		var next = DateTime.Today.AddDays(((int)DayOfWeek.Monday - (int)DateTime.Today.DayOfWeek + 7) % 7 + 1);
+		var next = DateTime.Today.AddDays(7 - ((int)DateTime.Today.DayOfWeek + 6) % 7);
 		return new() {
 			["OpenID"] = open, ["ScenarioGroup"] = g.I("UniqueGroup"), ["LimitLevel"] = g.I("LimitLevel"),
 			["AllClearPresentTable"] = g.I("AllClearPresentTable"), ["AllClearPresentValue"] = g.I("AllClearPresentValue"), ["AllClearPresentCount"] = g.I("AllClearPresentCount"),

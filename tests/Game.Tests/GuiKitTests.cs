@@ -6,7 +6,7 @@ public class GuiKitTests
 	[Fact]
 	public void MessagePopupButtonsAnswerAndShowTheNextQueuedBox()
 	{
-		EngineLoop.Reset();
+		TestGame.Reset();
 		UIMessagePopup.m_Que.Clear();
 		bool? answer = null;
 		UIMessagePopup.ShowMessageBox("First", "Go on?", UIMessagePopup.eBoxType.YES_NO, r => answer = r);

@@ -6,11 +6,7 @@ using Xunit;
 
 public class PluginTests
 {
-	static void Start([CallerFilePath] string here = "")
-	{
-		UnityEngine.EngineLoop.Reset();
-		UnityEngine.EngineLoop.ResourcesRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../Resources"));
-	}
+	static void Start() { TestGame.Reset(); }
 
 	[Fact]
 	public void BuildInfoReadsBuildText()

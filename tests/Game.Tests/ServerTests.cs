@@ -10,15 +10,7 @@ using Xunit;
 
 public class ServerTests
 {
-	static GameServer Start([CallerFilePath] string here = "")
-	{
-		EngineLoop.Reset();
-		string root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../.."));
-		EngineLoop.ResourcesRoot = Path.Combine(root, "Resources");
-		var server = new GameServer(0, Path.Combine(root, "data"));
-		server.Start();
-		return server;
-	}
+	static GameServer Start() { return TestGame.Server(); }
 
 	static PatchManager NewPatchManager(GameServer server)
 	{

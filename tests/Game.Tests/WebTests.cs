@@ -17,10 +17,9 @@ public class WebTests
 	{
 		readonly HttpListener m_Http = new HttpListener();
 
-		public Server(Func<string, Dictionary<string, object>, string> reply, [CallerFilePath] string here = "")
+		public Server(Func<string, Dictionary<string, object>, string> reply)
 		{
-			EngineLoop.Reset();
-			EngineLoop.ResourcesRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../Resources"));
+			TestGame.Reset();
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			M2Web.PHP_URL_CONFIG_INFO = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/Game/";
@@ -86,8 +85,11 @@ public class WebTests
 		Action onCards = () => recived = true;
 		M2Web_Card.WebUserCard._EventSuccess += onCards;
 		try {
-			using (new Server((page, req) => "{\"ReturnCode\":10303,\"ReturnMsg\":\"unregistered\"}")) {
+			using (new Server((page, req) => page == "Card/UserCard.php" ? "{\"ReturnCode\":20001,\"ReturnMsg\":\"No coin\"}" : "{\"ReturnCode\":10303}")) {
 				M2Web.SendData(new M2Web_Card.WebUserCard());
+				Assert.True(EngineLoop.RunUntil(() => UIMessageBox._IsSafeShow, 600));
+				Assert.Equal("No coin", UIMessageBox.instance.txtMessage.Text);
+				M2Web.SendData(new M2Web_User.WebUserInfo());
 				Assert.True(EngineLoop.RunUntil(() => (bool)unregistered.GetValue(null), 600));
 			}
 			Assert.False(recived);

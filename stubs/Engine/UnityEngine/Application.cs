@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 	public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, Unknown = 42 }
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal static bool s_QuitCancelled;
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-		public static bool isEditor { get { return false; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static int loadedLevel { get; internal set; } = -1;
@@ -46,10 +45,9 @@ namespace UnityEngine
 		internal const float Step = 1f / 30f;
 		public static float timeScale { get; set; } = 1f;
 		public static float deltaTime { get { return Step * timeScale; } }
-		public static float fixedDeltaTime { get; set; } = Step;
+		public static float fixedDeltaTime { get { return Step; } }
 		public static float time { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static int frameCount { get { return EngineLoop.s_Frame; } }
 	}
 
 	public static class Debug
@@ -66,7 +64,6 @@ namespace UnityEngine
 			}
 		}
 		public static void Log(object message) { Write(message, LogType.Log); }
-		public static void Log(object message, Object context) { Write(message, LogType.Log); }
 		public static void LogWarning(object message) { Write(message, LogType.Warning); }
 		public static void LogError(object message) { Write(message, LogType.Error); }
 		public static void LogException(Exception exception)

@@ -18,8 +18,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -44,7 +42,7 @@ namespace UnityEngine
 		{
 			if (routine == null) return null;
 			if (!owner || !owner.gameObject.activeInHierarchy) {
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner?.name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner?.name + "' is inactive!");
 				return null;
 			}
 			var co = new Coroutine { m_Owner = owner, m_Routine = routine, m_Name = name };

@@ -41,6 +41,8 @@ namespace UnityEngine
 
 		#region scenes and frames
 		public static void RegisterScene(int index, string name, Action build) { s_Scenes[index] = Tuple.Create(name, build); }
+		/// <summary>The asset table's part of a prefab whose name is not its class: `Resources.Load(path)` gives a blank template carrying it.</summary>
+		public static void RegisterPrefab(string path, Type component) { Resources.s_Prefabs[path] = component; }
 		public static void RegisterScene(int index, string name, params Type[] components)
 		{
 			RegisterScene(index, name, () => { foreach (Type t in components) new GameObject(t.Name).AddComponent(t); });
@@ -73,7 +75,7 @@ namespace UnityEngine
 			try {
 				try { s_Scenes[index].Item2(); }
 				catch (Exception e) { Debug.LogException(e); }
-				for (int i = start; i < s_Deferred.Count; i++) {
+				for (int i = start, end = s_Deferred.Count; i < end; i++) {
 					Component c = s_Deferred[i];
 					if (!c.m_Destroyed && !(c is Transform)) FillFields(c, new List<Type> { c.GetType() }, 0);
 				}
@@ -84,10 +86,9 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			while (s_PendingLoads.Count > 0) {
-				var l = s_PendingLoads[0];
+			foreach (var l in s_PendingLoads.ToArray()) {
 				Load(l.Item1, l.Item2);
-				s_PendingLoads.RemoveAt(0);
+				s_PendingLoads.Remove(l);
 				l.Item3.isDone = true;
 			}
 			for (int i = 0; i < s_Behaviours.Count; i++) {
@@ -163,17 +164,25 @@ namespace UnityEngine
 		#endregion
 
 		#region messages and activation
+		static Type[] s_Components;
+		static int s_AsmCount;
 		internal static Type FindType(string name, Type baseType)
 		{
 			string key = baseType.Name + ":" + name;
 			lock (s_Types) {
 				if (s_Types.TryGetValue(key, out Type hit)) return hit;
-				var all = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-					.Where(t => baseType.IsAssignableFrom(t) && !t.IsGenericTypeDefinition).ToList();
+				Assembly[] asms = AppDomain.CurrentDomain.GetAssemblies();
+				if (s_Components == null || s_AsmCount != asms.Length) {
+					s_AsmCount = asms.Length;
+					s_Components = asms.Where(a => !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+						.Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsGenericTypeDefinition).ToArray();
+				}
+				var all = s_Components.Where(baseType.IsAssignableFrom).ToList();
 				hit = all.FirstOrDefault(t => t.Namespace == null && t.Name == name)
 					?? all.FirstOrDefault(t => t.Namespace == null && string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase))
 					?? all.FirstOrDefault(t => t.Name == name);
-				return s_Types[key] = hit;
+				if (hit != null) s_Types[key] = hit;
+				return hit;
 			}
 		}
 
@@ -353,6 +362,7 @@ namespace UnityEngine
 
 		static object RemapValue(object v, Dictionary<object, object> map)
 		{
+			if (v == null) return null;
 			if (v is Object) return map.TryGetValue(v, out object m) ? m : v;
 			Type t = v.GetType();
 			if (v is Array a && a.Rank == 1) {
@@ -381,6 +391,11 @@ namespace UnityEngine
 				if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(c) != null) continue;
 				Type ft = f.FieldType;
 				if (ft == typeof(string)) f.SetValue(c, "");
+				else if (ft == typeof(GameObject) && depth < 4) {
+					var g = new GameObject(f.Name);
+					g.transform.SetParent(c.transform, false);
+					f.SetValue(c, g);
+				}
 				else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour)

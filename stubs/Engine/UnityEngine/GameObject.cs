@@ -81,7 +81,6 @@ namespace UnityEngine
 			foreach (Component c in m_Components) if (!c.m_Destroyed && c.GetType().Name == type) return c;
 			return null;
 		}
-		public T[] GetComponents<T>() { return m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -112,7 +111,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 position {
 			get { return m_Parent == null ? localPosition : m_Parent.position + localPosition; }
 			set { localPosition = m_Parent == null ? value : value - m_Parent.position; }
@@ -134,10 +132,8 @@ namespace UnityEngine
 			bool now = m_GameObject.activeInHierarchy;
 			if (was != now && !m_GameObject.m_Template) EngineLoop.Activation(m_GameObject, now);
 		}
-		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
 		public void Translate(float x, float y, float z) { localPosition = localPosition + new Vector3(x, y, z); }
-		public void Translate(Vector3 v) { localPosition = localPosition + v; }
 		public void Rotate(Vector3 axis, float angle) { }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 	}

@@ -21,7 +21,11 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_TapFrame == EngineLoop.s_Frame; }
+		static int s_TapFrame = -1;
+		static Input() { EngineLoop.Resetting += () => s_TapFrame = -1; }
+		/// <summary>Stand-in feed (the Player or a test): a finger lifts off the screen during the next frame.</summary>
+		public static void FeedTap() { s_TapFrame = EngineLoop.s_Frame; }
 	}
 
 	public static class SleepTimeout

@@ -50,7 +50,6 @@ namespace UnityEngine
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (Alive(obj)) EngineLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.m_GameObject;
@@ -58,17 +57,16 @@ namespace UnityEngine
 			while (go.m_Parent != null) go = go.m_Parent.m_GameObject;
 			go.m_DontDestroy = true;
 		}
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-		public static Object[] FindObjectsOfType(Type type)
+		public static Object FindObjectOfType(Type type) { return Live(type).FirstOrDefault(); }
+		public static Object[] FindObjectsOfType(Type type) { return Live(type).ToArray(); }
+		static IEnumerable<Object> Live(Type type)
 		{
-			var res = new List<Object>();
-			foreach (GameObject go in EngineLoop.s_Objects) {
+			foreach (GameObject go in EngineLoop.s_Objects.ToArray()) {
 				if (go.m_Destroyed || !go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) res.Add(go);
-				foreach (Component c in go.m_Components)
-					if (!c.m_Destroyed && type.IsInstanceOfType(c)) res.Add(c);
+				if (type.IsInstanceOfType(go)) yield return go;
+				foreach (Component c in go.m_Components.ToArray())
+					if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;
 			}
-			return res.ToArray();
 		}
 	}
 
@@ -87,7 +85,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }

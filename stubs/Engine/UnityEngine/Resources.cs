@@ -14,7 +14,6 @@ namespace UnityEngine
 		public TextAsset() : this(new byte[0]) { }
 		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
-		public byte[] bytes { get { return m_Bytes; } }
 		public string text {
 			get {
 				int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
@@ -27,6 +26,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+		internal static readonly Dictionary<string, Type> s_Prefabs = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)
@@ -39,7 +39,6 @@ namespace UnityEngine
 			}
 			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		static Object LoadFile(string path)
 		{
@@ -57,7 +56,7 @@ namespace UnityEngine
 		static Object LoadPrefab(string path)
 		{
 			string last = path.Substring(path.LastIndexOf('/') + 1);
-			Type t = EngineLoop.FindType(last, typeof(MonoBehaviour));
+			Type t = s_Prefabs.TryGetValue(path, out Type reg) ? reg : EngineLoop.FindType(last, typeof(MonoBehaviour));
 			if (t == null || t.IsAbstract) return null;
 			EngineLoop.s_TemplateMode++;
 			try {
@@ -89,7 +88,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Object mainAsset { get { return m_Assets.FirstOrDefault(); } }
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type)
 		{

@@ -25,6 +25,7 @@ namespace UnityEngine
 		internal static readonly List<WWW> s_InFlight = new List<WWW>();
 		internal static readonly Dictionary<string, byte[]> s_Cache = new Dictionary<string, byte[]>();
 		readonly Task m_Task;
+		readonly int m_Frame = EngineLoop.s_Frame;	// as in Unity, a request is seen done only from the next frame on
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 		AssetBundle m_Bundle;
@@ -77,9 +78,9 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return m_Task.IsCompleted; } }
+		public bool isDone { get { return m_Task.IsCompleted && EngineLoop.s_Frame > m_Frame; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public string error { get { WaitDone(); return isDone ? m_Error : "Request timeout"; } }
+		public string error { get { WaitDone(); return m_Task.IsCompleted ? m_Error : "Request timeout"; } }
 		public byte[] bytes { get { WaitDone(); return m_Bytes; } }
 		public string text { get { WaitDone(); return new TextAsset(m_Bytes).text; } }
 		public AssetBundle assetBundle {

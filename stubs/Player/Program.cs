@@ -1,0 +1,87 @@
+// Stand-in for the Unity player (the engine's part of running the game): starts the server stand-in if none
+// answers on Build's CONNECT_URL, registers the scene table, loads scene 0 and runs frames until the town is up.
+// `dotnet run --project stubs/Player -- [maxFrames]`; exit 0 when the town was reached.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using StubServer;
+using UnityEngine;
+
+namespace StubPlayer
+{
+	public static class Program
+	{
+		static string FindRoot(params string[] from)
+		{
+			foreach (string f in from)
+				for (var d = new DirectoryInfo(f); d != null; d = d.Parent)
+					if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) return d.FullName;
+			throw new DirectoryNotFoundException("repository root (Game.csproj) not found");
+		}
+
+		/// <summary>Points the engine at the repo's Resources and starts the server stand-in on CONNECT_URL's
+		/// port unless one answers there already (then null); each page it serves is logged.</summary>
+		public static GameServer StartServer(string from = null)
+		{
+			string root = FindRoot(from ?? Directory.GetCurrentDirectory(), AppContext.BaseDirectory);
+			EngineLoop.ResourcesRoot = Path.Combine(root, "Resources");
+			int port = new Uri(BuildInfo._CONNECT_URL).Port;
+			try {
+				using (var c = new TcpClient()) c.Connect("127.0.0.1", port);
+				Console.WriteLine("[player] a server answers on port " + port);
+				return null;
+			}
+			catch (SocketException) { }
+			var server = new GameServer(port, Path.Combine(root, "data"));
+			foreach (var p in server.Pages.Map.ToList())
+				server.Pages.Map[p.Key] = (m, r) => { Console.WriteLine("[server] " + p.Key); return p.Value(m, r); };
+			server.Start();
+			Console.WriteLine("[player] server stand-in started on " + server.BaseUrl);
+			return server;
+		}
+
+		/// <summary>The town scene with UITownMain, the town screen brought in and the loading screen gone.</summary>
+		public static bool InTown()
+		{
+			var town = UnityEngine.Object.FindObjectOfType(typeof(ScreenTown)) as ScreenTown;
+			return Application.loadedLevel == (int)SCENE.eScene.TOWN && UnityEngine.Object.FindObjectOfType(typeof(UITownMain))
+				&& town && town.gameObject.activeInHierarchy && ScreenManager._ScreenName == ScreenTown._Name && !UILoading._IsLoading;
+		}
+
+		/// <summary>Registers the scenes, loads scene 0 and runs frames, logging scene changes and errors, until the
+		/// town has been up for `after` frames (true) or maxFrames have run (false).</summary>
+		public static bool Run(int maxFrames, int after)
+		{
+			int level = -1, townAt = -1;
+			var seen = new HashSet<string>();
+			Scenes.Register();
+			Application.LoadLevel(0);
+			for (int f = 0; f < maxFrames && !EngineLoop.QuitRequested && (townAt < 0 || f - townAt < after); f++) {
+				if (UILoading._LoadingState == UILoading.eState.WAIT_SECOND) {
+					Console.WriteLine("[player] frame " + f + ": tap on the loading screen");
+					Input.FeedTap();
+				}
+				EngineLoop.Frame();
+				Exception e = EngineLoop.LastException;
+				if (e != null && seen.Add(e.StackTrace ?? ""))
+					Console.WriteLine("[player] " + e.GetType().Name + (e.StackTrace ?? "").Split('\n').FirstOrDefault(l => !l.Contains(" System.")));
+				EngineLoop.LastException = null;
+				if (Application.loadedLevel != level)
+					Console.WriteLine("[player] frame " + f + ": scene " + (level = Application.loadedLevel) + " " + Application.loadedLevelName);
+				if (townAt < 0 && InTown())
+					Console.WriteLine("[player] frame " + (townAt = f) + ": in the town, UITownMain up, screen " + ScreenManager._ScreenName);
+			}
+			Console.WriteLine(townAt >= 0 ? "[player] reached the town" : "[player] did not reach the town (scene " + level + " " + Application.loadedLevelName
+				+ ", loading screen " + UILoading._LoadingState + ", screen '" + ScreenManager._ScreenName + "')");
+			return townAt >= 0 && InTown();
+		}
+
+		static int Main(string[] args)
+		{
+			using (GameServer server = StartServer())
+				return Run(args.Length > 0 ? int.Parse(args[0]) : 3000, 300) ? 0 : 1;
+		}
+	}
+}

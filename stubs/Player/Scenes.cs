@@ -1,0 +1,57 @@
+// Stand-in for the Unity player (the engine's part of running the game): the build's scene table, index -> the
+// objects each scene holds, as JOBS.md §1 infers them (no scene files exist); only objects wired together.
+using System;
+using UnityEngine;
+
+namespace StubPlayer
+{
+	public static class Scenes
+	{
+		static T Add<T>() where T : Component { return new GameObject(typeof(T).Name).AddComponent<T>(); }
+		static void Add(params Type[] types) { foreach (Type t in types) new GameObject(t.Name).AddComponent(t); }
+
+		// What every battle scene holds besides its MainLoop: decks, HUD, controls, the end animation.
+		static void Battle(params Type[] more)
+		{
+			Add(typeof(DeckPlayer), typeof(DeckAI), typeof(Hud), typeof(UIPlayerDeck), typeof(UISummonZone), typeof(UITargetZone),
+				typeof(UIControllButtonLeft), typeof(UIControllButtonRight), typeof(GameEndAnimation));
+			Add(more);
+		}
+
+		public static void Register()
+		{
+			// The asset table's prefabs whose names are not their class.
+			EngineLoop.RegisterPrefab("Prefabs/UI/HpBar_P", typeof(UIHpBar));
+			EngineLoop.RegisterPrefab("Prefabs/UI/HpBar_E", typeof(UIHpBar));
+			EngineLoop.RegisterPrefab("Prefabs/UI/LifeBar", typeof(UILifeBar));
+			EngineLoop.RegisterPrefab("Prefabs/UI/Card/frame", typeof(UICardFrame));
+			EngineLoop.RegisterPrefab("Prefabs/UI/Card/empty", typeof(UICard));
+			EngineLoop.RegisterPrefab("Prefabs/Tutorial/TutorialPoint", typeof(UITutorialPoint));
+			EngineLoop.RegisterScene(0, "Initialize", typeof(MainLoopInitialize), typeof(SystemCheck), typeof(ApplicationQuit));
+			EngineLoop.RegisterScene(1, "Title", typeof(MainLoopTitle), typeof(PatchManager));
+			EngineLoop.RegisterScene(2, "DownloadFile", typeof(MainLoopDownloadFile));
+			EngineLoop.RegisterScene((int)SCENE.eScene.PROLOGUE, "Prologue", typeof(MainLoopPrologue));
+			EngineLoop.RegisterScene((int)SCENE.eScene.TUTORIAL, "Tutorial", typeof(MainLoopTutorial1));
+			EngineLoop.RegisterScene((int)SCENE.eScene.TOWN, "Town", () => {
+				Add(typeof(UITownMain), typeof(UIGlobalInfo));
+				Add<ScreenManager>().targetScreens = new UIScreen[] {
+					Add<ScreenTown>(), Add<ScreenScenario>(), Add<ScreenSpecial>(), Add<ScreenBattle>(),
+					Add<ScreenArena>(), Add<ScreenBoosterShop>(), Add<ScreenDeck>(), Add<ScreenRune>() };
+			});
+			EngineLoop.RegisterScene((int)SCENE.eScene.SCENARIO, "Scenario", () => { Add<MainLoopStageScenario>(); Battle(); });
+			EngineLoop.RegisterScene((int)SCENE.eScene.BATTLESTAGE, "BattleStage", () => { Add<MainLoopBattleStage>().waveManager = Add<BattleWaveManager>(); Battle(); });
+			EngineLoop.RegisterScene((int)SCENE.eScene.BOSS, "Boss", () => { Add<MainLoopBossStage>(); Battle(typeof(BossWaveManager), typeof(UIDamageEffect)); });
+			EngineLoop.RegisterScene((int)SCENE.eScene.ARENA, "Arena", () => { Add<MainLoopArenaStage>(); Battle(typeof(ArenaWaveManager)); });
+			EngineLoop.RegisterScene((int)SCENE.eScene.SPECIAL_SCENARIO, "SpecialScenario", () => { Add<MainLoopSpecialScenario>().waveManager = Add<BattleWaveManager>(); Battle(); });
+			EngineLoop.RegisterScene((int)SCENE.eScene.EPILOGUE, "Epilogue", typeof(MainLoopEpilogue));
+			EngineLoop.RegisterScene(12, "DirectionCardGet", typeof(DirectionCardGet));
+			EngineLoop.RegisterScene(13, "DirectionCardEnchant", typeof(DirectionCardEnchant));
+			EngineLoop.RegisterScene(14, "DirectionCardArousal", typeof(DirectionCardArousal));
+			EngineLoop.RegisterScene(15, "DirectionCardRefine", typeof(DirectionCardRefine));
+			EngineLoop.RegisterScene((int)LOBBY_INDEX.RUNE_OPEN_UI, "DirectionRuneOpen", typeof(DirectionRuneOpen));
+			EngineLoop.RegisterScene((int)LOBBY_INDEX.RUNE_MIX_DIR, "DirectionRuneMix", typeof(DirectionRuneMix));
+			EngineLoop.RegisterScene(18, "DirectionRuneEnchant", typeof(DirectionRuneEnchant));
+			EngineLoop.RegisterScene(19, "finalsplash", new Type[0]);
+		}
+	}
+}

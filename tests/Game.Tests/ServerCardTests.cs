@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using StubServer;
+using UnityEngine;
+using Xunit;
+using Loc = WebCardData.eLocation;
+using RuneLoc = WebRuneData.eLocation;
+
+public class ServerCardTests
+{
+	// The server stand-in, its tables in TableManager, and member `no` logged in.
+	static GameServer Login(long no)
+	{
+		GameServer server = TestGame.Server();
+		TestGame.LoadTables(server);
+		TestGame.Login(no);
+		return server;
+	}
+
+	// Sends the requests in order and waits for one more (UserCardDict, which only touches the album).
+	static void Send(params M2Web.IWebData[] reqs)
+	{
+		bool done = false;
+		Action on = () => done = true;
+		M2Web_Card.WebUserCardDict._EventSuccess += on;
+		foreach (var r in reqs) M2Web.SendData(r);
+		M2Web.SendData(new M2Web_Card.WebUserCardDict());
+		Assert.True(EngineLoop.RunUntil(() => done, 600));
+		M2Web_Card.WebUserCardDict._EventSuccess -= on;
+	}
+
+	static WebCardData InSlot(WebCardData c, Loc loc)
+	{
+		var q = (WebCardData)c.Clone();
+		q.ChangeLocation(loc);
+		return q;
+	}
+
+	[Fact]
+	public void CardPagesMoveEnchantClassUpAndSellCards()
+	{
+		using GameServer server = Login(910001);
+		Send(new M2Web_Card.WebDefaultFirstCard(), new M2Web_Card.WebInsertCard(17001000), new M2Web_Card.WebInsertCard(12001000),
+			new M2Web_Card.WebInsertCard(12001000), new M2Web_Card.WebUserCard());
+		Assert.Equal(7, WebCardData._Count);
+		WebCardData oldHero = WebCardData._HeroCard, newHero = WebCardData._Datas.Values.Last(c => c._TableIndex == 17001000);
+		WebCardData sword = WebCardData.DeckList()[0], archer = WebCardData.DeckList()[1], spear = WebCardData._Datas.Values.First(c => c._TableIndex == 11003000);
+		WebCardData[] pair = WebCardData._Datas.Values.Where(c => c._TableIndex == 12001000).ToArray();
+
+		Send(new M2Web_Card.WebChangeHero(newHero._Number), new M2Web_Card.WebChangeDeck(new List<WebCardData> { InSlot(spear, Loc.DECK_0), InSlot(sword, Loc.DECK_1) }));
+		Assert.Equal(newHero._Number, WebCardData._HeroCard._Number);
+		Assert.Equal(Loc.LIBRAY, oldHero._Location);
+		Assert.Equal(new[] { spear, sword }, WebCardData.DeckList());
+		Assert.Equal(Loc.LIBRAY, archer._Location);
+
+		// the old hero's 150 exp takes the swordsman past its 100 to enchant 2 (cost 300);
+		// the pair's second card awakens the first (cost 500); the archer sells for 100
+		M2Web_Card.WebEnchantCard.CResult enchant = null;
+		Action<M2Web_Card.WebEnchantCard.CResult> onEnchant = r => enchant = r;
+		M2Web_Card.WebEnchantCard._EventSuccess += onEnchant;
+		Send(new M2Web_Card.WebEnchantCard(sword, new List<WebCardData> { oldHero }), new M2Web_Card.WebClassUpCard(pair[0], pair[1]),
+			new M2Web_Card.WebSellCard(new List<WebCardData> { archer }));
+		M2Web_Card.WebEnchantCard._EventSuccess -= onEnchant;
+		Assert.Equal(1, enchant._UpCount);
+		Assert.Equal((11001001, 50L, 0.25f), (sword._TableIndex, sword._Exp, enchant._EndExpPer));
+		Assert.Equal(12001100, pair[0]._TableIndex);
+		Assert.Equal(new[] { newHero, sword, spear, pair[0] }.Select(c => c._Number).Order(), WebCardData._Datas.Keys.Select(k => (int)k).Order());
+		Assert.Equal(10000 - 300 - 500 + 100, M2Web_User._Coin);
+
+		// refused: selling the hero, enchanting with too little coin; nothing changes on either side
+		Member m = server.Pages.Members[910001];
+		m.Coin = 100;
+		Send(new M2Web_Card.WebSellCard(new List<WebCardData> { WebCardData._HeroCard }), new M2Web_Card.WebEnchantCard(sword, new List<WebCardData> { pair[0] }));
+		Assert.Equal((100L, 4), (m.Coin, m.Cards.Count));
+		Assert.Equal((4, 9300L), (WebCardData._Count, M2Web_User._Coin));
+		Assert.Equal(11001001, sword._TableIndex);
+	}
+
+	[Fact]
+	public void RunePagesEquipMixEnchantAndSellRunes()
+	{
+		using GameServer server = Login(910002);
+		Send(new M2Web_Rune.WebInsertRune(30201), new M2Web_Rune.WebInsertRune(30201), new M2Web_Rune.WebInsertRune(30201),
+			new M2Web_Rune.WebInsertRune(30001), new M2Web_Rune.WebUserRune());
+		WebRuneData[] r = WebRuneData._Datas.Values.ToArray();		// 30001, 30201 x3, 30001
+		Assert.Equal(new[] { 30001, 30201, 30201, 30201, 30001 }, r.Select(x => x._TableIndex));
+
+		Send(new M2Web_Rune.WebEquipRune(RuneLoc.SLOT_0, r[1]._Number), new M2Web_Rune.WebEquipRune(RuneLoc.SLOT_0, r[2]._Number),
+			new M2Web_Rune.WebEquipRune(RuneLoc.SLOT_1, r[0]._Number));
+		Assert.Equal(new[] { RuneLoc.SLOT_1, RuneLoc.INVEN, RuneLoc.SLOT_0 }, r.Take(3).Select(x => x._Location));
+
+		// the equipped rune can't be sold; the unequipped one sells for 50
+		Send(new M2Web_Rune.WebUnEquipRune(RuneLoc.SLOT_1, r[0]._Number), new M2Web_Rune.WebSellRune(r[0]._Number), new M2Web_Rune.WebSellRune(r[2]._Number));
+		Assert.Equal(10050, M2Web_User._Coin);
+		Assert.Equal(4, server.Pages.Members[910002].Runes.Count);
+
+		// mixing r[1] and r[4] draws booster group 4 (30202); r[2] enchants for 300 coin, r[3] for 5 Kina (chance 10000);
+		// the enchanted r[2] is at its top and is refused
+		WebRuneData mixed = null;
+		int enchanted = 0;
+		Action<WebRuneData> onMix = x => mixed = x;
+		Action<WebRuneData, bool> onEnchant = (x, ok) => enchanted += ok ? 1 : 0;
+		M2Web_Rune.WebRuneComposition._EventSuccess += onMix;
+		M2Web_Rune._EventRuneEnchantSuccess += onEnchant;
+		Send(new M2Web_Rune.WebRuneComposition(new List<WebRuneData> { r[1], r[4] }), new M2Web_Rune.WebEnchantCoinRune(r[2]),
+			new M2Web_Rune.WebEnchantKinaRune_CreateTrans(r[3]));
+		Send(new M2Web_Rune.WebEnchantKinaRune(r[2]));
+		M2Web_Rune.WebRuneComposition._EventSuccess -= onMix;
+		M2Web_Rune._EventRuneEnchantSuccess -= onEnchant;
+		Assert.Equal(30202, mixed._TableIndex);
+		Assert.Equal(2, enchanted);
+		Assert.Equal(new[] { 30202, 30202, 30202 }, WebRuneData._Datas.Values.Select(x => x._TableIndex).Order());
+		Assert.Equal((RuneLoc.SLOT_0, 9750L, 95L), (r[2]._Location, M2Web_User._Coin, M2Web_User._MCoin));
+	}
+}

@@ -1,0 +1,56 @@
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using StubServer;
+using UnityEngine;
+using Xunit;
+
+// The tests' shared set-up: the engine stand-in reset together with the game's static request queue,
+// the server stand-in in-process on a free port, its tables, and a member logged in.
+static class TestGame
+{
+	public static readonly string Root = FindRoot();
+	static string FindRoot([CallerFilePath] string here = "") { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../..")); }
+
+	/// <summary>A request an earlier test left in M2Web's static queue would hold back every later one.</summary>
+	public static void Reset()
+	{
+		EngineLoop.Reset();
+		EngineLoop.ResourcesRoot = Path.Combine(Root, "Resources");
+		foreach (string f in new[] { "m_SendQueue", "m_ConnectingList" })
+			((IList)typeof(M2Web).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		typeof(M2Web).GetField("m_bUnregisterUser", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+	}
+
+	public static GameServer Server()
+	{
+		Reset();
+		var server = new GameServer(0, Path.Combine(Root, "data"));
+		server.Start();
+		M2Web.PHP_URL_CONFIG_INFO = server.BaseUrl + "Game/";
+		return server;
+	}
+
+	public static void LoadTables(GameServer server)
+	{
+		var www = new WWW(server.BaseUrl + "Patch/PatchData/x/" + GameServer.PatchVer + "/CSV.unity3d");
+		Assert.True(EngineLoop.RunUntil(() => www.isDone, 300));
+		TableManager.instance.AllLoadTable(www.assetBundle);
+	}
+
+	public static void Login(long no, string nick = null)
+	{
+		M2Web._MemberNo = no;
+		M2Web._NickName = nick ?? "T" + no;
+		M2Web._SessionTicket = no + "_ST";
+		Send(new M2Web_Auth.WebLogin());
+	}
+
+	/// <summary>Sends the requests in order and runs frames until every reply is handled.</summary>
+	public static void Send(params M2Web.IWebData[] reqs)
+	{
+		foreach (var r in reqs) M2Web.SendData(r);
+		Assert.True(EngineLoop.RunUntil(() => !M2Web._IsConnect, 600), reqs[reqs.Length - 1].URL());
+	}
+}
