@@ -20,7 +20,6 @@ public sealed class Present
 {
 	public long UID;
 	public int ContentsID, Amount, PresentReason, StageID;
-	public Dictionary<string, object> Json() => new() { ["UID"] = UID, ["ContentsID"] = ContentsID, ["Amount"] = Amount, ["PresentReason"] = PresentReason, ["StageID"] = StageID };
 }
 
 public sealed partial class Member

@@ -15,7 +15,7 @@ public sealed partial class Pages
 	/// <summary>Refusals the client shows as a plain message (M2Web.Error default branch).</summary>
 	public const int ShopErrState = 20101, ShopErrBalance = 20102, ShopErrCoupon = 20103, CardMax = 200, PresentCoupon = 3;
 	/// <summary>Coupon code -> the gift it puts in the gift box (PresentTable row, amount).</summary>
-	public readonly Dictionary<string, (int Present, int Amount)> Coupons = new(StringComparer.OrdinalIgnoreCase) { ["WELCOME"] = (3, 1) };
+	public readonly Dictionary<string, (int Present, int Amount)> Coupons = new(StringComparer.OrdinalIgnoreCase) { ["WELCOME"] = (13, 1) };
 
 	partial void ShopPages()
 	{

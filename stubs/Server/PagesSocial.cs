@@ -18,8 +18,8 @@ public sealed partial class Pages
 	/// <summary>The notice board, newest last; the operator adds notices.</summary>
 	public readonly List<Notice> Notices = new();
 	/// <summary>The server's medal rewards: PresentTable rows given at a medal count, and by rank range (End 0 = open).</summary>
-	public static readonly (int Medal, int Present, int Count)[] MedalRewards = { (10, 1, 1), (30, 2, 1), (50, 3, 1) };
-	public static readonly (int Start, int End, int Present, int Count)[] RankRewards = { (1, 1, 2, 5), (2, 10, 2, 2), (11, 0, 1, 1) };
+	public static readonly (int Medal, int Present, int Count)[] MedalRewards = { (10, 11, 1), (30, 12, 1), (50, 13, 1) };
+	public static readonly (int Start, int End, int Present, int Count)[] RankRewards = { (1, 1, 12, 5), (2, 10, 12, 2), (11, 0, 11, 1) };
 
 	partial void SocialPages()
 	{

@@ -69,10 +69,10 @@ public class ServerPlayTests
 			Assert.Equal(16, M2Web_User._BP);
 			Run(new M2Web_Scenario.WebSpecialClear(1, 101));
 			Assert.Equal(101, WebSpecialScenarioData._Datas[1]._ClearStage);
-			Assert.Equal((1, 1000, 1, 0), (special._PresentTable, special._PresentValue, special._PresentCount, special._AllClearPresentTable));
+			Assert.Equal((11, 1000, 1, 0), (special._PresentTable, special._PresentValue, special._PresentCount, special._AllClearPresentTable));
 			Run(new M2Web_Scenario.WebSpecialStart(1, 102));
 			Run(new M2Web_Scenario.WebSpecialClear(1, 102));
-			Assert.Equal(2, special._AllClearPresentTable);
+			Assert.Equal(12, special._AllClearPresentTable);
 			Assert.Equal(3, server.Pages.Members[910001].Presents.Count);
 		} finally {
 			M2Web_Scenario.WebStageClear._EventSuccess = null;
@@ -189,7 +189,7 @@ public class ServerPlayTests
 			ArenaRun.Set(2, 150);
 			Run(new M2Web_Arena.WebEndArena());
 			Assert.Equal((150L, 100L), (end._Score, end._RewardCoin));
-			Assert.Equal(1, Assert.Single(end._PresentList)._PresentTable);
+			Assert.Equal(11, Assert.Single(end._PresentList)._PresentTable);
 			Assert.Equal(10100, M2Web_User._Coin);
 			Assert.Equal(1, M2Web_Arena._ClearArenaWave);
 			Run(new M2Web_Arena.WebFriendHeroList());

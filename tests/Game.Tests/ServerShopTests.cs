@@ -110,8 +110,8 @@ public class ServerShopTests
 		M2Web_Coupon.WebUseCoupon._EventSuccess -= onCoupon;
 		Assert.Equal(1, used);
 
-		m.AddPresent(5, 2, 0);			// two swordsman cards
-		m.AddPresent(6, 1, 0, 1);		// a rune, for battle stage 1
+		m.AddPresent(15, 2, 0);			// two swordsman cards
+		m.AddPresent(16, 1, 0, 1);		// a rune, for battle stage 1
 		Send(new M2Web_Present.WebViewPresent());
 		Assert.Equal(3, M2Web_Town._PresentCount);
 		WebPresentData[] gifts = WebPresentData._Datas.Values.ToArray();

@@ -98,4 +98,20 @@ public class ServerTests
 		Assert.Single(WebBoosterData._TicketBooster);
 		Assert.NotNull(TableManager._BILLING.m_Data.Values.FirstOrDefault(b => b.m_BillingName == WebBoosterData._KinaBooster1[0]._BillingName));
 	}
+
+	[Fact]
+	public void TownRequestsThenSessionUpkeepAndLogout()
+	{
+		using GameServer server = TestGame.Server();
+		TestGame.Login(900002);
+		TestGame.Send(new M2Web_Order.WebFreePointChance(), new M2Web_Card.WebSpecialBoosterOnOff(), new M2Web_Event.WebLoginEvent(), new M2Web_Auth.WebSessionExt());
+		Assert.True(M2Web_User._FreePoint);
+		Assert.Equal(1, M2Web_Event._UserLoginDay);
+		Assert.Equal(server.Pages.Members[900002].SessionKey, M2_WebInfo.INSTANCE.SessionKey);
+
+		TestGame.Send(new M2Web_Auth.WebSessionDelete());
+		Assert.Null(server.Pages.Members[900002].SessionKey);
+		TestGame.Send(new M2Web_User.WebUserInfo());
+		Assert.Equal("not logged in", UIMessagePopup.instance.txtMessage.Text);
+	}
 }
