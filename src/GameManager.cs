@@ -322,7 +322,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     /// <param name="cnt">사망한 횟수</param>
     /// <param name="offset">보정시간(기본 5초)</param>
-    public static float GetRevivalTime(int cnt,float offset = 0f)
+    public static float GetRevivalTime(int cnt,float offset = 5f)
     {
         // Each death adds (5 - offset) seconds to a 10 second base. For example, cnt 3 with offset
         // 2 gives 10 + 3*3 = 19. An offset above 5 shortens the time with each death.

@@ -14,7 +14,8 @@ public class UIWindowSpecialScenarioResult : MonoBehaviour
 	public UIDynamicText txtReward;
 	public UIDynamicText btnOK_text;
 
-	void Start()
+	// Bound in Awake: the window is hidden at once and may be shown and tapped before a Start.
+	void Awake()
 	{
 		btnOK.SetValueChangedDelegate(EventOK);
 		btnOK_text.Text = M2String.To("TXT_UI_EXIT");

@@ -10,11 +10,12 @@ namespace StubPlayer
 		static T Add<T>() where T : Component { return new GameObject(typeof(T).Name).AddComponent<T>(); }
 		static void Add(params Type[] types) { foreach (Type t in types) new GameObject(t.Name).AddComponent(t); }
 
-		// What every battle scene holds besides its MainLoop: decks, HUD, controls, the end animation.
+		// What every battle scene holds besides its MainLoop: camera, decks, HUD, controls, the end animation.
 		static void Battle(params Type[] more)
 		{
-			Add(typeof(DeckPlayer), typeof(DeckAI), typeof(Hud), typeof(UIPlayerDeck), typeof(UISummonZone), typeof(UITargetZone),
-				typeof(UIControllButtonLeft), typeof(UIControllButtonRight), typeof(GameEndAnimation));
+			Add(typeof(Camera), typeof(DeckPlayer), typeof(DeckAI), typeof(Hud), typeof(UIPlayerDeck), typeof(UITargetZone), typeof(UIControllButtonLeft),
+				typeof(UIControllButtonRight), typeof(UIControllButtonStop), typeof(UIControllButtonSkill), typeof(GameEndAnimation));
+			Add<UISummonZone>().gameObject.AddComponent<UIButton>();	// the zone's frame
 			Add(more);
 		}
 
@@ -39,7 +40,7 @@ namespace StubPlayer
 					Add<ScreenArena>(), Add<ScreenBoosterShop>(), Add<ScreenDeck>(), Add<ScreenRune>() };
 			});
 			EngineLoop.RegisterScene((int)SCENE.eScene.SCENARIO, "Scenario", () => { Add<MainLoopStageScenario>(); Battle(); });
-			EngineLoop.RegisterScene((int)SCENE.eScene.BATTLESTAGE, "BattleStage", () => { Add<MainLoopBattleStage>().waveManager = Add<BattleWaveManager>(); Battle(); });
+			EngineLoop.RegisterScene((int)SCENE.eScene.BATTLESTAGE, "BattleStage", () => { Add<MainLoopBattleStage>().waveManager = Add<BattleWaveManager>(); Battle(typeof(UIWindowWaveClear)); });
 			EngineLoop.RegisterScene((int)SCENE.eScene.BOSS, "Boss", () => { Add<MainLoopBossStage>(); Battle(typeof(BossWaveManager), typeof(UIDamageEffect)); });
 			EngineLoop.RegisterScene((int)SCENE.eScene.ARENA, "Arena", () => { Add<MainLoopArenaStage>(); Battle(typeof(ArenaWaveManager)); });
 			EngineLoop.RegisterScene((int)SCENE.eScene.SPECIAL_SCENARIO, "SpecialScenario", () => { Add<MainLoopSpecialScenario>().waveManager = Add<BattleWaveManager>(); Battle(); });

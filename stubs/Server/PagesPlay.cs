@@ -439,7 +439,7 @@ sealed class PlayGroup
 			var friend = r.GetValueOrDefault("Friend") as Dictionary<string, object> ?? new();
 			var reply = Begin(m, "Arena", st.I("Bpcost"), Helper(m, Pages.L(friend, "MemberNo")));
 			m.ArenaStartWave = 1 + skip;
-			reply["StartWave"] = m.ArenaStartWave;
+			reply["StartWave"] = m.ArenaStartWave - 1;	// the rank the client starts from; its first NextWave plays the next one
 			reply["Coin"] = m.Coin;
 			return reply;
 		};

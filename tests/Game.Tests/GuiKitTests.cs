@@ -7,7 +7,6 @@ public class GuiKitTests
 	public void MessagePopupButtonsAnswerAndShowTheNextQueuedBox()
 	{
 		TestGame.Reset();
-		UIMessagePopup.m_Que.Clear();
 		bool? answer = null;
 		UIMessagePopup.ShowMessageBox("First", "Go on?", UIMessagePopup.eBoxType.YES_NO, r => answer = r);
 		UIMessagePopup.ShowMessageBox("Second", "Done", UIMessagePopup.eBoxType.OK);

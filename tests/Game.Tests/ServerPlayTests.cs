@@ -182,7 +182,7 @@ public class ServerPlayTests
 			Assert.True(hero._Enabled && !hero._IsFriend && hero._MemberNo == 910005);
 			Refused(new M2Web_Arena.WebStartArena(hero._MemberNo, hero._HeroCard, M2Web_Arena.eWaveSkip.SKIP_1), "wave skip not open");
 			Run(new M2Web_Arena.WebStartArena(hero._MemberNo, hero._HeroCard, M2Web_Arena.eWaveSkip.SKIP_NONE));
-			Assert.Equal(1, M2Web_Arena._StartArenaWave);
+			Assert.Equal(0, M2Web_Arena._StartArenaWave);
 			Assert.Equal(18, M2Web_User._BP);
 			Assert.Equal("Helper", M2Web_User._HelpFriendData._NickName);
 

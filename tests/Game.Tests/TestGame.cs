@@ -13,7 +13,7 @@ static class TestGame
 	public static readonly string Root = FindRoot();
 	static string FindRoot([CallerFilePath] string here = "") { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../..")); }
 
-	/// <summary>A request an earlier test left in M2Web's static queue would hold back every later one.</summary>
+	/// <summary>A request or message box an earlier test left in the game's static queues would hold back later ones.</summary>
 	public static void Reset()
 	{
 		EngineLoop.Reset();
@@ -21,6 +21,7 @@ static class TestGame
 		foreach (string f in new[] { "m_SendQueue", "m_ConnectingList" })
 			((IList)typeof(M2Web).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		typeof(M2Web).GetField("m_bUnregisterUser", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		UIMessagePopup.m_Que.Clear();
 	}
 
 	public static GameServer Server()

@@ -144,6 +144,9 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// as play ends: the objects left get OnDisable / OnDestroy, so they unhook from static events
+			foreach (GameObject go in s_Objects.ToArray())
+				if (go.m_Parent == null) DestroyNow(go);
 			foreach (GameObject go in s_Objects) {
 				go.m_Destroyed = true;
 				foreach (Component c in go.m_Components) c.m_Destroyed = true;

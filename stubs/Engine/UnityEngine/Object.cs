@@ -58,7 +58,13 @@ namespace UnityEngine
 			go.m_DontDestroy = true;
 		}
 		public static Object FindObjectOfType(Type type) { return Live(type).FirstOrDefault(); }
-		public static Object[] FindObjectsOfType(Type type) { return Live(type).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			// an array of the type asked for, as callers cast it to T[]
+			Object[] all = Live(type).ToArray(), typed = (Object[])Array.CreateInstance(type, all.Length);
+			Array.Copy(all, typed, all.Length);
+			return typed;
+		}
 		static IEnumerable<Object> Live(Type type)
 		{
 			foreach (GameObject go in EngineLoop.s_Objects.ToArray()) {

@@ -1,0 +1,134 @@
+using System;
+using StubServer;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The battle rules of issue 7's mends, through the decks, units, wave managers and main loop of a battle scene.
+public class BattleRulesTests
+{
+	sealed class Arena : M2Web_Arena { public static void Start(int wave) { _StartArenaWave = wave; } }
+	// BattleWaveManager keeps the wave rows of the first tables a process loads; each test's tables stand for a new process.
+	sealed class Waves : BattleWaveManager { public static void Forget() { m_DicBattleWave = null; m_DicMonsterWave = null; } }
+
+	// The tables of data/CSV, the Player's scene and prefab table, and a scene holding the given objects.
+	sealed class Rules : IDisposable
+	{
+		public readonly GameServer Server = TestGame.Server();
+		public Rules(params Type[] scene)
+		{
+			TestGame.LoadTables(Server);
+			Waves.Forget();
+			StubPlayer.Scenes.Register();
+			if (scene.Length > 0)
+				Load(scene);
+			BaseAction.CLEAR();
+		}
+		static void Load(Type[] scene) { EngineLoop.RegisterScene(90, "Rules", scene); Application.LoadLevel(90); EngineLoop.Frame(); }
+		// Leaving the scene, as the next load would, unhooks its objects from the game's static events.
+		public void Dispose() { Load(new Type[0]); Waves.Forget(); Server.Dispose(); }
+	}
+
+	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
+
+	// as MainLoopBattleStage.InitPlayerDeck / InitAIDeck
+	static T Deck<T>(DEFINE.eAlliance side) where T : BaseDeck
+	{
+		T deck = Find<T>();
+		deck.Initialize(side, new ItemTableRow(), 0, new int[0]);
+		return deck;
+	}
+
+	static BaseAction Unit(BaseDeck deck, int card, float x = 0, bool hero = false)
+	{
+		return deck.CreateMainObject(TableManager._CARD.GetRow(card), new Vector3(x, -210, 500), hero).GetComponent<BaseAction>();
+	}
+
+	static void Hit(BaseAction who, BaseAction target, int damage)
+	{
+		target.TakeDamaged(new BaseAction.DamageInfo(who, damage, 0, who ? who._Data._Penetration : -1));
+	}
+
+	[Fact]
+	public void ElementsBeatTheNextOneAndYieldToThePreviousOne()
+	{
+		using var run = new Rules(typeof(DeckPlayer), typeof(DeckAI));
+		DeckPlayer me = Deck<DeckPlayer>(DEFINE.eAlliance.LEFT);
+		DeckAI ai = Deck<DeckAI>(DEFINE.eAlliance.RIGHT);
+		// CardTable 11001000 has no element; 11101000, 11102000, 11103000 are Fire 1, Earth 2, Water 3
+		BaseAction[] att = new BaseAction[4], def = new BaseAction[4];
+		for (int e = 0; e <= 3; ++e) {
+			att[e] = Unit(me, e == 0 ? 11001000 : 11100000 + e * 1000);
+			def[e] = Unit(ai, e == 0 ? 11001000 : 11100000 + e * 1000, 1000);
+		}
+		for (int a = 0; a <= 3; ++a)
+			for (int t = 0; t <= 3; ++t) {
+				float hp = def[t]._Data._HP;
+				Hit(att[a], def[t], 40);
+				int want = a == 0 || t == 0 ? 40 : t == a % 3 + 1 ? 60 : a == t % 3 + 1 ? 24 : 40;
+				Assert.Equal(want, (int)(hp - def[t]._Data._HP));
+			}
+	}
+
+	[Fact]
+	public void HeroRevivesTenSecondsAfterEachDeath()
+	{
+		using var run = new Rules(typeof(DeckPlayer), typeof(DeckAI));
+		BaseAction hero = Unit(Deck<DeckPlayer>(DEFINE.eAlliance.LEFT), 17001000, 0, true);
+		BaseAction foe = Unit(Deck<DeckAI>(DEFINE.eAlliance.RIGHT), 100, 3000);
+		GameManager.ChangeGameState(GameManager.eGameState.INPLAY);
+		foreach (float wait in new[] { 10f, 10f }) {
+			Hit(foe, hero, hero._Data._MaxHP);
+			Assert.Equal(wait, Assert.IsType<State_Dead>(hero._StateMachine._CurrentState)._RevivalTime.settime);
+			float start = Time.time;
+			Assert.True(EngineLoop.RunUntil(() => !hero._StateMachine.IsState(State_Dead._Name), 1000));
+			Assert.Equal(wait, Time.time - start, 1);
+			Assert.Equal(hero._Data._MaxHP, hero._Data._HP);
+		}
+	}
+
+	[Fact]
+	public void ArenaKillsScoreAsMonstersInEnemyWavesAndAsBossesInBossWaves()
+	{
+		Arena.Start(0);	// no wave skipped: the first NextWave plays rank 1
+		using var run = new Rules(typeof(DeckAI), typeof(ArenaWaveManager));
+		Deck<DeckAI>(DEFINE.eAlliance.RIGHT);
+		ArenaWaveManager waves = Find<ArenaWaveManager>();
+		GameManager.ChangeGameState(GameManager.eGameState.INPLAY);
+		// ArenaWaveManagerTable: rank 1 an Enemy wave (type 0) of goblins worth 10, rank 2 a boss wave (type 1) of a troll king worth 500
+		foreach (var (rank, monster, boss) in new[] { (1, 10, 0), (2, 10, 500) }) {
+			waves.NextWave();
+			Assert.Equal(rank, ArenaWaveManager._Rank);
+			BaseAction unit = null;
+			Assert.True(EngineLoop.RunUntil(() => (unit = BaseAction._TARGET_LIST.Find(u => u._Data._Alliance == DEFINE.eAlliance.RIGHT)) != null, 300));
+			Hit(null, unit, unit._Data._MaxHP);
+			Assert.Equal((monster, boss, 1, rank - 1), (ArenaWaveManager._Score_Monster, ArenaWaveManager._Score_Boss,
+				ArenaWaveManager._KillCountMosnter, ArenaWaveManager._KillCountBoss));
+		}
+	}
+
+	[Fact]
+	public void WaveClearBuffChoiceReachesTheMainHero()
+	{
+		using var run = new Rules();
+		TestGame.Login(930001);
+		M2Web_User._HelpFriendData.Empty();	// no helper picked
+		TestGame.Send(new M2Web_Card.WebUserCard(), new M2Web_Battle.WebBattleProgress(), new M2Web_Battle.WebBattleStart(1, 1, 1, 0));
+		MainLoopBattleStage.SetStage(1, 1);
+		TableManager._BATTLE_WAVE.GetRow(1).m_WaveBuff = 2;	// BuffTable 2: DAMAGE 150 % for 60 s
+		UILoading._LoadingState = UILoading.eState.WAIT_FADE_IN;
+		Application.LoadLevel((int)SCENE.eScene.BATTLESTAGE);
+		EngineLoop.Frames(2);
+		UILoading._LoadingState = UILoading.eState.FINISHED;
+		EngineLoop.Frames(2);
+		BaseAction hero = GameManager._MainHero;
+		int power = hero._Data._Power;
+
+		Hit(hero, GameManager._EnemyBase.GetComponent<BaseAction>(), GameManager._EnemyBase._MaxHP);	// the enemy base falls
+		UIWindowWaveClear wnd = null;
+		Assert.True(EngineLoop.RunUntil(() => (wnd = Find<UIWindowWaveClear>()) != null, 30));
+		wnd.btnBuff.Tap();
+		Assert.True(EngineLoop.RunUntil(() => hero._Buff._IsBuff(DEFINE.eBuffType.DAMAGE), 300));
+		Assert.Equal(power * 3 / 2, hero._Data._Power);
+	}
+}
