@@ -8,8 +8,6 @@ using Object = UnityEngine.Object;
 public class BattleRulesTests
 {
 	sealed class Arena : M2Web_Arena { public static void Start(int wave) { _StartArenaWave = wave; } }
-	// BattleWaveManager keeps the wave rows of the first tables a process loads; each test's tables stand for a new process.
-	sealed class Waves : BattleWaveManager { public static void Forget() { m_DicBattleWave = null; m_DicMonsterWave = null; } }
 
 	// The tables of data/CSV, the Player's scene and prefab table, and a scene holding the given objects.
 	sealed class Rules : IDisposable
@@ -18,15 +16,13 @@ public class BattleRulesTests
 		public Rules(params Type[] scene)
 		{
 			TestGame.LoadTables(Server);
-			Waves.Forget();
 			StubPlayer.Scenes.Register();
 			if (scene.Length > 0)
 				Load(scene);
 			BaseAction.CLEAR();
 		}
 		static void Load(Type[] scene) { EngineLoop.RegisterScene(90, "Rules", scene); Application.LoadLevel(90); EngineLoop.Frame(); }
-		// Leaving the scene, as the next load would, unhooks its objects from the game's static events.
-		public void Dispose() { Load(new Type[0]); Waves.Forget(); Server.Dispose(); }
+		public void Dispose() { Server.Dispose(); }
 	}
 
 	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
@@ -112,7 +108,6 @@ public class BattleRulesTests
 	{
 		using var run = new Rules();
 		TestGame.Login(930001);
-		M2Web_User._HelpFriendData.Empty();	// no helper picked
 		TestGame.Send(new M2Web_Card.WebUserCard(), new M2Web_Battle.WebBattleProgress(), new M2Web_Battle.WebBattleStart(1, 1, 1, 0));
 		MainLoopBattleStage.SetStage(1, 1);
 		TableManager._BATTLE_WAVE.GetRow(1).m_WaveBuff = 2;	// BuffTable 2: DAMAGE 150 % for 60 s

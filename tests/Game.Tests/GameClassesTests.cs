@@ -8,20 +8,15 @@ using Object = UnityEngine.Object;
 // Issue 6's classes through their callers: pools, hero controls, GameEndAnimation, the wave-clear and result windows.
 public class GameClassesTests
 {
-	// BattleWaveManager builds its wave groups from the first tables a process loads; each test's tables are new.
-	sealed class Waves : BattleWaveManager { public static void Forget() { m_DicBattleWave = null; m_DicMonsterWave = null; } }
-
 	// A fresh engine, server and tables, the Player's scene table, and the given hero card (0: none, no hero spawns).
 	static GameServer Start(int heroCard)
 	{
 		GameServer server = TestGame.Server();
 		TestGame.LoadTables(server);
-		Waves.Forget();
 		StubPlayer.Scenes.Register();
 		WebCardData._Datas.Clear();
 		if (heroCard != 0)
 			WebCardData._Datas[1] = new WebCardData(heroCard, (long)WebCardData.eLocation.HERO, 1, 0);
-		M2Web_User._HelpFriendData.Empty();	// no helper left over from another test
 		return server;
 	}
 
@@ -33,14 +28,6 @@ public class GameClassesTests
 		EngineLoop.Frames(2);
 		UILoading._LoadingState = UILoading.eState.FINISHED;
 		EngineLoop.Frames(2);
-	}
-
-	// Leaves the stage as a scene change does, so its objects drop their static hooks (Reset sends no OnDisable).
-	static void LeaveStage()
-	{
-		Application.LoadLevel(19);	// "finalsplash", an empty scene
-		EngineLoop.Frame();
-		Waves.Forget();
 	}
 
 	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
@@ -97,7 +84,6 @@ public class GameClassesTests
 		right.Press();	// a disabled button takes no press
 		EngineLoop.Frames(2);
 		Assert.Equal(HeroController.eTurn.STOP, hc._Turn);
-		LeaveStage();
 	}
 
 	[Fact]
@@ -137,7 +123,6 @@ public class GameClassesTests
 		Assert.Equal(1, server.Pages.Members[920001].PlayWave);
 		Assert.True(deck._MaxSoul > 0);
 		Assert.Equal(deck._MaxSoul * 0.3f, deck._Soul, 3);	// the soul choice gives back 30 % of the max
-		LeaveStage();
 	}
 
 	[Fact]
@@ -157,6 +142,7 @@ public class GameClassesTests
 		Assert.Equal(M2String.To("SPECIAL_1_1_NAME"), wnd.txtTitle.Text);
 		Assert.False(TimeManager._IsGameAlive);
 
+		EngineLoop.RegisterScene((int)SCENE.eScene.TOWN, "Town", new Type[0]);	// an empty town: its requests are not this test's
 		wnd.btnOK.Tap();
 		Assert.True(TimeManager._IsGameAlive);
 		Assert.Equal(UITownMain.eStartScreen.SPECIAL, UITownMain.s_StartScreen);
@@ -165,5 +151,6 @@ public class GameClassesTests
 			if (UILoading._LoadingState == UILoading.eState.WAIT_SECOND) Input.FeedTap();
 			return Application.loadedLevel == (int)SCENE.eScene.TOWN && !UILoading._IsLoading;
 		}, 600));
+		StubPlayer.Scenes.Register();
 	}
 }

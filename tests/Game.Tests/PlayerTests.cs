@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using StubPlayer;
 using StubServer;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.CompilerServices;
 using StubServer;
 using UnityEngine;
 using Xunit;
@@ -15,7 +13,6 @@ public class ServerPlayTests
 	static GameServer Login(long no)
 	{
 		GameServer server = TestGame.Server();
-		M2Web_User._HelpFriendData.Empty();
 		TestGame.Login(no);
 		Assert.NotNull(server.Pages.Members[no].SessionKey);
 		return server;

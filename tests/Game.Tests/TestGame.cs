@@ -22,6 +22,7 @@ static class TestGame
 			((IList)typeof(M2Web).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		typeof(M2Web).GetField("m_bUnregisterUser", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		UIMessagePopup.m_Que.Clear();
+		M2Web_User._HelpFriendData.Empty();
 	}
 
 	public static GameServer Server()
@@ -38,6 +39,9 @@ static class TestGame
 		var www = new WWW(server.BaseUrl + "Patch/PatchData/x/" + GameServer.PatchVer + "/CSV.unity3d");
 		Assert.True(EngineLoop.RunUntil(() => www.isDone, 300));
 		TableManager.instance.AllLoadTable(www.assetBundle);
+		// BattleWaveManager keeps the wave rows of the first tables a process loads; each test's tables stand for a new process.
+		foreach (string f in new[] { "m_DicBattleWave", "m_DicMonsterWave" })
+			typeof(BattleWaveManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	public static void Login(long no, string nick = null)
