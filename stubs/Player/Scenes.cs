@@ -42,7 +42,7 @@ namespace StubPlayer
 			EngineLoop.RegisterScene((int)SCENE.eScene.SCENARIO, "Scenario", () => { Add<MainLoopStageScenario>(); Battle(); });
 			EngineLoop.RegisterScene((int)SCENE.eScene.BATTLESTAGE, "BattleStage", () => { Add<MainLoopBattleStage>().waveManager = Add<BattleWaveManager>(); Battle(typeof(UIWindowWaveClear)); });
 			EngineLoop.RegisterScene((int)SCENE.eScene.BOSS, "Boss", () => { Add<MainLoopBossStage>(); Battle(typeof(BossWaveManager), typeof(UIDamageEffect)); });
-			EngineLoop.RegisterScene((int)SCENE.eScene.ARENA, "Arena", () => { Add<MainLoopArenaStage>(); Battle(typeof(ArenaWaveManager)); });
+			EngineLoop.RegisterScene((int)SCENE.eScene.ARENA, "Arena", () => { Add<ArenaWaveManager>(); Add<MainLoopArenaStage>(); Battle(); });	// the wave manager counts a kill before the stage moves on
 			EngineLoop.RegisterScene((int)SCENE.eScene.SPECIAL_SCENARIO, "SpecialScenario", () => { Add<MainLoopSpecialScenario>().waveManager = Add<BattleWaveManager>(); Battle(); });
 			EngineLoop.RegisterScene((int)SCENE.eScene.EPILOGUE, "Epilogue", typeof(MainLoopEpilogue));
 			EngineLoop.RegisterScene(12, "DirectionCardGet", typeof(DirectionCardGet));

@@ -246,6 +246,18 @@ namespace UnityEngine
 				if (ch.m_GameObject.activeSelf) Activation(ch.m_GameObject, active);
 		}
 
+		/// <summary>A blank object standing for a prefab a field points at answers GetComponent&lt;T&gt; with a T, as that prefab would carry it.</summary>
+		internal static Component AddAsPrefabData(GameObject go, Type t)
+		{
+			s_DeferAwake++;
+			int start = s_Deferred.Count;
+			Component c;
+			try { FillFields(c = go.AddComponent(t), new List<Type> { t }, 0); }
+			finally { s_DeferAwake--; }
+			RunDeferred(start);
+			return c;
+		}
+
 		static void RunDeferred(int start)
 		{
 			var list = s_Deferred.GetRange(start, s_Deferred.Count - start);
@@ -319,7 +331,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map)
 		{
-			var go = new GameObject(src.name) { layer = src.layer };
+			var go = new GameObject(src.name) { layer = src.layer, m_Blank = src.m_Blank };
 			map[src] = go;
 			map[src.transform] = go.transform;
 			if (!src.activeSelf) go.SetActive(false);
@@ -395,7 +407,7 @@ namespace UnityEngine
 				Type ft = f.FieldType;
 				if (ft == typeof(string)) f.SetValue(c, "");
 				else if (ft == typeof(GameObject) && depth < 4) {
-					var g = new GameObject(f.Name);
+					var g = new GameObject(f.Name) { m_Blank = true };
 					g.transform.SetParent(c.transform, false);
 					f.SetValue(c, g);
 				}

@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal Transform m_Parent => m_Transform?.m_Parent;
-		internal bool m_Template, m_DontDestroy;
+		internal bool m_Template, m_DontDestroy, m_Blank;
 		bool m_ActiveSelf = true;
 		Transform m_Transform;
 
@@ -69,6 +69,8 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			foreach (Component c in m_Components) if (c is T t && !c.m_Destroyed) return t;
+			if (m_Blank && typeof(MonoBehaviour).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+				return (T)(object)EngineLoop.AddAsPrefabData(this, typeof(T));
 			return default(T);
 		}
 		public Component GetComponent(Type type)
