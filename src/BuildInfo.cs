@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-
 public class BuildInfo
 {
     private static Dictionary<string, object> m_Data;

@@ -92,12 +92,7 @@ public class LcAudio : MonoBehaviour
 		instance.Play(instance.FreeFX(), clip, _VolumeFX, 0f);
 	}
 
-	public void PlayFX(string path)
-	{
-		PlayFX(path, 0f);
-	}
-
-	public void PlayFX(string path, float delay)
+	public void PlayFX(string path, float delay = 0f)
 	{
 		AudioClip clip = ConvertToClip(path);
 		if (null == clip)

@@ -9,17 +9,19 @@ using System.Collections.Generic;
 public class M2Web_User
 {
 	#region Currency
+	static void Change<T>(ref T field, T value, Action<T> changed)
+	{
+		if (EqualityComparer<T>.Default.Equals(field, value)) return;
+		field = value;
+		if (changed != null) changed(value);
+	}
+
 	private static long m_Coin = 0;
 	public static event Action<long> _EventChangedCoin;
 	public static long _Coin
 	{
 		get { return m_Coin; }
-		set
-		{
-			if (m_Coin == value) return;
-			m_Coin = value;
-			if (_EventChangedCoin != null) _EventChangedCoin(value);
-		}
+		set { Change(ref m_Coin, value, _EventChangedCoin); }
 	}
 
 	private static long m_MCoin = 0;
@@ -27,12 +29,7 @@ public class M2Web_User
 	public static long _MCoin												// [Kina]
 	{
 		get { return m_MCoin; }
-		set
-		{
-			if (m_MCoin == value) return;
-			m_MCoin = value;
-			if (_EventChangedMCoin != null) _EventChangedMCoin(value);
-		}
+		set { Change(ref m_MCoin, value, _EventChangedMCoin); }
 	}
 
 	private static long m_Ticket = 0;
@@ -40,12 +37,7 @@ public class M2Web_User
 	public static long _Ticket
 	{
 		get { return m_Ticket; }
-		set
-		{
-			if (m_Ticket == value) return;
-			m_Ticket = value;
-			if (_EventChangedTicket != null) _EventChangedTicket(value);
-		}
+		set { Change(ref m_Ticket, value, _EventChangedTicket); }
 	}
 
 	private static long m_FriendPoint = 0;
@@ -53,12 +45,7 @@ public class M2Web_User
 	public static long _FriendPoint											// [KakaoFriendPoint]
 	{
 		get { return m_FriendPoint; }
-		set
-		{
-			if (m_FriendPoint == value) return;
-			m_FriendPoint = value;
-			if (_EventChangedFP != null) _EventChangedFP(value);
-		}
+		set { Change(ref m_FriendPoint, value, _EventChangedFP); }
 	}
 
 	private static bool m_FreePoint = false;
@@ -66,12 +53,7 @@ public class M2Web_User
 	public static bool _FreePoint
 	{
 		get { return m_FreePoint; }
-		set
-		{
-			if (m_FreePoint == value) return;
-			m_FreePoint = value;
-			if (_EventChangedFreePoint != null) _EventChangedFreePoint(value);
-		}
+		set { Change(ref m_FreePoint, value, _EventChangedFreePoint); }
 	}
 	#endregion
 

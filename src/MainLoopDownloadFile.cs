@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 
-
 /// <summary>
 /// Drives the patch screen: fetches the patch root, downloads and loads bundles, then requests
 /// login data one call at a time before choosing the next scene.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-
 public class MainLoopInitialize : MonoBehaviour
 {
     /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-
 /// <summary>
 /// Drives one scenario stage: builds both decks, the hero, the two bases, waves and map, then turns
 /// unit deaths, wave end and elapsed time into VICTORY or DEFEAT and reports a clear to the server.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-
 /// <summary>
 /// Title scene: checks the server, shows a maintenance notice or loads the config URL, checks the
 /// system version, then logs in and loads scene 2.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-
 /// <summary>
 /// Button that summons the player's designated help friend's hero into battle, with a cooldown
 /// shown as remaining seconds.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-
 /// <summary>
 /// One-shot help button that summons the hero of a randomly picked friend, then hides itself.
 /// </summary>

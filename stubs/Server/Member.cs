@@ -31,7 +31,7 @@ public sealed partial class Member
 	public int Level = 1, RuneInvenMax = 30;
 	public long Exp, Coin = 10000, Kina = 100, Ticket = 1, FriendPoint = 100;
 	public long PotionHP, PotionSP, PotionCoolTime, PotionBpMax;
-	public DateTime BlessEnd = DateTime.MinValue, BpFullAt = DateTime.MinValue, LastLogin = DateTime.Now, LastFreePoint = DateTime.MinValue;
+	public DateTime BpFullAt = DateTime.MinValue, LastLogin = DateTime.Now, LastFreePoint = DateTime.MinValue;
 	public int StageIndex, MaxBattleLevel = 1, PlayBattleLevel = 1;
 	public readonly List<Card> Cards = new();
 	public readonly List<Rune> Runes = new();
@@ -104,7 +104,7 @@ public sealed partial class Member
 		["FreePoint"] = LastFreePoint.Date != DateTime.Today ? 1 : 0,
 		["Bp_Max"] = BpMax, ["Bp_MaxTime"] = BpMaxTime, ["BPAutoChargeTime"] = BpChargeSec,
 		["Potion_HP"] = PotionHP, ["Potion_SP"] = PotionSP, ["Potion_CoolTime"] = PotionCoolTime, ["Potion_BpMax"] = PotionBpMax,
-		["BlessTime"] = Math.Max(0, (long)(BlessEnd - DateTime.Now).TotalSeconds), ["RuneInvenMax"] = RuneInvenMax,
+		["BlessTime"] = 0, ["RuneInvenMax"] = RuneInvenMax,	// no page grants the bless buff
 	};
 
 	/// <summary>A friend row as the social pages list it.</summary>

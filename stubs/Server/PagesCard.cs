@@ -131,10 +131,8 @@ public sealed partial class Pages
 			var runes = (r.GetValueOrDefault("RuneList") as List<object> ?? new()).Select(o => RuneOf(m, Convert.ToInt64(o), Member.InvenOrder)).ToList();
 			if (runes.Count < 2 || runes.Distinct().Count() != runes.Count) throw new PageError(CardErrState, "mix needs two or more runes");
 			int group = T.Get("ItemTable", runes[0].RuneID)?.I("MixBoosterID") ?? 0;
-			var pool = T.Rows("BoosterTable").Where(b => group != 0 && b.I("ChanceGroup") == group && b.I("Chance") > 0).ToList();
-			if (pool.Count == 0) throw new PageError(CardErrState, "rune can't be mixed");
-			int roll = Random.Shared.Next(pool.Sum(b => b.I("Chance")));
-			var pick = pool.First(b => (roll -= b.I("Chance")) < 0);
+			var pick = Tables.Pick(T.Rows("BoosterTable").Where(b => group != 0 && b.I("ChanceGroup") == group), "Chance")
+				?? throw new PageError(CardErrState, "rune can't be mixed");
 			runes.ForEach(x => m.Runes.Remove(x));
 			var made = m.AddRune(pick.I("ResultID"), Member.InvenOrder);
 			return new() { ["ResultID"] = made.RuneID, ["GetNum"] = made.GetNum, ["Discarded"] = runes.Select(x => (object)x.GetNum).ToList() };
@@ -167,7 +165,7 @@ public sealed partial class Pages
 		// Spends a balance named as BillingTable's Type, or refuses.
 		static void Pay(Member m, string type, long price)
 		{
-			ref long balance = ref type == "Kina" ? ref m.Kina : ref type == "Ticket" ? ref m.Ticket : ref type == "Point" ? ref m.FriendPoint : ref m.Coin;
+			ref long balance = ref Balance(m, type.ToUpperInvariant());
 			if (balance < price) throw new PageError(CardErrBalance, "not enough " + type);
 			balance -= price;
 		}

@@ -37,7 +37,6 @@ sealed class PlayGroup
 	const int HelperCoolSec = 3600, BossWarSec = 7200, Helpers = 10;
 	readonly Pages P;
 	readonly Tables T;
-	readonly Random _rnd = new();
 	readonly List<BossWar> _wars = new();
 
 	sealed class Fighter { public int WarCount; public long Score; public bool Claimed; }
@@ -100,28 +99,15 @@ sealed class PlayGroup
 		m.Playing = null;
 	}
 
-	Row Pick(IEnumerable<Row> rows, string chance)
-	{
-		var list = rows.Where(r => r.I(chance) > 0).ToList();
-		int roll = _rnd.Next(Math.Max(1, list.Sum(r => r.I(chance))));
-		foreach (var r in list)
-			if ((roll -= r.I(chance)) < 0) return r;
-		return null;
-	}
-
 	static int Chance(Row r, string basic, string perLevel, string max, int level) =>
 		Math.Min(r.I(basic) + r.I(perLevel) * (level - 1), r.I(max));
 
-	/// <summary>count draws from BoosterTable's group: Type 1 gives a card, 2 a rune.</summary>
+	/// <summary>count draws from BoosterTable's group given to the member: cards, and runes where a rune list is given.</summary>
 	void Booster(Member m, int group, int count, List<object> cards, List<object> runes)
 	{
-		var rows = T.Rows("BoosterTable").Where(b => b.I("ChanceGroup") == group).ToList();
-		for (int i = 0; i < count; ++i) {
-			var b = Pick(rows, "Chance");
-			if (b == null) return;
-			if (b.I("Type") == 2) runes?.Add(m.AddRune(b.I("ResultID"), Member.InvenOrder).Json());
-			else cards.Add(m.AddCard(b.I("ResultID"), Member.LibraryOrder).Json());
-		}
+		foreach (var g in P.Draw(group, count))
+			if (g.Type == "CARD") cards.Add(m.AddCard(g.Value, Member.LibraryOrder).Json());
+			else runes?.Add(m.AddRune(g.Value, Member.InvenOrder).Json());
 	}
 
 	/// <summary>A present into the member's box, its keys added to reply under prefix.</summary>
@@ -139,11 +125,11 @@ sealed class PlayGroup
 	{
 		var reply = new Dictionary<string, object>();
 		var rows = T.Rows(table).Where(r => r.I("Group") == group).ToList();
-		var got = Pick(rows, "Chance");
+		var got = Tables.Pick(rows, "Chance");
 		if (got == null) return reply;
 		Present(m, reply, "Reward", got.I("PresentTable"), got.I("PresentValue"), got.I("PresentCount"), stage);
 		foreach (string other in new[] { "Other1", "Other2" }) {
-			var o = Pick(rows, "OtherChance") ?? got;
+			var o = Tables.Pick(rows, "OtherChance") ?? got;
 			reply[other + "PresentTable"] = o.I("PresentTable");
 			reply[other + "PresentValue"] = o.I("PresentValue");
 			reply[other + "PresentCount"] = o.I("PresentCount");
@@ -247,7 +233,7 @@ sealed class PlayGroup
 			m.GainExp(exp);
 			List<object> cards = new(), runes = new(), groupClear = new();
 			Booster(m, row.I("DefaultBoosterID"), 1, cards, runes);
-			if (_rnd.Next(100) < Chance(row, "BonusBoosterChance", "LevelBonusBoosterChance", "MaxBonusBoosterChance", lv)) Booster(m, row.I("BonusBoosterID"), 1, cards, runes);
+			if (Random.Shared.Next(100) < Chance(row, "BonusBoosterChance", "LevelBonusBoosterChance", "MaxBonusBoosterChance", lv)) Booster(m, row.I("BonusBoosterID"), 1, cards, runes);
 			bool boss = FindBoss(m, row, lv);
 			bool cleared = wave + 1 >= waves.Count;
 			var clearReward = new Dictionary<string, object>();
@@ -292,12 +278,12 @@ sealed class PlayGroup
 	bool FindBoss(Member m, Row wave, int lv)
 	{
 		var st = T.Rows("BossStageTable").LastOrDefault(b => b.I("OpenLevel") <= m.Level);
-		if (st == null || _wars.Any(w => w.Detector == m.No && w.State == "BATTLE") || _rnd.Next(100) >= Chance(wave, "BossChance", "LevelBossChance", "MaxBossChance", lv)) return false;
+		if (st == null || _wars.Any(w => w.Detector == m.No && w.State == "BATTLE") || Random.Shared.Next(100) >= Chance(wave, "BossChance", "LevelBossChance", "MaxBossChance", lv)) return false;
 		int rank = Math.Min(m.BossRank, Math.Max(1, st.I("MaxRank")));
 		int hp = st.I("BossDefaultHp") + st.I("BossRankHp") * (rank - 1);
 		_wars.Add(new BossWar {
 			Index = _wars.Count + 1, Detector = m.No, StageID = int.Parse(st.Key), Rank = rank, MaxHP = hp, HP = hp,
-			EndAt = DateTime.Now.AddSeconds(BossWarSec), Rare = _rnd.Next(100) < wave.I("RareBossChance") + wave.I("LevelRareBossChance") * (lv - 1),
+			EndAt = DateTime.Now.AddSeconds(BossWarSec), Rare = Random.Shared.Next(100) < wave.I("RareBossChance") + wave.I("LevelRareBossChance") * (lv - 1),
 		});
 		return true;
 	}
@@ -379,7 +365,7 @@ sealed class PlayGroup
 				var st = T.Get("BossStageTable", w.StageID);
 				if (st == null) continue;
 				Booster(m, st.I("ClearBooster"), Math.Max(1, st.I("BoosterCount")), cards, null);
-				if (_rnd.Next(100) < Math.Min(st.I("BoosterChance") + st.I("Rank_BoosterChance") * (w.Rank - 1), st.I("BoosterChanceMax")))
+				if (Random.Shared.Next(100) < Chance(st, "BoosterChance", "Rank_BoosterChance", "BoosterChanceMax", w.Rank))
 					Booster(m, st.I("BonusBooster"), 1, cards, null);
 			}
 			return D("Reward", D("CardList", cards));
@@ -455,7 +441,7 @@ sealed class PlayGroup
 			for (int w = m.ArenaStartWave; w <= clear; ++w) {
 				coin += T.Rows("ArenaCoinTable").FirstOrDefault(x => x.I("WaveNumber") == w)?.I("WaveCoin") ?? 0;
 				var group = T.Rows("ArenaWaveManagerTable").FirstOrDefault(x => x.I("RankGroupID") == w)?.I("ArenaReward") ?? 0;
-				var got = Pick(T.Rows("ArenaRewardTable").Where(x => x.I("Group") == group), "Chance");
+				var got = Tables.Pick(T.Rows("ArenaRewardTable").Where(x => x.I("Group") == group), "Chance");
 				if (got == null) continue;
 				var p = new Dictionary<string, object>();
 				Present(m, p, "", got.I("PresentTable"), got.I("PresentValue"), got.I("PresentCount"));

@@ -32,7 +32,7 @@ public sealed partial class Pages
 					throw new PageError(ShopErrState, name + " opens after stage " + need);
 				var gifts = item is "CardBooster" or "SpecialBooster" or "RuneBox" ? Draw(b.I("Group"), b.I("Count"))
 					: item == "Package" ? T.Rows("PackageTable").Where(p => p.S("BillingName") == name).Select(p => Gift(p.I("PresentIndex"), p.I("Value") * p.I("EA"))).ToList()
-					: new() { (item.ToUpperInvariant().Replace("COOLTIME", "CT").Replace("BPMAX", "BP"), b.I("Count"), 1) };
+					: new() { (Kind(item), b.I("Count"), 1) };
 				if (gifts.Count == 0) throw new PageError(ShopErrState, name + " holds nothing");
 				bool free = pay == "Point" && b.I("Count") == 1 && m.LastFreePoint.Date != DateTime.Today;
 				var (cards, runes) = Give(m, gifts, () => {
@@ -64,7 +64,7 @@ public sealed partial class Pages
 		Map["Item/UseItem.php"] = (m, r) => {
 			string item = T.Rows("BillingTable").FirstOrDefault(b => b.S("BillingName") == S(r, "ItemType"))?.S("ItemType") ?? "";
 			if (!item.StartsWith("Potion_")) throw new PageError(ShopErrState, "not a potion: " + S(r, "ItemType"));
-			string type = item.ToUpperInvariant().Replace("COOLTIME", "CT").Replace("BPMAX", "BP");
+			string type = Kind(item);
 			ref long count = ref Balance(m, type);
 			if (count < 1) throw new PageError(ShopErrBalance, "no " + item + " left");
 			if (type == "POTION_BP") {
@@ -120,18 +120,8 @@ public sealed partial class Pages
 			return new();
 		};
 
-		// count draws from BoosterTable's ChanceGroup by Chance: Type 2 a rune, else a card.
-		List<(string Type, int Value, int Amount)> Draw(int group, int count)
-		{
-			var pool = T.Rows("BoosterTable").Where(b => b.I("ChanceGroup") == group && b.I("Chance") > 0).ToList();
-			var drawn = new List<(string, int, int)>();
-			for (int i = 0; i < count && pool.Count > 0; ++i) {
-				int roll = Random.Shared.Next(pool.Sum(b => b.I("Chance")));
-				var pick = pool.First(b => (roll -= b.I("Chance")) < 0);
-				drawn.Add((pick.I("Type") == 2 ? "RUNE" : "CARD", pick.I("ResultID"), 1));
-			}
-			return drawn;
-		}
+		// A BillingTable ItemType as the balance it fills: Potion_CoolTime -> POTION_CT.
+		static string Kind(string item) => item.ToUpperInvariant().Replace("COOLTIME", "CT").Replace("BPMAX", "BP");
 
 		// A PresentTable row given amount times: its Type, and its Value (card, rune or sum per unit).
 		(string Type, int Value, int Amount) Gift(int present, int amount)
@@ -169,20 +159,31 @@ public sealed partial class Pages
 			reply["RuneList"] = runes.Select(x => (object)x.Json()).ToList();
 			return reply;
 		}
+	}
 
-		static ref long Balance(Member m, string type)
-		{
-			switch (type) {
-			case "COIN": return ref m.Coin;
-			case "KINA": return ref m.Kina;
-			case "TICKET": return ref m.Ticket;
-			case "POINT": return ref m.FriendPoint;
-			case "POTION_SP": return ref m.PotionSP;
-			case "POTION_HP": return ref m.PotionHP;
-			case "POTION_CT": return ref m.PotionCoolTime;
-			case "POTION_BP": return ref m.PotionBpMax;
-			}
-			throw new PageError(ShopErrState, "unknown gift type " + type);
+	/// <summary>count draws from BoosterTable's ChanceGroup by Chance: Type 2 a rune, else a card.</summary>
+	internal List<(string Type, int Value, int Amount)> Draw(int group, int count)
+	{
+		var rows = T.Rows("BoosterTable").Where(b => b.I("ChanceGroup") == group).ToList();
+		var drawn = new List<(string, int, int)>();
+		for (Row pick; drawn.Count < count && (pick = Tables.Pick(rows, "Chance")) != null; )
+			drawn.Add((pick.I("Type") == 2 ? "RUNE" : "CARD", pick.I("ResultID"), 1));
+		return drawn;
+	}
+
+	/// <summary>The balance a gift or price type names (upper case: COIN, KINA, TICKET, POINT, POTION_*).</summary>
+	static ref long Balance(Member m, string type)
+	{
+		switch (type) {
+		case "COIN": return ref m.Coin;
+		case "KINA": return ref m.Kina;
+		case "TICKET": return ref m.Ticket;
+		case "POINT": return ref m.FriendPoint;
+		case "POTION_SP": return ref m.PotionSP;
+		case "POTION_HP": return ref m.PotionHP;
+		case "POTION_CT": return ref m.PotionCoolTime;
+		case "POTION_BP": return ref m.PotionBpMax;
 		}
+		throw new PageError(ShopErrState, "unknown balance " + type);
 	}
 }

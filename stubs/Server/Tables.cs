@@ -36,4 +36,14 @@ public sealed class Tables
 
 	public IReadOnlyList<Row> Rows(string table) => _tables.TryGetValue(table, out var rows) ? rows : new List<Row>();
 	public Row Get(string table, object key) => Rows(table).FirstOrDefault(r => r.Key == key.ToString());
+
+	/// <summary>One row drawn by the weights of its column chance (weight 0 never); null when no row weighs.</summary>
+	public static Row Pick(IEnumerable<Row> rows, string chance)
+	{
+		var list = rows.Where(r => r.I(chance) > 0).ToList();
+		int roll = Random.Shared.Next(Math.Max(1, list.Sum(r => r.I(chance))));
+		foreach (var r in list)
+			if ((roll -= r.I(chance)) < 0) return r;
+		return null;
+	}
 }

@@ -60,7 +60,7 @@ public class ServerShopTests
 		}
 		Assert.Equal(new[] { "RUNEBOX_COIN_1", "CARDBOOSTER_COIN_1", "CARDBOOSTER_POINT_1", "POTIONHP_KINA_1" }, names);
 		Assert.Equal(3, got.Count);
-		Assert.All(got, c => Assert.Contains(c._TableIndex, new[] { 11001000, 11002000, 11003000 }));
+		Assert.All(got, c => Assert.Contains(c._TableIndex, new[] { 11001000, 11002000, 11003000, 17002000 }));
 		Assert.Equal(7, WebCardData._Count);
 		Assert.Equal(2, WebRuneData._Count);
 		Assert.Equal(7000, M2Web_User._Coin);

@@ -14,8 +14,8 @@ public class UIListItemContainer : MonoBehaviour, IUIListObject
 
 public class UIScrollList : MonoBehaviour
 {
-	public enum ALIGNMENT { LEFT_TOP, CENTER, RIGHT_BOTTOM }
-	public ALIGNMENT alignment = ALIGNMENT.CENTER;
+	public enum ALIGNMENT { LEFT_TOP }
+	public ALIGNMENT alignment;
 	public GameObject[] sceneItems = new GameObject[0];
 	public UISlider slider;
 	public Vector2 viewableArea;

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1 }
+	public enum WrapMode { Once = 1 }
 
 	public class AnimationEvent
 	{

@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<Tuple<int, bool, AsyncOperation>> s_PendingLoads = new List<Tuple<int, bool, AsyncOperation>>();
 		static readonly Dictionary<int, Tuple<string, Action>> s_Scenes = new Dictionary<int, Tuple<string, Action>>();
-		static readonly List<Action> s_EveryFrame = new List<Action>();
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 		internal static int s_DeferAwake, s_TemplateMode, s_Frame;
@@ -24,7 +23,6 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; set; }
 		public static Exception LastException { get; set; }
-		internal static event Action Resetting;
 
 		public static string ResourcesRoot {
 			get { return s_ResourcesRoot ?? (s_ResourcesRoot = FindResources(Directory.GetCurrentDirectory()) ?? FindResources(AppContext.BaseDirectory)); }
@@ -47,8 +45,6 @@ namespace UnityEngine
 		{
 			RegisterScene(index, name, () => { foreach (Type t in components) new GameObject(t.Name).AddComponent(t); });
 		}
-
-		internal static void EveryFrame(Action a) { s_EveryFrame.Add(a); }
 
 		internal static AsyncOperation RequestLoad(int index, string name, bool additive)
 		{
@@ -101,9 +97,6 @@ namespace UnityEngine
 			Each("FixedUpdate");
 			Coroutines.RunDue();
 			Each("Update");
-			foreach (Action a in s_EveryFrame.ToArray()) {
-				try { a(); } catch (Exception e) { Debug.LogException(e); }
-			}
 			Each("LateUpdate");
 			Coroutines.RunEndOfFrame();
 			for (bool any = true; any; ) {
@@ -162,7 +155,7 @@ namespace UnityEngine
 			Application.s_LogCallback = null;
 			QuitRequested = false;
 			LastException = null;
-			Resetting?.Invoke();
+			Input.s_TapFrame = -1;
 		}
 		#endregion
 

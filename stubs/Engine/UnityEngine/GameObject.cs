@@ -42,7 +42,6 @@ namespace UnityEngine
 		public Animation animation { get { return (Animation)Shortcut(typeof(Animation)); } }
 		public AudioSource audio { get { return (AudioSource)Shortcut(typeof(AudioSource)); } }
 		public Renderer renderer { get { return (Renderer)Shortcut(typeof(Renderer)); } }
-		public Collider collider { get { return (Collider)Shortcut(typeof(Collider)); } }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(string className)

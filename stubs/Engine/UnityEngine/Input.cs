@@ -2,18 +2,17 @@
 namespace UnityEngine
 {
 	public enum KeyCode { A, D, E, Q, S, W, Escape, LeftArrow, RightArrow, F1, F3, F4, F5, F6, F7, F8, F10, F11 }
-	public enum IMECompositionMode { Auto, On, Off }
+	public enum IMECompositionMode { On }
 
 	public struct Touch
 	{
 		public Vector2 position;
 	}
 
-	// No device here: nothing is pressed and nothing touches the screen.
+	// No device here: nothing is pressed or touched but for the taps fed by FeedTap.
 	public static class Input
 	{
 		public static IMECompositionMode imeCompositionMode { get; set; }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { return default(Touch); }
 		public static bool GetKey(KeyCode key) { return false; }
@@ -22,8 +21,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_TapFrame == EngineLoop.s_Frame; }
-		static int s_TapFrame = -1;
-		static Input() { EngineLoop.Resetting += () => s_TapFrame = -1; }
+		internal static int s_TapFrame = -1;
 		/// <summary>Stand-in feed (the Player or a test): a finger lifts off the screen during the next frame.</summary>
 		public static void FeedTap() { s_TapFrame = EngineLoop.s_Frame; }
 	}

@@ -49,7 +49,6 @@ namespace UnityEngine
 			EngineLoop.QueueDestroy(obj, Time.time + t);
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.m_GameObject;
@@ -86,7 +85,6 @@ namespace UnityEngine
 		public Animation animation { get { return m_GameObject?.animation; } }
 		public AudioSource audio { get { return m_GameObject?.audio; } }
 		public Renderer renderer { get { return m_GameObject?.renderer; } }
-		public Collider collider { get { return m_GameObject?.collider; } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }

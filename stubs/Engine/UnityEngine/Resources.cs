@@ -11,8 +11,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] m_Bytes;
-		public TextAsset() : this(new byte[0]) { }
-		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text {
 			get {
@@ -94,7 +92,6 @@ namespace UnityEngine
 			return m_Assets.FirstOrDefault(a => type.IsInstanceOfType(a) && string.Equals(a.name, name, StringComparison.OrdinalIgnoreCase));
 		}
 		public Object[] LoadAll() { return m_Assets.ToArray(); }
-		public Object[] LoadAll(Type type) { return m_Assets.Where(type.IsInstanceOfType).ToArray(); }
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (unloadAllLoadedObjects) foreach (Object a in m_Assets) a.m_Destroyed = true;

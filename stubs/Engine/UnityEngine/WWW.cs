@@ -81,7 +81,6 @@ namespace UnityEngine
 		public bool isDone { get { return m_Task.IsCompleted && EngineLoop.s_Frame > m_Frame; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { WaitDone(); return m_Task.IsCompleted ? m_Error : "Request timeout"; } }
-		public byte[] bytes { get { WaitDone(); return m_Bytes; } }
 		public string text { get { WaitDone(); return new TextAsset(m_Bytes).text; } }
 		public AssetBundle assetBundle {
 			get {
