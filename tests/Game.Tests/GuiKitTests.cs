@@ -26,4 +26,23 @@ public class GuiKitTests
 		Assert.False(p.gameObject.activeSelf);
 		Assert.Empty(UIMessagePopup.m_Que);
 	}
+
+	[Fact]
+	public void OptionTogglesSwitchPushAndTheSliderSetsTheMusicVolume()
+	{
+		using (StubServer.GameServer server = TestGame.Server()) TestGame.LoadTables(server);	// the buttons' sounds
+		M2SDK.EnablePush(true);
+		UIPopupOption p = UIPopupOption.instance;
+		p.Show();
+		EngineLoop.Frame();
+		p.btnPush.Tap();
+		Assert.False(M2SDK._IsEnablePush);
+		p.btnPush.Tap();
+		Assert.True(M2SDK._IsEnablePush);
+		p.barBGM.Value = 0.25f;
+		p.barBGM.Tap();
+		Assert.Equal(0.25f, LcAudio._VolumeBGM);
+		p.btnReturn.Tap();
+		Assert.False(p.gameObject.activeSelf);
+	}
 }
