@@ -8,6 +8,7 @@ namespace StubPlayer
 	public static class Scenes
 	{
 		static T Add<T>() where T : Component { return new GameObject(typeof(T).Name).AddComponent<T>(); }
+		static T Child<T>(GameObject parent, string name) where T : Component { var g = new GameObject(name); g.transform.parent = parent.transform; return g.AddComponent<T>(); }
 		static void Add(params Type[] types) { foreach (Type t in types) new GameObject(t.Name).AddComponent(t); }
 
 		// What every battle scene holds besides its MainLoop: camera, decks, HUD, controls, the end animation.
@@ -21,20 +22,24 @@ namespace StubPlayer
 
 		public static void Register()
 		{
-			// The asset table's prefabs whose names are not their class.
+			// The asset table's prefabs whose names are not their class, or that hold more than their class (a sprite, a popup's tab buttons).
 			EngineLoop.RegisterPrefab("Prefabs/UI/HpBar_P", typeof(UIHpBar));
 			EngineLoop.RegisterPrefab("Prefabs/UI/HpBar_E", typeof(UIHpBar));
 			EngineLoop.RegisterPrefab("Prefabs/UI/LifeBar", typeof(UILifeBar));
 			EngineLoop.RegisterPrefab("Prefabs/UI/Card/frame", typeof(UICardFrame));
-			EngineLoop.RegisterPrefab("Prefabs/UI/Card/empty", typeof(UICard));
+			EngineLoop.RegisterPrefab("Prefabs/UI/Card/empty", typeof(UICard), typeof(SimpleSprite));
+			EngineLoop.RegisterPrefab("Prefabs/UI/Card/UICard", typeof(UICard), typeof(SimpleSprite));
 			EngineLoop.RegisterPrefab("Prefabs/Tutorial/TutorialPoint", typeof(UITutorialPoint));
+			EngineLoop.RegisterPrefab("Prefabs/UI/Main/UIHeroIcon", typeof(UIHeroIcon), typeof(SimpleSprite));
+			EngineLoop.RegisterPrefab("Prefabs/UI/Popup/UIPopupCommunity", go => go.GetComponent<UIPopupCommunity>().btnTab	// a tab button per eTab
+				= Array.ConvertAll((int[])Enum.GetValues(typeof(UIPopupCommunity.eTab)), i => Child<UIButton>(go, "btnTab" + i)), typeof(UIPopupCommunity));
 			EngineLoop.RegisterScene(0, "Initialize", typeof(MainLoopInitialize), typeof(SystemCheck), typeof(ApplicationQuit));
 			EngineLoop.RegisterScene(1, "Title", typeof(MainLoopTitle), typeof(PatchManager));
 			EngineLoop.RegisterScene(2, "DownloadFile", typeof(MainLoopDownloadFile));
 			EngineLoop.RegisterScene((int)SCENE.eScene.PROLOGUE, "Prologue", typeof(MainLoopPrologue));
 			EngineLoop.RegisterScene((int)SCENE.eScene.TUTORIAL, "Tutorial", typeof(MainLoopTutorial1));
 			EngineLoop.RegisterScene((int)SCENE.eScene.TOWN, "Town", () => {
-				Add(typeof(UITownMain), typeof(UIGlobalInfo));
+				Add(typeof(Camera), typeof(UITownMain), typeof(UIGlobalInfo));	// the town's map (UITownMain.MAP_PATH) hangs on the camera
 				Add<ScreenManager>().targetScreens = new UIScreen[] {
 					Add<ScreenTown>(), Add<ScreenScenario>(), Add<ScreenSpecial>(), Add<ScreenBattle>(),
 					Add<ScreenArena>(), Add<ScreenBoosterShop>(), Add<ScreenDeck>(), Add<ScreenRune>() };

@@ -40,7 +40,9 @@ namespace UnityEngine
 		#region scenes and frames
 		public static void RegisterScene(int index, string name, Action build) { s_Scenes[index] = Tuple.Create(name, build); }
 		/// <summary>The asset table's part of a prefab whose name is not its class: `Resources.Load(path)` gives a blank template carrying it.</summary>
-		public static void RegisterPrefab(string path, Type component) { Resources.s_Prefabs[path] = component; }
+		public static void RegisterPrefab(string path, params Type[] components) { RegisterPrefab(path, null, components); }
+		/// <summary>fill sets what the prefab holds beyond blank fields (e.g. an array's entries); objects it creates are the prefab's.</summary>
+		public static void RegisterPrefab(string path, Action<GameObject> fill, params Type[] components) { Resources.s_Prefabs[path] = (components, fill); }
 		public static void RegisterScene(int index, string name, params Type[] components)
 		{
 			RegisterScene(index, name, () => { foreach (Type t in components) new GameObject(t.Name).AddComponent(t); });
