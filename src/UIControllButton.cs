@@ -33,30 +33,4 @@ public class UIControllButton : UIButton
 				_EventButtonUp();
 		}
 	}
-
-	/// <summary>
-	/// The finger goes down on the button and stays (the kit's Tap presses and lifts at once).
-	/// </summary>
-	public void Press()
-	{
-		if (!controlIsEnabled || IsHidden() || !gameObject.activeInHierarchy)
-			return;
-		Feed(POINTER_INFO.INPUT_EVENT.PRESS);
-	}
-
-	/// <summary>
-	/// The finger lifts on the button: a tap, then the release.
-	/// </summary>
-	public void Release()
-	{
-		Feed(POINTER_INFO.INPUT_EVENT.TAP);
-		Feed(POINTER_INFO.INPUT_EVENT.TAP_UP);
-	}
-
-	void Feed(POINTER_INFO.INPUT_EVENT evt)
-	{
-		POINTER_INFO ptr = new POINTER_INFO();
-		ptr.evt = evt;
-		OnInput(ref ptr);
-	}
 }

@@ -1,6 +1,7 @@
-// Stand-in for the Unity player (the engine's part of running the game): starts the server stand-in if none
-// answers on Build's CONNECT_URL, registers the scene table, loads scene 0 and runs frames until the town is up.
-// `dotnet run --project stubs/Player -- [maxFrames]`; exit 0 when the town was reached.
+// Stand-in for the Unity player (the engine's part of running the game) and the phone: starts the server stand-in
+// if none answers on Build's CONNECT_URL, registers the scene table, loads scene 0 and runs frames until the town
+// is up, then feeds a user's input from scripts (Script.cs).
+// `dotnet run --project stubs/Player -- [maxFrames] [script...]`; exit 0 when the town was reached.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,38 +51,56 @@ namespace StubPlayer
 				&& town && town.gameObject.activeInHierarchy && ScreenManager._ScreenName == ScreenTown._Name && !UILoading._IsLoading;
 		}
 
-		/// <summary>Registers the scenes, loads scene 0 and runs frames, logging scene changes and errors, until the
-		/// town has been up for `after` frames (true) or maxFrames have run (false).</summary>
+		static int s_Level = -1, s_Frame;
+		static readonly HashSet<string> s_Seen = new HashSet<string>();
+
+		/// <summary>One frame as the phone runs it: the loading screen's wait is tapped, as a user does; scene changes
+		/// and each exception's first sighting at a place are logged.</summary>
+		public static void Step()
+		{
+			if (UILoading._LoadingState == UILoading.eState.WAIT_SECOND) Input.FeedTap();
+			EngineLoop.Frame();
+			s_Frame++;
+			Exception e = EngineLoop.LastException;
+			if (e != null && s_Seen.Add(e.StackTrace ?? ""))
+				Console.WriteLine("[player] " + e.GetType().Name + (e.StackTrace ?? "").Split('\n').FirstOrDefault(l => !l.Contains(" System.")));
+			EngineLoop.LastException = null;
+			if (Application.loadedLevel != s_Level)
+				Console.WriteLine("[player] frame " + s_Frame + ": scene " + (s_Level = Application.loadedLevel) + " " + Application.loadedLevelName);
+		}
+
+		/// <summary>Registers the scenes, loads scene 0 and runs frames until the town has been up for `after` frames
+		/// (true) or maxFrames have run (false).</summary>
 		public static bool Run(int maxFrames, int after)
 		{
-			int level = -1, townAt = -1;
-			var seen = new HashSet<string>();
+			int townAt = -1;
+			s_Level = -1;
+			s_Frame = 0;
+			s_Seen.Clear();
 			Scenes.Register();
 			Application.LoadLevel(0);
-			for (int f = 0; f < maxFrames && !EngineLoop.QuitRequested && (townAt < 0 || f - townAt < after); f++) {
-				if (UILoading._LoadingState == UILoading.eState.WAIT_SECOND) {
-					Console.WriteLine("[player] frame " + f + ": tap on the loading screen");
-					Input.FeedTap();
-				}
-				EngineLoop.Frame();
-				Exception e = EngineLoop.LastException;
-				if (e != null && seen.Add(e.StackTrace ?? ""))
-					Console.WriteLine("[player] " + e.GetType().Name + (e.StackTrace ?? "").Split('\n').FirstOrDefault(l => !l.Contains(" System.")));
-				EngineLoop.LastException = null;
-				if (Application.loadedLevel != level)
-					Console.WriteLine("[player] frame " + f + ": scene " + (level = Application.loadedLevel) + " " + Application.loadedLevelName);
+			for (int f = 0; f < maxFrames && !EngineLoop.QuitRequested && (townAt < 0 || s_Frame - townAt < after); f++) {
+				Step();
 				if (townAt < 0 && InTown())
-					Console.WriteLine("[player] frame " + (townAt = f) + ": in the town, UITownMain up, screen " + ScreenManager._ScreenName);
+					Console.WriteLine("[player] frame " + (townAt = s_Frame) + ": in the town, UITownMain up, screen " + ScreenManager._ScreenName);
 			}
-			Console.WriteLine(townAt >= 0 ? "[player] reached the town" : "[player] did not reach the town (scene " + level + " " + Application.loadedLevelName
+			Console.WriteLine(townAt >= 0 ? "[player] reached the town" : "[player] did not reach the town (scene " + s_Level + " " + Application.loadedLevelName
 				+ ", loading screen " + UILoading._LoadingState + ", screen '" + ScreenManager._ScreenName + "')");
 			return townAt >= 0 && InTown();
 		}
 
+		/// <summary>`[maxFrames] [script...]`: into the town, then each script file in order, or standard input when none is named.</summary>
 		static int Main(string[] args)
 		{
-			using (GameServer server = StartServer())
-				return Run(args.Length > 0 ? int.Parse(args[0]) : 3000, 300) ? 0 : 1;
+			using (GameServer server = StartServer()) {
+				if (!Run(args.Length > 0 ? int.Parse(args[0]) : 3000, 0)) return 1;
+				if (args.Length < 2) Script.Run(Console.In);
+				foreach (string file in args.Skip(1)) {
+					if (EngineLoop.QuitRequested) break;
+					using (var r = new StreamReader(file)) Script.Run(r);
+				}
+				return 0;
+			}
 		}
 	}
 }

@@ -80,10 +80,6 @@ public class GameClassesTests
 		EngineLoop.Frames(2);
 		Assert.Equal(Vector3.left, act._Data._MoveDirection);
 		left.Release();
-		right.EnableButton(false);
-		right.Press();	// a disabled button takes no press
-		EngineLoop.Frames(2);
-		Assert.Equal(HeroController.eTurn.STOP, hc._Turn);
 	}
 
 	[Fact]

@@ -1,5 +1,8 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using StubServer;
@@ -32,6 +35,20 @@ static class TestGame
 		server.Start();
 		M2Web.PHP_URL_CONFIG_INFO = server.BaseUrl + "Game/";
 		return server;
+	}
+
+	/// <summary>The Player's start with its server stand-in on a free port of this machine (Build's CONNECT_URL
+	/// pointed there), so that test runs side by side don't share a server.</summary>
+	public static GameServer Player()
+	{
+		Reset();
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		var data = (Dictionary<string, object>)typeof(BuildInfo).GetField("m_Data", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		data["CONNECT_URL"] = "http://127.0.0.1:" + port + "/";
+		return StubPlayer.Program.StartServer(Root);
 	}
 
 	public static void LoadTables(GameServer server)

@@ -28,8 +28,7 @@ public class TownTests
 	[Fact]
 	public void TownButtonsBringInTheirScreensAndPopupsAndComeBack()
 	{
-		TestGame.Reset();
-		using (GameServer server = Program.StartServer(TestGame.Root)) {
+		using (GameServer server = TestGame.Player()) {
 			Assert.True(Program.Run(3000, 0));
 			var town = Find<ScreenTown>();
 			Visit(town.btnShop, ScreenBoosterShop._Name, () => Find<ScreenBoosterShop>().btnReturn);

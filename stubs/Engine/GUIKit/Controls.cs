@@ -1,5 +1,5 @@
 // Stand-in for the sprite GUI kit (EZ GUI / SpriteManager 2): sprites, text and controls keep what is set
-// on them; Tap()/DragDrop() feed a touch to a control as the kit's input would. No rendering.
+// on them; Tap()/Press()/Release()/Drag() feed a touch to a control as the kit's input would. No rendering.
 using UnityEngine;
 
 public interface IEZDragDrop { object Data { get; set; } }
@@ -110,14 +110,30 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject
 	bool Touchable { get { return controlIsEnabled && !m_Hidden && gameObject.activeInHierarchy; } }
 
 	/// <summary>Stand-in feed: a finger pressing and lifting on the control (PRESS, TAP, TAP_UP).</summary>
-	public void Tap()
+	public void Tap() { if (Press()) Release(); }
+
+	/// <summary>Stand-in feed: a finger goes down on the control and stays (PRESS); false when the control takes no touch.</summary>
+	public bool Press()
 	{
-		if (!Touchable) return;
-		foreach (var e in new[] { POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.TAP, POINTER_INFO.INPUT_EVENT.TAP_UP }) {
-			POINTER_INFO ptr = new POINTER_INFO();
-			ptr.evt = e;
-			OnInput(ref ptr);
-		}
+		if (!Touchable) return false;
+		Feed(POINTER_INFO.INPUT_EVENT.PRESS);
+		return true;
+	}
+
+	/// <summary>Stand-in feed: the finger that is down on the control lifts (TAP, TAP_UP), whatever became of the control meanwhile.</summary>
+	public void Release()
+	{
+		Feed(POINTER_INFO.INPUT_EVENT.TAP);
+		Feed(POINTER_INFO.INPUT_EVENT.TAP_UP);
+	}
+
+	// The kit's input runs inside the engine's frame, which logs what a handler throws and goes on.
+	void Feed(POINTER_INFO.INPUT_EVENT e)
+	{
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.evt = e;
+		try { OnInput(ref ptr); }
+		catch (System.Exception x) { Debug.LogException(x); }
 	}
 
 	/// <summary>Stand-in feed: one drag-and-drop event, dropping on dropTarget where one is given.</summary>
@@ -125,7 +141,18 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject
 	{
 		if (!Touchable || !IsDraggable) return;
 		if (dropTarget != null) DropTarget = dropTarget;
-		if (m_DragDrop != null) m_DragDrop(new EZDragDropParams(evt, this));
+		try { if (m_DragDrop != null) m_DragDrop(new EZDragDropParams(evt, this)); }
+		catch (System.Exception x) { Debug.LogException(x); }
+	}
+
+	/// <summary>Stand-in feed: the control picked up, dragged and let go over dropTarget, each event in the order a finger makes them.</summary>
+	public void Drag(GameObject dropTarget)
+	{
+		foreach (var e in new[] { EZDragDropEvent.PICKED, EZDragDropEvent.Drag, EZDragDropEvent.DRAGGED })
+			DragDrop(e);
+		DropTarget = dropTarget;
+		foreach (var e in new[] { EZDragDropEvent.DROPPED, EZDragDropEvent.DragEnd, EZDragDropEvent.DragAndReleaseOutsideTarget })
+			DragDrop(e);
 	}
 
 	public virtual void OnInput(ref POINTER_INFO ptr)

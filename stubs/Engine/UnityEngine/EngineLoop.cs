@@ -157,7 +157,7 @@ namespace UnityEngine
 			Application.s_LogCallback = null;
 			QuitRequested = false;
 			LastException = null;
-			Input.s_TapFrame = -1;
+			Input.s_TapFrame = Input.s_KeyFrame = -1;
 		}
 		#endregion
 

@@ -9,21 +9,25 @@ namespace UnityEngine
 		public Vector2 position;
 	}
 
-	// No device here: nothing is pressed or touched but for the taps fed by FeedTap.
+	// No device here: nothing is pressed or touched but for the taps and keys fed by FeedTap and FeedKey.
 	public static class Input
 	{
 		public static IMECompositionMode imeCompositionMode { get; set; }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { return default(Touch); }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_TapFrame == EngineLoop.s_Frame; }
-		internal static int s_TapFrame = -1;
-		/// <summary>Stand-in feed (the Player or a test): a finger lifts off the screen during the next frame.</summary>
-		public static void FeedTap() { s_TapFrame = EngineLoop.s_Frame; }
+		public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
+		public static bool GetKeyDown(KeyCode key) { return key == s_Key && s_KeyFrame == EngineLoop.s_Frame; }
+		public static bool GetKeyUp(KeyCode key) { return key == s_Key && s_KeyFrame + 1 == EngineLoop.s_Frame; }
+		public static bool GetMouseButton(int button) { return GetMouseButtonDown(button); }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_TapFrame == EngineLoop.s_Frame; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_TapFrame + 1 == EngineLoop.s_Frame; }
+		internal static int s_TapFrame = -1, s_KeyFrame = -1;
+		static KeyCode s_Key;
+		/// <summary>Stand-in feed (the Player or a test): a finger touches the screen during the next frame and lifts
+		/// off during the one after; a feed while a tap is under way is that tap.</summary>
+		public static void FeedTap() { if (s_TapFrame < 0 || EngineLoop.s_Frame > s_TapFrame + 1) s_TapFrame = EngineLoop.s_Frame; }
+		/// <summary>Stand-in feed: the key is down during the next frame and comes up during the one after.</summary>
+		public static void FeedKey(KeyCode key) { s_Key = key; s_KeyFrame = EngineLoop.s_Frame; }
 	}
 
 	public static class SleepTimeout

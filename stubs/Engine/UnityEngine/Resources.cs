@@ -66,6 +66,15 @@ namespace UnityEngine
 			finally { EngineLoop.s_TemplateMode--; }
 		}
 
+		/// <summary>The loaded objects of a type, inactive ones too.</summary>
+		public static Object[] FindObjectsOfTypeAll(Type type)
+		{
+			var all = new List<Object>();
+			foreach (GameObject go in EngineLoop.s_Objects.ToArray())
+				if (!go.m_Destroyed) all.AddRange(type.IsInstanceOfType(go) ? new Object[] { go } : go.m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)));
+			return all.ToArray();
+		}
+
 		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}
