@@ -8,7 +8,6 @@ namespace StubPlayer
 	public static class Scenes
 	{
 		static T Add<T>() where T : Component { return new GameObject(typeof(T).Name).AddComponent<T>(); }
-		static T Child<T>(GameObject parent, string name) where T : Component { var g = new GameObject(name); g.transform.parent = parent.transform; return g.AddComponent<T>(); }
 		static void Add(params Type[] types) { foreach (Type t in types) new GameObject(t.Name).AddComponent(t); }
 
 		// What every battle scene holds besides its MainLoop: camera, decks, HUD, controls, the end animation.
@@ -31,8 +30,7 @@ namespace StubPlayer
 			EngineLoop.RegisterPrefab("Prefabs/UI/Card/UICard", typeof(UICard), typeof(SimpleSprite));
 			EngineLoop.RegisterPrefab("Prefabs/Tutorial/TutorialPoint", typeof(UITutorialPoint));
 			EngineLoop.RegisterPrefab("Prefabs/UI/Main/UIHeroIcon", typeof(UIHeroIcon), typeof(SimpleSprite));
-			EngineLoop.RegisterPrefab("Prefabs/UI/Popup/UIPopupCommunity", go => go.GetComponent<UIPopupCommunity>().btnTab	// a tab button per eTab
-				= Array.ConvertAll((int[])Enum.GetValues(typeof(UIPopupCommunity.eTab)), i => Child<UIButton>(go, "btnTab" + i)), typeof(UIPopupCommunity));
+			Inspector.Register();
 			EngineLoop.RegisterScene(0, "Initialize", typeof(MainLoopInitialize), typeof(SystemCheck), typeof(ApplicationQuit));
 			EngineLoop.RegisterScene(1, "Title", typeof(MainLoopTitle), typeof(PatchManager));
 			EngineLoop.RegisterScene(2, "DownloadFile", typeof(MainLoopDownloadFile));

@@ -18,6 +18,9 @@ namespace UnityEngine
 		static readonly Dictionary<int, Tuple<string, Action>> s_Scenes = new Dictionary<int, Tuple<string, Action>>();
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+		static readonly Dictionary<string, Func<Component, object>> s_FieldData = new Dictionary<string, Func<Component, object>>();
+		static List<Type> s_FillPath;
+		static int s_FillDepth;
 		internal static int s_DeferAwake, s_TemplateMode, s_Frame;
 		static string s_ResourcesRoot;
 
@@ -43,6 +46,39 @@ namespace UnityEngine
 		public static void RegisterPrefab(string path, params Type[] components) { RegisterPrefab(path, null, components); }
 		/// <summary>fill sets what the prefab holds beyond blank fields (e.g. an array's entries); objects it creates are the prefab's.</summary>
 		public static void RegisterPrefab(string path, Action<GameObject> fill, params Type[] components) { Resources.s_Prefabs[path] = (components, fill); }
+		/// <summary>The inspector data of one serialized field of owner (the class that declares it): wherever an object gets its
+		/// fields filled, in a scene or a prefab, this field holds what value makes, in place of rule (1).</summary>
+		public static void RegisterField(Type owner, string field, Func<Component, object> value) { s_FieldData[owner.FullName + "." + field] = value; }
+		/// <summary>For RegisterField's values: a child object of owner carrying type (a blank GameObject for GameObject),
+		/// its own fields filled by the same rules.</summary>
+		public static Object Blank(Component owner, Type type, string name)
+		{
+			var go = new GameObject(name) { m_Blank = type == typeof(GameObject) };
+			go.transform.SetParent(owner.transform, false);
+			if (type == typeof(GameObject)) return go;
+			if (type == typeof(Transform)) return go.transform;
+			Component c = go.AddComponent(type);
+			FillFields(c, new List<Type>(s_FillPath ?? new List<Type>()) { type }, s_FillDepth + 1);
+			return c;
+		}
+		/// <summary>For RegisterField's values: n blank objects of the array's element type.</summary>
+		public static Array Blanks(Component owner, Type elementType, string name, int n)
+		{
+			Array a = Array.CreateInstance(elementType, n);
+			for (int i = 0; i < n; i++) a.SetValue(Blank(owner, elementType, name + i), i);
+			return a;
+		}
+		/// <summary>For RegisterField's values: a prefab (a template that Instantiate copies) carrying the components, their fields filled.</summary>
+		public static GameObject Prefab(string name, params Type[] components)
+		{
+			s_TemplateMode++;
+			try {
+				var go = new GameObject(name);
+				foreach (Type t in components) FillFields(go.AddComponent(t), new List<Type> { t }, 0);
+				return go;
+			}
+			finally { s_TemplateMode--; }
+		}
 		public static void RegisterScene(int index, string name, params Type[] components)
 		{
 			RegisterScene(index, name, () => { foreach (Type t in components) new GameObject(t.Name).AddComponent(t); });
@@ -398,6 +434,14 @@ namespace UnityEngine
 		internal static void FillFields(Component c, List<Type> path, int depth)
 		{
 			foreach (FieldInfo f in Fields(c.GetType(), true)) {
+				if (s_FieldData.TryGetValue(f.DeclaringType.FullName + "." + f.Name, out var data) && !f.IsInitOnly && depth < 4) {
+					List<Type> p = s_FillPath;
+					int d = s_FillDepth;
+					s_FillPath = path; s_FillDepth = depth;
+					try { f.SetValue(c, data(c)); }
+					finally { s_FillPath = p; s_FillDepth = d; }
+					continue;
+				}
 				if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(c) != null) continue;
 				Type ft = f.FieldType;
 				if (ft == typeof(string)) f.SetValue(c, "");
