@@ -8,11 +8,16 @@ namespace StubPlayer
 {
 	public static class Inspector
 	{
-		/// <summary>owner.field, an array, holds n blank objects of its element type.</summary>
-		static void Array(Type owner, string field, int n)
+		/// <summary>owner.field, an array, holds n blank objects of its element type; each holds a child carrying the
+		/// components given (a text the code finds under an entry).</summary>
+		static void Array(Type owner, string field, int n, params Type[] children)
 		{
 			Type element = owner.GetField(field).FieldType.GetElementType();
-			EngineLoop.RegisterField(owner, field, c => EngineLoop.Blanks(c, element, field, n));
+			EngineLoop.RegisterField(owner, field, c => {
+				var a = EngineLoop.Blanks(c, element, field, n);
+				foreach (object e in a) foreach (Type t in children) EngineLoop.Blank((Component)e, t, t.Name);
+				return a;
+			});
 		}
 		static int Count(Type enumType) { return Enum.GetValues(enumType).Length; }
 
@@ -27,10 +32,72 @@ namespace StubPlayer
 			#region town, menu and popups
 			Array(typeof(UIPopupMainMenu), "btnMenu", 13);	// Start wires indexes 0..12
 			Array(typeof(UIPopupCommunity), "btnTab", Count(typeof(UIPopupCommunity.eTab)));
+			Array(typeof(UIPopupCommunity), "tabList", Count(typeof(UIPopupCommunity.eTab)));
+			Prefab(typeof(UIPopupCommunity), "prefabFirendList", typeof(UIFriendListItem));
+			Prefab(typeof(UIPopupFriendList), "prefabFriendItem", typeof(UIArenaFriendListItem));
+			Array(typeof(UIPopupAlbum), "btnTab", 7);	// one per m_Table list (card grades 0..6; Show opens tab 6)
+			Prefab(typeof(UIPopupAlbum), "prefabContainer", typeof(UIListItemContainer));	// SetList parents the album items under it
+			Prefab(typeof(UIPopupInventory), "prefabPotionCountListItem", typeof(UIPotionCountListItem));
+			Prefab(typeof(UIPopupInventory), "prefabPackageItem", typeof(UIPackageItem));
+			Prefab(typeof(UIPopupInventory), "prefabPotionBuyListItem", typeof(UIPotionBuyListItem));
+			Prefab(typeof(UIPopupInventory), "prefabPackageListItem", typeof(UIPackageListItem));
+			Prefab(typeof(UIPopupGiftBox), "prefabBossItem", typeof(UIGiftListItem));
+			Prefab(typeof(UIPopupFAQ), "prefabTitle", typeof(UIFAQItem));
+			Prefab(typeof(UIPopupNotice), "prefabTitle", typeof(UINoticeItem));
+			Prefab(typeof(UITownMain), "prefabBannerItem", typeof(UIBannerItem));
+			Prefab(typeof(UIPopupBattleLog), "prefabBattleLogItem", typeof(UIBattleLogItem));
+			Prefab(typeof(UIPopupRanking), "prefabRankingItem", typeof(UIRankingItem));
+			Prefab(typeof(UIPopupBoss), "prefabBossItem", typeof(UIBossListItem));
+			Prefab(typeof(UIPopupBossRewardMenu), "prefabMedalRewardItem", typeof(UIMedalRewardItem));
+			Prefab(typeof(UIPopupBossRewardMenu), "prefabRankRewardItem", typeof(UIMedalRankRewardItem));
+			Prefab(typeof(UIPopupBossRewardMenu), "prefabTextItem", typeof(UIListItem));
+			Prefab(typeof(UIPopupMedalRank), "prefabMedalRankItem", typeof(UIMedalRankItem));
 			#endregion
 
-			#region lists
-			Prefab(typeof(UIPopupInventory), "prefabPotionCountListItem", typeof(UIPotionCountListItem));
+			#region deck
+			Array(typeof(ScreenDeck), "imgSlotLock", 6);	// one per deck slot (DEFINE.MAX_HAND_CARD_COUNT)
+			Array(typeof(ScreenDeck), "txtSlotLock", 6);
+			Array(typeof(UICardList), "imgInfoItem", 7, typeof(UIDynamicText));	// SetInfoItem's indexes 0..6; Awake reads each one's text
+			Prefab(typeof(UICardList), "prefabContainerItem", typeof(UICardContainer));
+			Array(typeof(UICardViewer), "txtItem", 7);	// indexes 0..6
+			Prefab(typeof(UIDeckEnchant), "prefabSacrificeItem", typeof(UISacrificeContainer));
+			Prefab(typeof(UIDeckSell), "prefabSellItem", typeof(UICardSellContainer));
+			Array(typeof(DirectionCardEnchant), "txtPrev", 5);	// SetText's rows 0..4
+			Array(typeof(DirectionCardEnchant), "txtNext", 5);
+			Array(typeof(DirectionCardEnchant), "spriteArrow", 5);	// one per row
+			#endregion
+
+			#region rune
+			Array(typeof(UIRuneMix), "trMixSlot", 5);	// MIX_SLOT_COUNT
+			Prefab(typeof(UIRuneInven), "prefabRuneInvenList", typeof(UIRuneInvenListItem));
+			Array(typeof(DirectionRuneEnchant), "objResult", 2);	// indexed by ItemTable EffectType (0..1)
+			Array(typeof(DirectionRuneMix), "objChoice", 2);	// the same EffectType as grade
+			Array(typeof(DirectionRuneMix), "objResult", 2);
+			#endregion
+
+			#region shop
+			Array(typeof(ScreenBoosterShop), "btnStageGroup", 1);	// one per stage booster (BillingTable's Kina CardBooster of count 1)
+			Array(typeof(ScreenBoosterShop), "imgLogo", 1);
+			#endregion
+
+			#region scenario and battle lists
+			Array(typeof(ScreenScenario), "btnArea", 1);	// one per ScenarioGroupTable row
+			Array(typeof(ScreenBattle), "btnBattleArea", 1);	// one per BattleStageGroupTable row
+			Array(typeof(UIWorldmap), "imgArea", 2);	// indexed by those rows' UIArea (up to 1)
+			Prefab(typeof(UIWindowScenarioStageList), "prefabScenarioListItem", typeof(UIScenarioListItem));
+			Prefab(typeof(UIWindowBattleStageList), "prefabBattleListItem", typeof(UIBattleListItem));
+			Prefab(typeof(ScreenSpecial), "prefabSpecialScenarioGroupListItem", typeof(UISpecialScenarioGroupItem));
+			Prefab(typeof(ScreenSpecial), "prefabSpecialScenarioStageItem", typeof(UISpecialScenarioStageItem));
+			#endregion
+
+			#region results
+			Array(typeof(UIWindowResult_battle_Box), "btnBox", 3);	// the reward and its two others
+			Array(typeof(UIWindowResult_battle_Box), "btnSlot", 3, typeof(UIDynamicText));	// the reward's name under each slot
+			Array(typeof(UIWindowResult_special_Box), "btnBox", 3);
+			Array(typeof(UIWindowResult_special_Box), "btnSlot", 3, typeof(UIDynamicText));
+			Array(typeof(UIWindowAreanResult), "imgProgress", 2);	// one per arena rank (ArenaWaveManagerTable RankGroupID 1..2)
+			Prefab(typeof(UIWindowResult_battle), "prefabCardContainer", typeof(UICardContainer));
+			Prefab(typeof(UIWindowScenarioResult), "prefabCardContainer", typeof(UICardContainer));
 			#endregion
 		}
 	}

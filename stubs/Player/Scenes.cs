@@ -38,9 +38,11 @@ namespace StubPlayer
 			EngineLoop.RegisterScene((int)SCENE.eScene.TUTORIAL, "Tutorial", typeof(MainLoopTutorial1));
 			EngineLoop.RegisterScene((int)SCENE.eScene.TOWN, "Town", () => {
 				Add(typeof(Camera), typeof(UITownMain), typeof(UIGlobalInfo));	// the town's map (UITownMain.MAP_PATH) hangs on the camera
+				ScreenArena arena;
 				Add<ScreenManager>().targetScreens = new UIScreen[] {
 					Add<ScreenTown>(), Add<ScreenScenario>(), Add<ScreenSpecial>(), Add<ScreenBattle>(),
-					Add<ScreenArena>(), Add<ScreenBoosterShop>(), Add<ScreenDeck>(), Add<ScreenRune>() };
+					arena = Add<ScreenArena>(), Add<ScreenBoosterShop>(), Add<ScreenDeck>(), Add<ScreenRune>() };
+				arena.cardlist = Add<UICardList>();	// the card list the screens open by UICardList.Show
 			});
 			EngineLoop.RegisterScene((int)SCENE.eScene.SCENARIO, "Scenario", () => { Add<MainLoopStageScenario>(); Battle(); });
 			EngineLoop.RegisterScene((int)SCENE.eScene.BATTLESTAGE, "BattleStage", () => { Add<MainLoopBattleStage>().waveManager = Add<BattleWaveManager>(); Battle(typeof(UIWindowWaveClear)); });
