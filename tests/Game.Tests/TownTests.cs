@@ -24,7 +24,6 @@ public class TownTests
 		Assert.Equal(ScreenTown._Name, ScreenManager._ScreenName);
 	}
 
-	// Gift box, potions, runes and special scenarios fill lists from prefab fields (README "Limits"); they are left out.
 	[Fact]
 	public void TownButtonsBringInTheirScreensAndPopupsAndComeBack()
 	{
@@ -52,6 +51,40 @@ public class TownTests
 			Assert.True(menu.gameObject.activeSelf);
 			Tap(menu.btnClose);
 			Assert.False(menu.gameObject.activeSelf);
+		}
+	}
+
+	// The menu's buttons, the potion popup's and the rune screen's list items come from the screens' inspector data.
+	[Fact]
+	public void MenuPotionAndRuneButtonsOpenWithTheirItems()
+	{
+		using (GameServer server = TestGame.Player()) {
+			Assert.True(Program.Run(3000, 0));
+			var town = Find<ScreenTown>();
+			Tap(Find<UIGlobalInfo>().btnReturn);
+			UIPopupMainMenu menu = UIPopupMainMenu.instance;
+			Assert.True(menu.gameObject.activeSelf);
+			Tap(menu.btnMenu[8]);
+			UIScrollList faq = UIPopupFAQ.instance.scrList;
+			Assert.Equal(TableManager._FAQ.m_Data.Count, faq.Count);
+			Assert.Equal(TableManager._FAQ.m_Data[1].m_Title, ((UIFAQItem)faq.GetItem(0)).txtTitle.Text);
+			Tap(UIPopupFAQ.instance.btnClose);
+			Tap(menu.btnReturn);
+			Assert.False(menu.gameObject.activeSelf);
+
+			Tap(town.btnPotion);
+			UIScrollList potions = UIPopupInventory.instance.scrItemList;
+			Assert.Equal(5, potions.Count);	// the package, then HP, SP, cool time and BP
+			Assert.IsType<UIPackageItem>(potions.GetItem(0));
+			Assert.Equal("X" + M2Web_User._Potion_HP, ((UIPotionCountListItem)potions.GetItem(1)).txtCount.Text);
+			Tap(UIPopupInventory.instance.btnClose);
+
+			Tap(town.btnRune);
+			Assert.Equal(ScreenRune._Name, ScreenManager._ScreenName);
+			UIScrollList runes = Find<UIRuneInven>().scrInven;
+			Assert.NotEqual(0, runes.Count);
+			Assert.Equal(WebRuneData._Datas.Count, runes.Count);
+			Assert.Contains(((UIRuneInvenListItem)runes.GetItem(0))._RuneData, WebRuneData._Datas.Values);
 		}
 	}
 }
