@@ -51,6 +51,20 @@ static class TestGame
 		return StubPlayer.Program.StartServer(Root);
 	}
 
+	/// <summary>The Player's start in the town for a member who has been through the tutorial: its first card comes
+	/// from the tutorial's own request, then the Player boots and its debug login (PlayerPrefs "ID") is that member.</summary>
+	public static GameServer Town(long no = 930001)
+	{
+		GameServer server = Player();
+		M2Web.PHP_URL_CONFIG_INFO = server.BaseUrl + "Game/";
+		Login(no);
+		Send(new M2Web_Card.WebDefaultFirstCard());
+		Reset();
+		PlayerPrefs.SetString("ID", no.ToString());
+		Assert.True(StubPlayer.Program.Run(3000, 0), "the town was not reached");
+		return server;
+	}
+
 	public static void LoadTables(GameServer server)
 	{
 		var www = new WWW(server.BaseUrl + "Patch/PatchData/x/" + GameServer.PatchVer + "/CSV.unity3d");

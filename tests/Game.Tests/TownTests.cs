@@ -27,8 +27,7 @@ public class TownTests
 	[Fact]
 	public void TownButtonsBringInTheirScreensAndPopupsAndComeBack()
 	{
-		using (GameServer server = TestGame.Player()) {
-			Assert.True(Program.Run(3000, 0));
+		using (GameServer server = TestGame.Town()) {
 			var town = Find<ScreenTown>();
 			Visit(town.btnShop, ScreenBoosterShop._Name, () => Find<ScreenBoosterShop>().btnReturn);
 			Visit(town.btnDeck, ScreenDeck._Name, () => Find<ScreenDeck>().btnReturn);
@@ -58,8 +57,7 @@ public class TownTests
 	[Fact]
 	public void MenuPotionAndRuneButtonsOpenWithTheirItems()
 	{
-		using (GameServer server = TestGame.Player()) {
-			Assert.True(Program.Run(3000, 0));
+		using (GameServer server = TestGame.Town()) {
 			var town = Find<ScreenTown>();
 			Tap(Find<UIGlobalInfo>().btnReturn);
 			UIPopupMainMenu menu = UIPopupMainMenu.instance;
