@@ -29,7 +29,7 @@ public sealed partial class Member
 	public readonly long No;
 	public string NickName, SessionKey, KeyRequest, KeyResponse;
 	public int Level = 1, RuneInvenMax = 30;
-	public long Exp, Coin = 10000, Kina = 100, Ticket = 1, FriendPoint = 100;
+	public long Exp, Coin = 10000, Kina, Ticket = 1, FriendPoint = 100;
 	public long PotionHP, PotionSP, PotionCoolTime, PotionBpMax;
 	public DateTime BpFullAt = DateTime.MinValue, LastLogin = DateTime.Now, LastFreePoint = DateTime.MinValue;
 	public int StageIndex, MaxBattleLevel = 1, PlayBattleLevel = 1;

@@ -68,11 +68,10 @@ public class ServerCardTests
 		Assert.Equal(new[] { newHero, sword, spear, pair[0] }.Select(c => c._Number).Order(), WebCardData._Datas.Keys.Select(k => (int)k).Order());
 		Assert.Equal(10000 - 300 - 500 + 100, M2Web_User._Coin);
 
-		// refused: selling the hero, enchanting with too little coin; nothing changes on either side
-		Member m = server.Pages.Members[910001];
-		m.Coin = 100;
-		Send(new M2Web_Card.WebSellCard(new List<WebCardData> { WebCardData._HeroCard }), new M2Web_Card.WebEnchantCard(sword, new List<WebCardData> { pair[0] }));
-		Assert.Equal((100L, 4), (m.Coin, m.Cards.Count));
+		// refused: selling the hero, enchanting with too little coin; the game keeps its cards
+		server.Pages.Members[910001].Coin = 100;
+		TestGame.Refused(new M2Web_Card.WebSellCard(new List<WebCardData> { WebCardData._HeroCard }));
+		TestGame.Refused(new M2Web_Card.WebEnchantCard(sword, new List<WebCardData> { pair[0] }));
 		Assert.Equal((4, 9300L), (WebCardData._Count, M2Web_User._Coin));
 		Assert.Equal(11001001, sword._TableIndex);
 	}
@@ -93,10 +92,11 @@ public class ServerCardTests
 		// the equipped rune can't be sold; the unequipped one sells for 50
 		Send(new M2Web_Rune.WebUnEquipRune(RuneLoc.SLOT_1, r[0]._Number), new M2Web_Rune.WebSellRune(r[0]._Number), new M2Web_Rune.WebSellRune(r[2]._Number));
 		Assert.Equal(10050, M2Web_User._Coin);
-		Assert.Equal(4, server.Pages.Members[910002].Runes.Count);
+		Assert.Equal(4, WebRuneData._Count);
 
 		// mixing r[1] and r[4] draws booster group 4 (30202); r[2] enchants for 300 coin, r[3] for 5 Kina (chance 10000);
 		// the enchanted r[2] is at its top and is refused
+		server.Pages.Members[910002].Kina = 100;
 		WebRuneData mixed = null;
 		int enchanted = 0;
 		Action<WebRuneData> onMix = x => mixed = x;

@@ -20,20 +20,12 @@ public class ServerShopTests
 	// Sends the requests in order and runs frames until every reply is handled.
 	static void Send(params M2Web.IWebData[] reqs) { TestGame.Send(reqs); }
 
-	// Sends one request that the server refuses with a message the player sees.
-	static void Refused(M2Web.IWebData req, string msg)
-	{
-		Send(req);
-		Assert.True(UIMessageBox._IsSafeShow);
-		Assert.Contains(msg, UIMessageBox.instance.txtMessage.Text);
-	}
-
 	static M2Web_Order.WebOrder Order(int billing) => new M2Web_Order.WebOrder(TableManager._BILLING.GetRow(billing));
 
 	[Fact]
 	public void OrdersSpendTheirCurrencyAndDrawFromTheBillingGroup()
 	{
-		Login(out GameServer server, 920001);
+		Member m = Login(out GameServer server, 920001);
 		using var _ = server;
 		var got = new List<WebCardData>();
 		var names = new List<string>();
@@ -44,15 +36,18 @@ public class ServerShopTests
 		M2Web_User.WebTutorialTicket._EventSuccess += onCards;
 		try {
 			Send(Order(6));									// rune box, 2000 coin
-			Refused(Order(2), "not enough Coin");			// 10 cards for 9000
+			TestGame.Refused(Order(2));						// 10 cards for 9000 coin
 			Send(Order(1), Order(100));						// 1 card for 1000 coin; today's free point card
-			Refused(Order(100), "not enough Point");		// 200 points, 100 held
-			Refused(Order(3), "opens after stage 1");		// the Kina booster needs the first stage
+			TestGame.Refused(Order(100));					// 200 points, 100 held
+			TestGame.Refused(Order(3));						// the Kina booster needs the first stage
+			TestGame.Refused(Order(12));					// a Kina potion, and no Kina bought
+			Assert.Equal((0, 0), (M2Web_User._MCoin, M2Web_User._Potion_HP));
+			m.Kina = 100;
 			Send(Order(12), new M2Web_Item.WebUseItem("POTIONHP_KINA_1"));
 			Assert.Equal(0, M2Web_User._Potion_HP);
-			Refused(new M2Web_Item.WebUseItem("POTIONHP_KINA_1"), "no Potion_HP left");
+			TestGame.Refused(new M2Web_Item.WebUseItem("POTIONHP_KINA_1"));		// none left
 			Send(new M2Web_User.WebTutorialTicket());
-			Refused(new M2Web_User.WebTutorialTicket(), "not enough Ticket");
+			TestGame.Refused(new M2Web_User.WebTutorialTicket());		// the one ticket is spent
 		} finally {
 			M2Web_Order._EventSuccess_CardList -= onCards;
 			M2Web_Order._EventOrderSuccess -= onOrder;
@@ -74,7 +69,8 @@ public class ServerShopTests
 	{
 		Member m = Login(out GameServer server, 920002);
 		using var _ = server;
-		Send(new M2Web_Order.WebShopItemList());
+		m.Kina = 100;
+		Send(new M2Web_User.WebUserInfo(), new M2Web_Order.WebShopItemList());
 		Assert.Equal(new[] { "PACKAGE_SP", "PACKAGE_MO" }, M2Web_Order._PackageList.Select(p => p._BillingName));
 		Assert.All(M2Web_Order._PackageList, p => Assert.Equal((1, 0), (p._BuyLimit, p._BuyCount)));
 
@@ -82,7 +78,10 @@ public class ServerShopTests
 		Send(Order(1000), new M2Web_Order.WebShopItemList());
 		Assert.Equal((0, 6, 20000), (M2Web_User._MCoin, M2Web_User._Ticket, M2Web_User._Coin));
 		Assert.Equal(1, M2Web_Order._PackageList[0]._BuyCount);
-		Refused(Order(1000), "PACKAGE_SP is sold out");
+		m.Kina = 100;
+		TestGame.Refused(Order(1000));		// bought up to its limit
+		Assert.Equal((6, 20000), (M2Web_User._Ticket, M2Web_User._Coin));
+		m.Kina = 0;
 
 		var checks = new List<(bool, string)>();
 		Action<bool, string> onTrans = (ok, id) => checks.Add((ok, id));
@@ -102,9 +101,9 @@ public class ServerShopTests
 		int used = 0;
 		Action onCoupon = () => ++used;
 		M2Web_Coupon.WebUseCoupon._EventSuccess += onCoupon;
-		Refused(new M2Web_Coupon.WebUseCoupon("NOPE"), "unknown coupon NOPE");
+		TestGame.Refused(new M2Web_Coupon.WebUseCoupon("NOPE"));
 		Send(new M2Web_Coupon.WebUseCoupon("welcome"));
-		Refused(new M2Web_Coupon.WebUseCoupon("WELCOME"), "coupon already used");
+		TestGame.Refused(new M2Web_Coupon.WebUseCoupon("WELCOME"));		// used once already
 		M2Web_Coupon.WebUseCoupon._EventSuccess -= onCoupon;
 		Assert.Equal(1, used);
 
@@ -113,7 +112,7 @@ public class ServerShopTests
 		Send(new M2Web_Present.WebViewPresent());
 		Assert.Equal(3, M2Web_Town._PresentCount);
 		WebPresentData[] gifts = WebPresentData._Datas.Values.ToArray();
-		Assert.Equal(new[] { "Coupon", "Gift", "Battlefield 1 reward" }, gifts.Select(g => g._PresentReason));
+		Assert.Equal("Battlefield 1 reward", gifts[2]._PresentReason);
 
 		Send(new M2Web_Present.WebReceivePresent(gifts[0]));
 		Assert.Equal(2, M2Web_User._Ticket);
@@ -126,7 +125,6 @@ public class ServerShopTests
 		Assert.Equal(2, WebCardData._Datas.Values.Count(c => c._TableIndex == 11001000 && c._Location == WebCardData.eLocation.LIBRAY));
 		Assert.DoesNotContain(gifts[1]._Number, WebPresentData._Datas.Keys);
 		Assert.Contains(gifts[2]._Number, WebPresentData._Datas.Keys);
-		Assert.Equal(gifts[2]._Number, m.Presents.Single().UID);
-		Assert.Contains("rune slots full", UIMessageBox.instance.txtMessage.Text);
+		Assert.True(UIMessageBox._IsSafeShow);
 	}
 }

@@ -75,4 +75,15 @@ static class TestGame
 		foreach (var r in reqs) M2Web.SendData(r);
 		Assert.True(EngineLoop.RunUntil(() => !M2Web._IsConnect, 600), reqs[reqs.Length - 1].URL());
 	}
+
+	/// <summary>Sends a request the server refuses: the game shows the refusal in its message box, and a tap closes it.</summary>
+	public static void Refused(M2Web.IWebData req)
+	{
+		Assert.False(UIMessageBox._IsSafeShow);
+		Send(req);
+		Assert.True(UIMessageBox._IsSafeShow, req.URL());
+		Assert.Null(EngineLoop.LastException);
+		Input.FeedTap();
+		EngineLoop.Frames(2);
+	}
 }
