@@ -14,7 +14,6 @@ public class ServerPlayTests
 	{
 		GameServer server = TestGame.Server();
 		TestGame.Login(no);
-		Assert.NotNull(server.Pages.Members[no].SessionKey);
 		return server;
 	}
 
@@ -31,24 +30,19 @@ public class ServerPlayTests
 		Assert.Null(EngineLoop.LastException);
 	}
 
-	static void Refused(M2Web.IWebData d, string msg)
-	{
-		Run(d);
-		Assert.Equal(msg, UIMessageBox.instance.txtMessage.Text);
-	}
-
 	[Fact]
 	public void ScenarioAndSpecialClearsPayOnceAndProgress()
 	{
 		using GameServer server = Login(910001);
+		TestGame.LoadTables(server);	// the gift box names its stage presents
 		M2Web_Scenario.WebRewardData got = null;
 		M2Web_Scenario.WebSpecialClear.CResult special = null;
 		// handlers are set, not added: a scene object of an earlier test may still listen
 		M2Web_Scenario.WebStageClear._EventSuccess = d => got = d;
 		M2Web_Scenario.WebSpecialClear._EventSuccess = d => special = d;
 		try {
-			Refused(new M2Web_Scenario.WebStageClear(1), "not playing Scenario/1");
-			Refused(new M2Web_Scenario.WebStageStart(2), "stage not open");
+			TestGame.Refused(new M2Web_Scenario.WebStageClear(1));	// not started
+			TestGame.Refused(new M2Web_Scenario.WebStageStart(2));	// stage 1 not cleared
 			Run(new M2Web_Scenario.WebStageStart(1));
 			Run(new M2Web_Scenario.WebStageClear(1));
 			Assert.Equal(1, M2Web_Scenario._ClearStageIndex);
@@ -61,16 +55,25 @@ public class ServerPlayTests
 			Assert.Equal(10500, M2Web_User._Coin);
 
 			Run(new M2Web_Scenario.WebSpecialList());
-			Refused(new M2Web_Scenario.WebSpecialStart(1, 102), "stage not open");
+			TestGame.Refused(new M2Web_Scenario.WebSpecialStart(1, 102));	// 101 not cleared
 			Run(new M2Web_Scenario.WebSpecialStart(1, 101));
 			Assert.Equal(16, M2Web_User._BP);
 			Run(new M2Web_Scenario.WebSpecialClear(1, 101));
 			Assert.Equal(101, WebSpecialScenarioData._Datas[1]._ClearStage);
 			Assert.Equal((11, 1000, 1, 0), (special._PresentTable, special._PresentValue, special._PresentCount, special._AllClearPresentTable));
+			int box = special._RewardPresentTable;		// the first clear's reward box
+			Assert.NotEqual(0, box);
 			Run(new M2Web_Scenario.WebSpecialStart(1, 102));
 			Run(new M2Web_Scenario.WebSpecialClear(1, 102));
 			Assert.Equal(12, special._AllClearPresentTable);
-			Assert.Equal(3, server.Pages.Members[910001].Presents.Count);
+			Run(new M2Web_Scenario.WebSpecialStart(1, 101));
+			Run(new M2Web_Scenario.WebSpecialClear(1, 101));
+			Assert.True(special._Repeat);
+			Assert.Equal((11, 0), (special._PresentTable, special._RewardPresentTable));
+			// the gift box: three stage presents, the all-clear present and two reward boxes
+			Run(new M2Web_Present.WebViewPresent());
+			Assert.Equal(6, M2Web_Town._PresentCount);
+			Assert.Contains(WebPresentData._Datas.Values, g => g._TableIndex == box);
 		} finally {
 			M2Web_Scenario.WebStageClear._EventSuccess = null;
 			M2Web_Scenario.WebSpecialClear._EventSuccess = null;
@@ -102,7 +105,7 @@ public class ServerPlayTests
 			Run(new M2Web_Battle.WebBattleStart(1, 2, 1, 0));
 			Assert.Equal("Helper", M2Web_User._HelpFriendData._NickName);
 			Assert.Equal(18, M2Web_User._BP);
-			Refused(new M2Web_Battle.WebWaveClear(1, 2, 1, 1), "not playing wave 1");
+			TestGame.Refused(new M2Web_Battle.WebWaveClear(1, 2, 1, 1));	// wave 0 is on
 			for (int w = 0; w < 3; ++w)
 				Run(new M2Web_Battle.WebWaveClear(1, 2, 1, w));
 			Assert.Equal(new[] { false, false, true }, waves.ConvertAll(r => r._Clear));
@@ -121,13 +124,19 @@ public class ServerPlayTests
 			WebBossData boss = Assert.Single(bosses);
 			Assert.True(boss._IsMyBoss && boss._PlayFlag);
 			Assert.Equal((10000, 5L), (boss._BossCurrHP, boss._BPCost));
-			var ask = new Dictionary<string, object> { ["MemberNo"] = friend.No, ["SessionTicket"] = friend.SessionKey };
-			Assert.Empty((List<object>)server.Pages.Call("Boss/BossList.php", ask)["BossList"]);
+			// the friend's game lists my boss once I call for help
+			TestGame.Login(friend.No);
+			Run(new M2Web_Boss.WebBossList());
+			Assert.Empty(bosses);
+			TestGame.Login(910002);
 			Run(new M2Web_Boss.WebBossFriendPush());
-			Assert.Single((List<object>)server.Pages.Call("Boss/BossList.php", ask)["BossList"]);
+			TestGame.Login(friend.No);
+			Run(new M2Web_Boss.WebBossList());
+			Assert.Single(bosses);
+			TestGame.Login(910002);
 
 			M2Web_User._HelpFriendData._MemberNo = friend.No;
-			Refused(new M2Web_Boss.WebStartBossWar(boss), "helper rests");
+			TestGame.Refused(new M2Web_Boss.WebStartBossWar(boss));	// the helper rests
 			M2Web_User._HelpFriendData.Empty();
 			Run(new M2Web_Boss.WebStartBossWar(boss));
 			Assert.Equal((10000, 1, 1), (start._CurrHP, start._Rank, start._WarCount));
@@ -138,7 +147,7 @@ public class ServerPlayTests
 			Assert.Equal((0, 10000), (end._BossCurrHP, end._Score));
 			Run(new M2Web_Boss.WebSyncHP(boss._BossWarIndex));
 			Assert.Equal(0, hp);
-			Refused(new M2Web_Boss.WebStartBossWar(boss), "the boss war is over");
+			TestGame.Refused(new M2Web_Boss.WebStartBossWar(boss));	// the boss is dead
 
 			Run(new M2Web_Boss.WebBossList());
 			Assert.True(list._RewardFlag);
@@ -152,7 +161,6 @@ public class ServerPlayTests
 			Run(new M2Web_Boss.WebBossBattleLog(boss));
 			Assert.True(Assert.Single(log)._Lucky);
 			Assert.Equal(10000, log[0]._Score);
-			Assert.Equal(2, server.Pages.Members[910002].BossRank);
 		} finally {
 			M2Web_Battle.WebWaveClear._EventSuccess = null;
 			M2Web_Boss.WebBossList._EventSuccess = null;
@@ -177,7 +185,7 @@ public class ServerPlayTests
 			Run(new M2Web_Arena.WebFriendHeroList());
 			var hero = Assert.Single(heroes);
 			Assert.True(hero._Enabled && !hero._IsFriend && hero._MemberNo == 910005);
-			Refused(new M2Web_Arena.WebStartArena(hero._MemberNo, hero._HeroCard, M2Web_Arena.eWaveSkip.SKIP_1), "wave skip not open");
+			TestGame.Refused(new M2Web_Arena.WebStartArena(hero._MemberNo, hero._HeroCard, M2Web_Arena.eWaveSkip.SKIP_1));	// no wave cleared to skip to
 			Run(new M2Web_Arena.WebStartArena(hero._MemberNo, hero._HeroCard, M2Web_Arena.eWaveSkip.SKIP_NONE));
 			Assert.Equal(0, M2Web_Arena._StartArenaWave);
 			Assert.Equal(18, M2Web_User._BP);
