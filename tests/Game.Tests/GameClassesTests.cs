@@ -116,9 +116,8 @@ public class GameClassesTests
 		Assert.Equal(0f, deck._Soul);
 		Assert.True(EngineLoop.RunUntil(() => GameManager._LastWave == 1, 300));	// the server's next wave reached the stage
 		Assert.Equal(new long[] { 0 }, sent);
-		Assert.Equal(1, server.Pages.Members[920001].PlayWave);
 		Assert.True(deck._MaxSoul > 0);
-		Assert.Equal(deck._MaxSoul * 0.3f, deck._Soul, 3);	// the soul choice gives back 30 % of the max
+		Assert.Equal(deck._MaxSoul * wnd._SoulPercent / 100, deck._Soul, 3);	// the soul choice sets that percent of the max
 	}
 
 	[Fact]

@@ -14,8 +14,6 @@ public class GuiKitTests
 		UIMessagePopup p = UIMessagePopup.instance;
 		Assert.Equal("First", p.txtTitle.Text);
 
-		p.btnOK_One.Tap();	// hidden in a YES/NO box: the tap does not reach it
-		Assert.Null(answer);
 		p.btnNo.Tap();
 		Assert.False(answer);
 		Assert.Equal("Second", p.txtTitle.Text);

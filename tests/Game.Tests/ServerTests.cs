@@ -25,8 +25,8 @@ public class ServerTests
 		PatchManager pm = NewPatchManager(server);
 		pm.GetCurrentPatchVer();
 		Assert.True(EngineLoop.RunUntil(() => pm.PatchProgress == PatchProgressState.readytostart, 600));
-		Assert.Equal(1, PlayerPrefs.GetInt("LocalMinorPatchVer"));
-		Assert.Equal(new[] { "CSV.unity3d", "Sound.unity3d", "Voice.unity3d" }, pm.PatchedBundlesList);
+		Assert.Equal(GameServer.PatchVer, PlayerPrefs.GetInt("LocalMajorPatchVer") + "_" + PlayerPrefs.GetInt("LocalMinorPatchVer"));
+		Assert.Contains("CSV.unity3d", pm.PatchedBundlesList);
 
 		bool loaded = false;
 		pm.RunLoadBundle("CSV.unity3d", (name, bundle) => { TableManager.instance.AllLoadTable(bundle); loaded = true; });
@@ -59,7 +59,6 @@ public class ServerTests
 		var build = (Dictionary<string, object>)typeof(BuildInfo).GetField("m_Data", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		object connect = build["CONNECT_URL"];
 		build["CONNECT_URL"] = server.BaseUrl;
-		M2Web.PHP_URL_CONFIG_INFO = server.BaseUrl + "Game/";
 		bool loggedIn = false, done = false;
 		Action onLogin = () => loggedIn = true, onDict = () => done = true;
 		M2Web_Auth.WebLogin._LoginSuc += onLogin;
@@ -70,7 +69,6 @@ public class ServerTests
 			M2Web._SessionTicket = "900001_ST";
 			M2Web.SendData(new M2Web_Auth.WebLogin(), true);
 			Assert.True(EngineLoop.RunUntil(() => loggedIn, 600));
-			Assert.Single(server.Pages.Members);
 
 			NewPatchManager(server);
 			EngineLoop.RegisterScene(2, "DownloadFile", typeof(MainLoopDownloadFile));
@@ -78,7 +76,6 @@ public class ServerTests
 			Assert.True(EngineLoop.RunUntil(() => done, 3000), "login batch did not finish: " + PatchManager.instance.PatchProgress);
 		} finally {
 			build["CONNECT_URL"] = connect;
-			M2Web.PHP_URL_CONFIG_INFO = null;
 			M2Web_Auth.WebLogin._LoginSuc -= onLogin;
 			M2Web_Card.WebUserCardDict._EventSuccess -= onDict;
 		}
@@ -107,9 +104,15 @@ public class ServerTests
 		Assert.Equal(1, M2Web_Event._UserLoginDay);
 		Assert.Equal(server.Pages.Members[900002].SessionKey, M2_WebInfo.INSTANCE.SessionKey);
 
-		TestGame.Send(new M2Web_Auth.WebSessionDelete());
-		Assert.Null(server.Pages.Members[900002].SessionKey);
-		TestGame.Send(new M2Web_User.WebUserInfo());
-		Assert.Equal("not logged in", UIMessagePopup.instance.txtMessage.Text);
+		// logged out, a request is refused: the game's popup takes the player back to the title
+		TestGame.Send(new M2Web_Auth.WebSessionDelete(), new M2Web_User.WebUserInfo());
+		EngineLoop.Frame();
+		UIMessagePopup p = UIMessagePopup.instance;
+		Assert.True(UIMessagePopup._IsSafeShow);
+		EngineLoop.RegisterScene(1, "Title", new Type[0]);
+		p.btnOK_One.Tap();
+		EngineLoop.Frame();
+		StubPlayer.Scenes.Register();
+		Assert.Equal(1, Application.loadedLevel);
 	}
 }

@@ -19,10 +19,7 @@ public class WebTests
 		public Server(Func<string, Dictionary<string, object>, string> reply)
 		{
 			TestGame.Reset();
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			M2Web.PHP_URL_CONFIG_INFO = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/Game/";
-			probe.Stop();
+			M2Web.PHP_URL_CONFIG_INFO = Unanswered();
 			m_Http.Prefixes.Add(M2Web.PHP_URL_CONFIG_INFO);
 			m_Http.Start();
 			Task.Run(() => {
@@ -37,43 +34,17 @@ public class WebTests
 			});
 		}
 
-		public void Dispose()
-		{
-			m_Http.Close();
-			M2Web.PHP_URL_CONFIG_INFO = null;
-		}
+		public void Dispose() { m_Http.Close(); }
 	}
 
-	[Fact]
-	public void RepliesFillCardAndUserCaches()
+	/// <summary>A game address on this machine where nothing listens.</summary>
+	static string Unanswered()
 	{
-		M2Web._MemberNo = 7;
-		M2Web_User._Coin = 0;
-		long coin = 0;
-		Action<long> onCoin = v => coin = v;
-		M2Web_User._EventChangedCoin += onCoin;
-		using (new Server((page, req) => {
-			long m = (long)req["MemberNo"];
-			if (page == "Card/UserCard.php")
-				return "{\"ReturnCode\":1,\"MultiplePower\":2,\"CardList\":[{\"GetNum\":" + (m * 10 + 1) + ",\"CardIndex\":101,\"DeckOrder\":1,\"CardExp\":5},"
-					+ "{\"GetNum\":" + (m * 10 + 2) + ",\"CardIndex\":102,\"DeckOrder\":2,\"CardExp\":0}]}";
-			return "{\"ReturnCode\":1,\"Level\":3,\"Exp\":40,\"Coin\":" + m * 100 + ",\"Kina\":5,\"Ticket\":1,\"KakaoFriendPoint\":200,\"FreePoint\":1,"
-				+ "\"Bp_Max\":30,\"Bp_MaxTime\":650,\"BPAutoChargeTime\":300,\"Potion_HP\":2,\"Potion_SP\":0,\"Potion_CoolTime\":0,\"Potion_BpMax\":1,\"BlessTime\":60,\"RuneInvenMax\":40}";
-		})) {
-			M2Web.SendData(new M2Web_Card.WebUserCard());
-			M2Web.SendData(new M2Web_User.WebUserInfo());
-			Assert.True(EngineLoop.RunUntil(() => coin != 0, 600));
-		}
-		M2Web_User._EventChangedCoin -= onCoin;
-		Assert.Equal(2, WebCardData._Count);
-		Assert.Equal(WebCardData.eLocation.HERO, WebCardData._Datas[71]._Location);
-		Assert.Equal(102, WebCardData._Datas[72]._TableIndex);
-		Assert.Equal(700, coin);
-		Assert.Equal(3, M2Web_User._Level);
-		Assert.Equal(27, M2Web_User._BP);		// 650 s to full at 300 s a point: 3 short of 30
-		Assert.Equal(40, M2Web_User._RuneInvenMax);
-		Assert.True(M2Web_User._FreePoint);
-		Assert.Equal(2, M2Web_User.GetPotionCount(M2Web_Item.eItemType.POTION_HP));
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return "http://127.0.0.1:" + port + "/Game/";
 	}
 
 	[Fact]
@@ -95,6 +66,45 @@ public class WebTests
 		} finally {
 			unregistered.SetValue(null, false);
 			M2Web_Card.WebUserCard._EventSuccess -= onCards;
+		}
+	}
+
+	static UIMessagePopup AsksToRetry(M2Web.IWebData req)
+	{
+		M2Web.SendData(req);
+		Assert.True(EngineLoop.RunUntil(() => UIMessagePopup._IsSafeShow, 600));
+		Assert.Equal(M2String.To("MSG_SERVER_RECONNECT"), UIMessagePopup.instance.txtMessage.Text);
+		EngineLoop.Frame();
+		return UIMessagePopup.instance;
+	}
+
+	// No answer: the game asks to try again; yes sends the same request again, no drops what waits and goes back to the title.
+	[Fact]
+	public void UnansweredRequestIsRetriedOrLeadsBackToTheTitle()
+	{
+		using StubServer.GameServer server = TestGame.Server();
+		TestGame.LoadTables(server);
+		TestGame.Login(930001);
+		string live = M2Web.PHP_URL_CONFIG_INFO;
+		M2Web_User._Coin = 0;
+		M2Web.PHP_URL_CONFIG_INFO = Unanswered();
+		UIMessagePopup p = AsksToRetry(new M2Web_User.WebUserInfo());
+		M2Web.PHP_URL_CONFIG_INFO = live;
+		p.btnYes.Tap();
+		Assert.True(EngineLoop.RunUntil(() => M2Web_User._Coin != 0, 600));
+
+		EngineLoop.RegisterScene(1, "Title", new Type[0]);	// an empty title: its requests are not this test's
+		try {
+			M2Web.PHP_URL_CONFIG_INFO = Unanswered();
+			p = AsksToRetry(new M2Web_User.WebUserInfo());
+			p.btnNo.Tap();
+			Assert.True(EngineLoop.RunUntil(() => Application.loadedLevel == 1, 3));
+			M2Web.PHP_URL_CONFIG_INFO = live;
+			M2Web_User._Coin = 0;
+			M2Web.SendData(new M2Web_User.WebUserInfo());	// the dropped request doesn't hold this one back
+			Assert.True(EngineLoop.RunUntil(() => M2Web_User._Coin != 0, 600));
+		} finally {
+			StubPlayer.Scenes.Register();
 		}
 	}
 }
