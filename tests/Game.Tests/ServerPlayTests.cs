@@ -65,7 +65,7 @@ public class ServerPlayTests
 			Assert.NotEqual(0, box);
 			Run(new M2Web_Scenario.WebSpecialStart(1, 102));
 			Run(new M2Web_Scenario.WebSpecialClear(1, 102));
-			Assert.Equal(12, special._AllClearPresentTable);
+			Assert.Equal(TableManager._SPECIAL_SCENARIO_GROUP.GetRow(1).m_AllClearPresentTable, special._AllClearPresentTable);
 			Run(new M2Web_Scenario.WebSpecialStart(1, 101));
 			Run(new M2Web_Scenario.WebSpecialClear(1, 101));
 			Assert.True(special._Repeat);
