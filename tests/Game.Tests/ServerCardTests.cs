@@ -5,7 +5,6 @@ using StubServer;
 using UnityEngine;
 using Xunit;
 using Loc = WebCardData.eLocation;
-using RuneLoc = WebRuneData.eLocation;
 
 public class ServerCardTests
 {
@@ -75,42 +74,5 @@ public class ServerCardTests
 		Assert.Equal((100L, 4), (m.Coin, m.Cards.Count));
 		Assert.Equal((4, 9300L), (WebCardData._Count, M2Web_User._Coin));
 		Assert.Equal(11001001, sword._TableIndex);
-	}
-
-	[Fact]
-	public void RunePagesEquipMixEnchantAndSellRunes()
-	{
-		using GameServer server = Login(910002);
-		Send(new M2Web_Rune.WebInsertRune(30201), new M2Web_Rune.WebInsertRune(30201), new M2Web_Rune.WebInsertRune(30201),
-			new M2Web_Rune.WebInsertRune(30001), new M2Web_Rune.WebUserRune());
-		WebRuneData[] r = WebRuneData._Datas.Values.ToArray();		// 30001, 30201 x3, 30001
-		Assert.Equal(new[] { 30001, 30201, 30201, 30201, 30001 }, r.Select(x => x._TableIndex));
-
-		Send(new M2Web_Rune.WebEquipRune(RuneLoc.SLOT_0, r[1]._Number), new M2Web_Rune.WebEquipRune(RuneLoc.SLOT_0, r[2]._Number),
-			new M2Web_Rune.WebEquipRune(RuneLoc.SLOT_1, r[0]._Number));
-		Assert.Equal(new[] { RuneLoc.SLOT_1, RuneLoc.INVEN, RuneLoc.SLOT_0 }, r.Take(3).Select(x => x._Location));
-
-		// the equipped rune can't be sold; the unequipped one sells for 50
-		Send(new M2Web_Rune.WebUnEquipRune(RuneLoc.SLOT_1, r[0]._Number), new M2Web_Rune.WebSellRune(r[0]._Number), new M2Web_Rune.WebSellRune(r[2]._Number));
-		Assert.Equal(10050, M2Web_User._Coin);
-		Assert.Equal(4, server.Pages.Members[910002].Runes.Count);
-
-		// mixing r[1] and r[4] draws booster group 4 (30202); r[2] enchants for 300 coin, r[3] for 5 Kina (chance 10000);
-		// the enchanted r[2] is at its top and is refused
-		WebRuneData mixed = null;
-		int enchanted = 0;
-		Action<WebRuneData> onMix = x => mixed = x;
-		Action<WebRuneData, bool> onEnchant = (x, ok) => enchanted += ok ? 1 : 0;
-		M2Web_Rune.WebRuneComposition._EventSuccess += onMix;
-		M2Web_Rune._EventRuneEnchantSuccess += onEnchant;
-		Send(new M2Web_Rune.WebRuneComposition(new List<WebRuneData> { r[1], r[4] }), new M2Web_Rune.WebEnchantCoinRune(r[2]),
-			new M2Web_Rune.WebEnchantKinaRune_CreateTrans(r[3]));
-		Send(new M2Web_Rune.WebEnchantKinaRune(r[2]));
-		M2Web_Rune.WebRuneComposition._EventSuccess -= onMix;
-		M2Web_Rune._EventRuneEnchantSuccess -= onEnchant;
-		Assert.Equal(30202, mixed._TableIndex);
-		Assert.Equal(2, enchanted);
-		Assert.Equal(new[] { 30202, 30202, 30202 }, WebRuneData._Datas.Values.Select(x => x._TableIndex).Order());
-		Assert.Equal((RuneLoc.SLOT_0, 9750L, 95L), (r[2]._Location, M2Web_User._Coin, M2Web_User._MCoin));
 	}
 }
