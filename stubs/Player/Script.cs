@@ -166,7 +166,9 @@ namespace StubPlayer
 			string s = o is UIScrollList l ? l.Count + " items " : "";
 			if (o.GetType().GetProperty("Text", typeof(string)) is PropertyInfo text) s += "\"" + text.GetValue(o) + "\" ";
 			bool hidden = o.GetType().GetMethod("IsHidden", Type.EmptyTypes)?.Invoke(o, null) as bool? ?? false;
-			s += "(" + (Owner(o, "").activeInHierarchy && !hidden ? "up" : "not up");
+			GameObject go = Owner(o, "");
+			if (go.GetComponent(typeof(Renderer)) is Renderer r && !r.enabled) hidden = true;	// a text hidden by its renderer
+			s += "(" + (go.activeInHierarchy && !hidden ? "up" : "not up");
 			if (o is AutoSpriteControlBase c) s += c.controlIsEnabled ? ", enabled" : ", disabled";
 			return s + ")";
 		}
