@@ -2,6 +2,7 @@
 // holds where the code that reads it implies more than rule (1)'s blank: an array's entries, the item a list's
 // prefab carries. Only what a scene or prefab would hold, never a value the game computes.
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace StubPlayer
@@ -65,6 +66,13 @@ namespace StubPlayer
 			Array(typeof(DirectionCardEnchant), "txtPrev", 5);	// SetText's rows 0..4
 			Array(typeof(DirectionCardEnchant), "txtNext", 5);
 			Array(typeof(DirectionCardEnchant), "spriteArrow", 5);	// one per row
+			EngineLoop.RegisterField(typeof(UIPopupSort), "scrList", c => {	// the sort wheel: one labelled item per sort key (UICardList's nine orders)
+				var wheel = (UIScrollList)EngineLoop.Blank(c, typeof(UIScrollList), "scrList");
+				wheel.itemSpacing = 40f;	// items further apart than the 10 units the popup's pick allows
+				wheel.sceneItems = ((UIListItem[])EngineLoop.Blanks(wheel, typeof(UIListItem), "sort", 9))
+					.Select(i => { EngineLoop.Blank(i, typeof(UIDynamicText), "label"); return i.gameObject; }).ToArray();
+				return wheel;
+			});
 			#endregion
 
 			#region rune

@@ -25,7 +25,7 @@ namespace StubPlayer
 			while (!EngineLoop.QuitRequested && (line = reader.ReadLine()) != null) Do(line);
 		}
 
-		/// <summary>One line: tap/press/release PATH, tap (the screen), drag PATH PATH, key NAME, wait N, show PATH.</summary>
+		/// <summary>One line: tap/press/release PATH, tap (the screen), drag PATH PATH, scroll PATH N, key NAME, wait N, show PATH.</summary>
 		public static void Do(string line)
 		{
 			line = line.Trim();
@@ -39,6 +39,13 @@ namespace StubPlayer
 				case "press/1": Control(w[1]).Press(); Settle(); break;
 				case "release/1": Control(w[1]).Release(); Settle(); break;
 				case "drag/2": Control(w[1]).Drag(Owner(Resolve(w[2]), w[2])); Settle(); break;
+				case "scroll/2":
+					int item;
+					UIScrollList list = Resolve(w[1]) as UIScrollList ?? throw new ScriptException(w[1] + " is no scroll list");
+					if (!int.TryParse(w[2], out item)) throw new ScriptException("'" + w[2] + "' is no item number");
+					list.ScrollToItem(item, 0f);
+					Settle();
+					break;
 				case "key/1":
 					KeyCode key;
 					if (!Enum.TryParse(w[1], out key)) throw new ScriptException("no key '" + w[1] + "'");
@@ -51,7 +58,7 @@ namespace StubPlayer
 					for (; n > 0 && !EngineLoop.QuitRequested; n--) Program.Step();
 					break;
 				case "show/1": Console.WriteLine("[show] " + w[1] + " = " + Show(Resolve(w[1]))); break;
-				default: throw new ScriptException("no such command (tap [PATH], press PATH, release PATH, drag PATH PATH, key NAME, wait N, show PATH)");
+				default: throw new ScriptException("no such command (tap [PATH], press PATH, release PATH, drag PATH PATH, scroll PATH N, key NAME, wait N, show PATH)");
 				}
 			}
 			catch (ScriptException e) { Console.WriteLine("[script] " + e.Message); }

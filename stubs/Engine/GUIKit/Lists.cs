@@ -1,5 +1,6 @@
 // Stand-in for the sprite GUI kit (EZ GUI / SpriteManager 2): the scroll list and its item container; the
-// list holds its items in order and keeps a 0..1 scroll position. No layout or rendering.
+// list holds its items in order (its scene items first, as the kit takes them at Start), keeps a 0..1 scroll position
+// and lays the items out top to bottom, itemSpacing apart, the item scrolled to at its origin. No rendering.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,7 +26,7 @@ public class UIScrollList : MonoBehaviour
 	float m_Pos;
 
 	public int Count { get { return m_Items.Count; } }
-	public float ScrollPosition { get { return m_Pos; } set { m_Pos = Mathf.Clamp01(value); } }
+	public float ScrollPosition { get { return m_Pos; } set { m_Pos = Mathf.Clamp01(value); RepositionItems(); } }
 	// Length of the (vertical) content beyond the viewable area: item heights where an item is a sprite, plus spacing.
 	public float UnviewableArea {
 		get {
@@ -36,6 +37,12 @@ public class UIScrollList : MonoBehaviour
 			}
 			return Mathf.Max(0f, len - viewableArea.y);
 		}
+	}
+
+	void Start()
+	{
+		foreach (GameObject g in sceneItems)
+			if (g != null && g.GetComponent(typeof(IUIListObject)) is IUIListObject item) AddItem(item);
 	}
 
 	public IUIListObject CreateItem(GameObject prefab) { return CreateItem(prefab, Count); }
@@ -66,6 +73,9 @@ public class UIScrollList : MonoBehaviour
 	public void ClearList(bool destroy) { while (Count > 0) RemoveItem(Count - 1, destroy); }
 	public void ScrollToItem(int index, float scrollTime) { ScrollPosition = Count > 1 ? index / (float)(Count - 1) : 0f; }
 	public void UpdateCamera() { }
-	public void RepositionItems() { }
+	public void RepositionItems()
+	{
+		for (int i = 0; i < Count; i++) m_Items[i].transform.localPosition = new Vector3(0f, (m_Pos * (Count - 1) - i) * itemSpacing, 0f);
+	}
 	public void PointerReleased() { }
 }
