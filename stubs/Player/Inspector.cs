@@ -76,8 +76,8 @@ namespace StubPlayer
 			#endregion
 
 			#region shop
-			Array(typeof(ScreenBoosterShop), "btnStageGroup", 1);	// one per stage booster (BillingTable's Kina CardBooster of count 1)
-			Array(typeof(ScreenBoosterShop), "imgLogo", 1);
+			Array(typeof(ScreenBoosterShop), "btnStageGroup", 2);	// one per stage booster (BillingTable's Kina CardBooster of count 1)
+			Array(typeof(ScreenBoosterShop), "imgLogo", 2);
 			#endregion
 
 			#region scenario and battle lists

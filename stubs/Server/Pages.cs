@@ -99,13 +99,18 @@ public sealed partial class Pages
 	#endregion
 
 	#region Town
+	/// <summary>The special booster's sale (BillingTable's SpecialBooster rows): on from today for a week.</summary>
+	public (DateTime Start, DateTime End, string Comment) SpecialBooster = (DateTime.Today, DateTime.Today.AddDays(7), "Special booster: this week only");
+
 	void Town()
 	{
 		Map["Card/UserCard.php"] = (m, r) => new() {
 			["CardList"] = m.Cards.Select(c => (object)c.Json()).ToList(), ["MultiplePower"] = 1, ["MultipleCardList"] = new List<object>(),
 		};
 		Map["Card/UserCardDict.php"] = (m, r) => new() { ["CardDict"] = m.CardDict.Order().Select(i => (object)i).ToList() };
-		Map["Card/SpecialBoosterOnOff.php"] = (m, r) => new() { ["StartTime"] = "", ["EndTime"] = "", ["Comment"] = "" };
+		Map["Card/SpecialBoosterOnOff.php"] = (m, r) => new() {
+			["StartTime"] = SpecialBooster.Start.ToString("s"), ["EndTime"] = SpecialBooster.End.ToString("s"), ["Comment"] = SpecialBooster.Comment,
+		};
 		Map["Scenario/StageProgress.php"] = (m, r) => new() { ["StageIndex"] = m.StageIndex };
 		Map["Scenario/SpecialList.php"] = (m, r) => new() { ["OpenScenario"] = T.Rows("SpecialScenarioGroupTable").Select(g => (object)Special(m, g)).ToList() };
 		Map["Scenario/ClearBoosterList.php"] = (m, r) => new() {
@@ -119,7 +124,7 @@ public sealed partial class Pages
 		Map["Rune/UserRune.php"] = (m, r) => new() { ["Result"] = m.Runes.Select(x => (object)x.Json()).ToList() };
 		Map["Town/TownNotifyInfo.php"] = (m, r) => {
 			var reply = new Dictionary<string, object> {
-				["BossWarning"] = 0, ["BossWarning_Rare"] = 0, ["SpecialBoosterOnOff"] = 0,
+				["BossWarning"] = 0, ["BossWarning_Rare"] = 0, ["SpecialBoosterOnOff"] = SpecialBooster.Start <= DateTime.Now && DateTime.Now < SpecialBooster.End ? 1 : 0,
 				["FriendRequestCount"] = m.Friends.Values.Count(s => s == "Q"), ["PresentCount"] = m.Presents.Count, ["CardExpMul"] = CardExpMul.ToString(System.Globalization.CultureInfo.InvariantCulture),
 				["Bp_Max"] = m.BpMax, ["Bp_MaxTime"] = m.BpMaxTime, ["BPAutoChargeTime"] = Member.BpChargeSec, ["NewNotice"] = Notices.Any(n => !m.ReadNotices.Contains(n.No)) ? 1 : 0, ["WeekNotice"] = "",
 			};
