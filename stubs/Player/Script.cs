@@ -25,7 +25,7 @@ namespace StubPlayer
 			while (!EngineLoop.QuitRequested && (line = reader.ReadLine()) != null) Do(line);
 		}
 
-		/// <summary>One line: tap/press/release PATH, tap (the screen), drag PATH PATH, key NAME, wait N, show PATH.</summary>
+		/// <summary>One line: tap/press/release PATH, tap (the screen), drag PATH PATH, type PATH TEXT, key NAME, wait N, show PATH.</summary>
 		public static void Do(string line)
 		{
 			line = line.Trim();
@@ -33,12 +33,13 @@ namespace StubPlayer
 			Console.WriteLine("> " + line);
 			string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			try {
-				switch (w[0] + "/" + (w.Length - 1)) {
+				switch (w[0] == "type" && w.Length > 1 ? "type/n" : w[0] + "/" + (w.Length - 1)) {
 				case "tap/0": Input.FeedTap(); Settle(); break;
 				case "tap/1": Control(w[1]).Tap(); Settle(); break;
 				case "press/1": Control(w[1]).Press(); Settle(); break;
 				case "release/1": Control(w[1]).Release(); Settle(); break;
 				case "drag/2": Control(w[1]).Drag(Owner(Resolve(w[2]), w[2])); Settle(); break;
+				case "type/n": Control(w[1]).Text = string.Join(" ", w.Skip(2)); Settle(); break;
 				case "key/1":
 					KeyCode key;
 					if (!Enum.TryParse(w[1], out key)) throw new ScriptException("no key '" + w[1] + "'");
@@ -51,7 +52,7 @@ namespace StubPlayer
 					for (; n > 0 && !EngineLoop.QuitRequested; n--) Program.Step();
 					break;
 				case "show/1": Console.WriteLine("[show] " + w[1] + " = " + Show(Resolve(w[1]))); break;
-				default: throw new ScriptException("no such command (tap [PATH], press PATH, release PATH, drag PATH PATH, key NAME, wait N, show PATH)");
+				default: throw new ScriptException("no such command (tap [PATH], press PATH, release PATH, drag PATH PATH, type PATH TEXT, key NAME, wait N, show PATH)");
 				}
 			}
 			catch (ScriptException e) { Console.WriteLine("[script] " + e.Message); }
