@@ -64,13 +64,13 @@ public class UIPopupPurchase : MonoBehaviour
     }
 
     /// <summary>
-    /// False when no instance exists yet, so callers never force the prefab to load just to ask.
+    /// True when no instance exists yet (nothing is shown), so callers never force the prefab to load just to ask.
     /// </summary>
     public static bool _IsHidden
     {
         get
         {
-            if (!s_this) return false;
+            if (!s_this) return true;
             return !s_this.gameObject.activeInHierarchy;
         }
     }
