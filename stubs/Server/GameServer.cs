@@ -32,6 +32,7 @@ public sealed class GameServer : IDisposable
 		DataDir = dataDir;
 		Tables = new Tables(Path.Combine(dataDir, "CSV"));
 		Pages = new Pages(Tables);
+		Pages.LoadNotices(Path.Combine(dataDir, "Notice.json"));
 	}
 
 	public static string FindDataDir(string from)

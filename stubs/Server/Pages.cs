@@ -80,7 +80,8 @@ public sealed partial class Pages
 			m.KeyResponse = NewKey();
 			m.LastLogin = DateTime.Now;
 			var reply = Session(m);
-			reply["NoticeImage"] = "";
+			reply["NoticeImage"] = NoticeImage;
+			if (Flash != null) reply["Notice"] = new Dictionary<string, object> { ["Contents"] = Flash.Contents, ["Delay"] = Flash.Delay, ["Count"] = Flash.Count };
 			return reply;
 		};
 		Map["Auth/SessionExt.php"] = (m, r) => Session(m);
@@ -121,7 +122,7 @@ public sealed partial class Pages
 			var reply = new Dictionary<string, object> {
 				["BossWarning"] = 0, ["BossWarning_Rare"] = 0, ["SpecialBoosterOnOff"] = 0,
 				["FriendRequestCount"] = m.Friends.Values.Count(s => s == "Q"), ["PresentCount"] = m.Presents.Count, ["CardExpMul"] = CardExpMul.ToString(System.Globalization.CultureInfo.InvariantCulture),
-				["Bp_Max"] = m.BpMax, ["Bp_MaxTime"] = m.BpMaxTime, ["BPAutoChargeTime"] = Member.BpChargeSec, ["NewNotice"] = Notices.Any(n => !m.ReadNotices.Contains(n.No)) ? 1 : 0, ["WeekNotice"] = "",
+				["Bp_Max"] = m.BpMax, ["Bp_MaxTime"] = m.BpMaxTime, ["BPAutoChargeTime"] = Member.BpChargeSec, ["NewNotice"] = Notices.Any(n => !m.ReadNotices.Contains(n.No)) ? 1 : 0, ["WeekNotice"] = WeekNotice,
 			};
 			for (int i = 0; i < 5; ++i) reply["TownBannerURL" + i] = "";
 			return reply;

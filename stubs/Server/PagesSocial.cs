@@ -15,8 +15,22 @@ public sealed partial class Pages
 	public const int NoSuchMember = 40001, FriendStateWrong = 40002, FriendFull = 40003, NoSuchNotice = 40004;
 	const int PageSize = 10, MaxFriend = 30, MaxRanking = 100;
 	public sealed record Notice(int No, string Title, DateTime RegDate, string Memo);
+	public sealed record LoginNotice(string Contents, int Delay, int Count);
 	/// <summary>The notice board, newest last; the operator adds notices.</summary>
 	public readonly List<Notice> Notices = new();
+	/// <summary>The operator's other notices: the town's rolling line, the image shown after login, a line played at login (null: none).</summary>
+	public string WeekNotice = "", NoticeImage = "";
+	public LoginNotice Flash;
+	sealed record NoticeFile(List<Notice> Board, string Week, string Image, LoginNotice Login);
+
+	/// <summary>The operator's notices from a JSON file (NoticeFile's shape), when there is one.</summary>
+	public void LoadNotices(string file)
+	{
+		if (!File.Exists(file)) return;
+		var f = System.Text.Json.JsonSerializer.Deserialize<NoticeFile>(File.ReadAllText(file));
+		Notices.AddRange(f.Board ?? new());
+		(WeekNotice, NoticeImage, Flash) = (f.Week ?? "", f.Image ?? "", f.Login);
+	}
 	/// <summary>The server's medal rewards: PresentTable rows given at a medal count, and by rank range (End 0 = open).</summary>
 	public static readonly (int Medal, int Present, int Count)[] MedalRewards = { (10, 11, 1), (30, 12, 1), (50, 13, 1) };
 	public static readonly (int Start, int End, int Present, int Count)[] RankRewards = { (1, 1, 12, 5), (2, 10, 12, 2), (11, 0, 11, 1) };
@@ -24,9 +38,11 @@ public sealed partial class Pages
 	partial void SocialPages()
 	{
 		Map["Social/SearchFriend.php"] = (m, r) => {
+			// the field takes a nickname or a member number (the one My info shows)
 			string nick = S(r, "NickName");
-			return Paged(r, Members.Values.Where(o => o != m && nick.Length > 0 && o.NickName.Contains(nick, StringComparison.OrdinalIgnoreCase)).OrderBy(o => o.NickName),
-				o => m.Friends.GetValueOrDefault(o.No) is "A" or "R" ? m.Friends[o.No] : "N");
+			var found = Members.Values.Where(o => o != m && nick.Length > 0 && (o.NickName.Contains(nick, StringComparison.OrdinalIgnoreCase) || o.No.ToString() == nick)).OrderBy(o => o.NickName);
+			if (!found.Any()) throw new PageError(NoSuchMember, "No player found: " + nick);
+			return Paged(r, found, o => m.Friends.GetValueOrDefault(o.No) is "A" or "R" ? m.Friends[o.No] : "N");
 		};
 		Map["Social/FriendList_Request.php"] = (m, r) => Paged(r, Related(m, "R"), o => "R");
 		Map["Social/FriendList_Reply.php"] = (m, r) => Paged(r, Related(m, "Q"), o => "N");
