@@ -27,6 +27,16 @@ namespace StubPlayer
 			EngineLoop.RegisterField(owner, field, c => EngineLoop.Prefab(field, components));
 		}
 
+		/// <summary>owner.field, a scroll list, holds n blank items placed in the scene (its sceneItems).</summary>
+		static void SceneItems(Type owner, string field, int n)
+		{
+			EngineLoop.RegisterField(owner, field, c => {
+				var list = (UIScrollList)EngineLoop.Blank(c, typeof(UIScrollList), field);
+				list.sceneItems = (GameObject[])EngineLoop.Blanks(list, typeof(GameObject), "item", n);
+				return list;
+			});
+		}
+
 		public static void Register()
 		{
 			#region town, menu and popups
@@ -45,6 +55,7 @@ namespace StubPlayer
 			Prefab(typeof(UIPopupFAQ), "prefabTitle", typeof(UIFAQItem));
 			Prefab(typeof(UIPopupNotice), "prefabTitle", typeof(UINoticeItem));
 			Prefab(typeof(UITownMain), "prefabBannerItem", typeof(UIBannerItem));
+			SceneItems(typeof(UITownMain), "scrRollingNotice", 3);	// SetRollingText sizes the second to the text; more than two roll
 			Prefab(typeof(UIPopupBattleLog), "prefabBattleLogItem", typeof(UIBattleLogItem));
 			Prefab(typeof(UIPopupRanking), "prefabRankingItem", typeof(UIRankingItem));
 			Prefab(typeof(UIPopupBoss), "prefabBossItem", typeof(UIBossListItem));

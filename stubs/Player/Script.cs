@@ -25,7 +25,7 @@ namespace StubPlayer
 			while (!EngineLoop.QuitRequested && (line = reader.ReadLine()) != null) Do(line);
 		}
 
-		/// <summary>One line: tap/press/release PATH, tap (the screen), drag PATH PATH, key NAME, wait N, show PATH.</summary>
+		/// <summary>One line: tap/press/release PATH, tap (the screen), drag PATH PATH, key NAME, type TEXT, wait N, show PATH.</summary>
 		public static void Do(string line)
 		{
 			line = line.Trim();
@@ -45,13 +45,17 @@ namespace StubPlayer
 					Input.FeedKey(key);
 					Settle();
 					break;
+				case "type/1":
+					if (!TouchScreenKeyboard.FeedText(w[1])) throw new ScriptException("no keyboard is open");
+					Settle();
+					break;
 				case "wait/1":
 					int n;
 					if (!int.TryParse(w[1], out n)) throw new ScriptException("'" + w[1] + "' is no frame count");
 					for (; n > 0 && !EngineLoop.QuitRequested; n--) Program.Step();
 					break;
 				case "show/1": Console.WriteLine("[show] " + w[1] + " = " + Show(Resolve(w[1]))); break;
-				default: throw new ScriptException("no such command (tap [PATH], press PATH, release PATH, drag PATH PATH, key NAME, wait N, show PATH)");
+				default: throw new ScriptException("no such command (tap [PATH], press PATH, release PATH, drag PATH PATH, key NAME, type TEXT, wait N, show PATH)");
 				}
 			}
 			catch (ScriptException e) { Console.WriteLine("[script] " + e.Message); }

@@ -46,7 +46,10 @@ namespace UnityEngine
 	{
 		public string text;
 		public bool active;
-		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text, active = true }; }
+		static TouchScreenKeyboard s_Open;
+		public static TouchScreenKeyboard Open(string text) { return s_Open = new TouchScreenKeyboard { text = text, active = true }; }
+		/// <summary>Stand-in feed: the user types text on the keyboard that is open, in place of its text; false when none is.</summary>
+		public static bool FeedText(string text) { if (s_Open == null || !s_Open.active) return false; s_Open.text = text; return true; }
 	}
 
 	public enum TextAnchor { UpperLeft, MiddleLeft }
