@@ -10,14 +10,21 @@ namespace StubPlayer
 		static T Add<T>() where T : Component { return new GameObject(typeof(T).Name).AddComponent<T>(); }
 		static void Add(params Type[] types) { foreach (Type t in types) new GameObject(t.Name).AddComponent(t); }
 
-		// What every battle scene holds besides its MainLoop: camera, decks, HUD, controls, the end animation.
-		static void Battle(params Type[] more)
+		// What every battle scene holds besides its MainLoop: camera, decks, the HUD (JOBS.md §3 B: top bar and its pause
+		// window, hero frame, hand, soul, potions, helper, minimap, wave bar), controls, the end animation; its Hud comes back.
+		static Hud Battle(params Type[] more)
 		{
-			Add(typeof(Camera), typeof(DeckPlayer), typeof(DeckAI), typeof(Hud), typeof(UIPlayerDeck), typeof(UITargetZone), typeof(UIControllButtonLeft),
-				typeof(UIControllButtonRight), typeof(UIControllButtonStop), typeof(UIControllButtonSkill), typeof(GameEndAnimation));
+			// the camera looks at the field from behind (turned 180° about y): the player's side, +x, is on the screen's left
+			Add<Camera>().transform.localRotation = new Quaternion(0f, 1f, 0f, 0f);
+			Add(typeof(DeckPlayer), typeof(DeckAI), typeof(UITopBar), typeof(UIWindowPause), typeof(UICharacterFrame), typeof(UIPlayerDeck),
+				typeof(UISoul), typeof(UISC), typeof(UIPotion), typeof(UIFriendHelp), typeof(UIMinimap), typeof(UIWaveBar), typeof(UIAccountBuff), typeof(UITargetZone),
+				typeof(UIControllButtonLeft), typeof(UIControllButtonRight), typeof(UIControllButtonStop), typeof(UIControllButtonSkill), typeof(GameEndAnimation));
 			Add<UISummonZone>().gameObject.AddComponent<UIButton>();	// the zone's frame
 			Add(more);
+			return Add<Hud>();
 		}
+		// the stage's message box: its text and, on the same object, its frame
+		static UITextBox TextBox() { UITextBox box = Add<UITextBox>(); box.gameObject.AddComponent<UIButton>(); return box; }
 
 		public static void Register()
 		{
@@ -31,22 +38,41 @@ namespace StubPlayer
 			EngineLoop.RegisterPrefab("Prefabs/Tutorial/TutorialPoint", typeof(UITutorialPoint));
 			EngineLoop.RegisterPrefab("Prefabs/UI/Main/UIHeroIcon", typeof(UIHeroIcon), typeof(SimpleSprite));
 			Inspector.Register();
+			Assets.Register();
 			EngineLoop.RegisterScene(0, "Initialize", typeof(MainLoopInitialize), typeof(SystemCheck), typeof(ApplicationQuit));
 			EngineLoop.RegisterScene(1, "Title", typeof(MainLoopTitle), typeof(PatchManager));
 			EngineLoop.RegisterScene(2, "DownloadFile", typeof(MainLoopDownloadFile));
 			EngineLoop.RegisterScene((int)SCENE.eScene.PROLOGUE, "Prologue", typeof(MainLoopPrologue));
-			EngineLoop.RegisterScene((int)SCENE.eScene.TUTORIAL, "Tutorial", typeof(MainLoopTutorial1));
+			EngineLoop.RegisterScene((int)SCENE.eScene.TUTORIAL, "Tutorial", () => {
+				var main = Add<MainLoopTutorial1>();
+				main._HUD = Battle();
+				main.textbox = TextBox();
+				main.efMovePoint = new GameObject("efMovePoint");	// the first move's marker, ahead of the hero (the step mirrors it for the second)
+				main.efMovePoint.transform.position = new Vector3(-120f, -210f, 500f);
+			});
 			EngineLoop.RegisterScene((int)SCENE.eScene.TOWN, "Town", () => {
 				Add(typeof(Camera), typeof(UITownMain), typeof(UIGlobalInfo));	// the town's map (UITownMain.MAP_PATH) hangs on the camera
 				Add<ScreenManager>().targetScreens = new UIScreen[] {
 					Add<ScreenTown>(), Add<ScreenScenario>(), Add<ScreenSpecial>(), Add<ScreenBattle>(),
 					Add<ScreenArena>(), Add<ScreenBoosterShop>(), Add<ScreenDeck>(), Add<ScreenRune>() };
 			});
-			EngineLoop.RegisterScene((int)SCENE.eScene.SCENARIO, "Scenario", () => { Add<MainLoopStageScenario>(); Battle(); });
-			EngineLoop.RegisterScene((int)SCENE.eScene.BATTLESTAGE, "BattleStage", () => { Add<MainLoopBattleStage>().waveManager = Add<BattleWaveManager>(); Battle(typeof(UIWindowWaveClear)); });
-			EngineLoop.RegisterScene((int)SCENE.eScene.BOSS, "Boss", () => { Add<MainLoopBossStage>(); Battle(typeof(BossWaveManager), typeof(UIDamageEffect)); });
-			EngineLoop.RegisterScene((int)SCENE.eScene.ARENA, "Arena", () => { Add<ArenaWaveManager>(); Add<MainLoopArenaStage>(); Battle(); });	// the wave manager counts a kill before the stage moves on
-			EngineLoop.RegisterScene((int)SCENE.eScene.SPECIAL_SCENARIO, "SpecialScenario", () => { Add<MainLoopSpecialScenario>().waveManager = Add<BattleWaveManager>(); Battle(); });
+			EngineLoop.RegisterScene((int)SCENE.eScene.SCENARIO, "Scenario", () => {
+				var main = Add<MainLoopStageScenario>();
+				main._HUD = Battle();
+				main.uiTextBox = TextBox();
+			});
+			EngineLoop.RegisterScene((int)SCENE.eScene.BATTLESTAGE, "BattleStage", () => {
+				var main = Add<MainLoopBattleStage>();
+				main.waveManager = Add<BattleWaveManager>();
+				main._HUD = Battle(typeof(UIWindowWaveClear));
+			});
+			EngineLoop.RegisterScene((int)SCENE.eScene.BOSS, "Boss", () => { Add<MainLoopBossStage>()._HUD = Battle(typeof(BossWaveManager), typeof(UIDamageEffect)); });
+			EngineLoop.RegisterScene((int)SCENE.eScene.ARENA, "Arena", () => { Add<ArenaWaveManager>(); Add<MainLoopArenaStage>()._HUD = Battle(); });	// the wave manager counts a kill before the stage moves on
+			EngineLoop.RegisterScene((int)SCENE.eScene.SPECIAL_SCENARIO, "SpecialScenario", () => {
+				var main = Add<MainLoopSpecialScenario>();
+				main.waveManager = Add<BattleWaveManager>();
+				main._HUD = Battle();
+			});
 			EngineLoop.RegisterScene((int)SCENE.eScene.EPILOGUE, "Epilogue", typeof(MainLoopEpilogue));
 			EngineLoop.RegisterScene(12, "DirectionCardGet", typeof(DirectionCardGet));
 			EngineLoop.RegisterScene(13, "DirectionCardEnchant", typeof(DirectionCardEnchant));

@@ -135,6 +135,7 @@ namespace UnityEngine
 			Each("FixedUpdate");
 			Coroutines.RunDue();
 			Each("Update");
+			Animation.Advance(Time.deltaTime);
 			Each("LateUpdate");
 			Coroutines.RunEndOfFrame();
 			for (bool any = true; any; ) {
@@ -184,6 +185,7 @@ namespace UnityEngine
 			}
 			s_Objects.Clear(); s_Behaviours.Clear(); s_Deferred.Clear(); s_Destroys.Clear(); s_PendingLoads.Clear();
 			Coroutines.s_All.Clear();
+			Animation.Clear();
 			PlayerPrefs.s_Values.Clear(); Resources.s_Cache.Clear(); WWW.s_Cache.Clear();
 			s_DeferAwake = s_TemplateMode = s_Frame = 0;
 			Time.time = Time.realtimeSinceStartup = 0f;

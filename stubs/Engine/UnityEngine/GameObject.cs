@@ -134,7 +134,7 @@ namespace UnityEngine
 			if (was != now && !m_GameObject.m_Template) EngineLoop.Activation(m_GameObject, now);
 		}
 		public Transform GetChild(int index) { return m_Children[index]; }
-		public void Translate(float x, float y, float z) { localPosition = localPosition + new Vector3(x, y, z); }
+		public void Translate(float x, float y, float z) { localPosition = localPosition + localRotation * new Vector3(x, y, z); }	// in its own axes
 		public void Rotate(Vector3 axis, float angle) { }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 	}

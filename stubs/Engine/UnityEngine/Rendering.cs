@@ -106,17 +106,17 @@ namespace UnityEngine
 			}
 		}
 
-		// the viewport (rect) in pixels: its centre shows the camera position; orthographicSize is half its height
+		// the viewport (rect) in pixels: its centre shows the camera position, its axes are the camera's turned axes; orthographicSize is half its height
 		Rect Px { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
 			Rect r = Px; Vector3 c = transform.position; float k = orthographicSize * 2f / r.height;
-			return new Vector3(c.x + (p.x - r.x - r.width / 2f) * k, c.y + (p.y - r.y - r.height / 2f) * k, c.z + p.z);
+			return c + transform.localRotation * new Vector3((p.x - r.x - r.width / 2f) * k, (p.y - r.y - r.height / 2f) * k, p.z);
 		}
 		public Vector3 WorldToScreenPoint(Vector3 w)
 		{
-			Rect r = Px; Vector3 c = transform.position; float k = orthographicSize * 2f / r.height;
-			return new Vector3((w.x - c.x) / k + r.x + r.width / 2f, (w.y - c.y) / k + r.y + r.height / 2f, w.z - c.z);
+			Rect r = Px; Vector3 d = transform.localRotation.Inverse * (w - transform.position); float k = orthographicSize * 2f / r.height;
+			return new Vector3(d.x / k + r.x + r.width / 2f, d.y / k + r.y + r.height / 2f, d.z);
 		}
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), Vector3.forward); }
 	}
