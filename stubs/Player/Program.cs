@@ -1,6 +1,6 @@
 // Stand-in for the Unity player (the engine's part of running the game) and the phone: starts the server stand-in
-// if none answers on Build's CONNECT_URL, registers the scene table, loads scene 0 and runs frames until the town
-// is up, then feeds a user's input from scripts (Script.cs).
+// if none answers on Build's CONNECT_URL, registers the scene table, loads scene 0 and runs frames until the game
+// waits for a user (the town, or the prologue for a new member), then feeds a user's input from scripts (Script.cs).
 // `dotnet run --project stubs/Player -- [maxFrames] [script...]`; exit 0 when the town was reached.
 using System;
 using System.Collections.Generic;
@@ -51,11 +51,17 @@ namespace StubPlayer
 				&& town && town.gameObject.activeInHierarchy && ScreenManager._ScreenName == ScreenTown._Name && !UILoading._IsLoading;
 		}
 
-		static int s_Level = -1, s_Frame;
+		/// <summary>The first frame the game waits for a user: the town, or the prologue's first panel for a new member.</summary>
+		public static bool WaitsForUser()
+		{
+			return InTown() || (Application.loadedLevel == (int)SCENE.eScene.PROLOGUE && !UILoading._IsLoading);
+		}
+
+		static int s_Level = -1, s_Frame, s_TownAt = -1;
 		static readonly HashSet<string> s_Seen = new HashSet<string>();
 
-		/// <summary>One frame as the phone runs it: the loading screen's wait is tapped, as a user does; scene changes
-		/// and each exception's first sighting at a place are logged.</summary>
+		/// <summary>One frame as the phone runs it: the loading screen's wait is tapped, as a user does; scene changes,
+		/// the town's first coming up and each exception's first sighting at a place are logged.</summary>
 		public static void Step()
 		{
 			if (UILoading._LoadingState == UILoading.eState.WAIT_SECOND) Input.FeedTap();
@@ -67,39 +73,47 @@ namespace StubPlayer
 			EngineLoop.LastException = null;
 			if (Application.loadedLevel != s_Level)
 				Console.WriteLine("[player] frame " + s_Frame + ": scene " + (s_Level = Application.loadedLevel) + " " + Application.loadedLevelName);
+			if (s_TownAt < 0 && InTown())
+				Console.WriteLine("[player] frame " + (s_TownAt = s_Frame) + ": in the town, UITownMain up, screen " + ScreenManager._ScreenName);
 		}
 
-		/// <summary>Registers the scenes, loads scene 0 and runs frames until the town has been up for `after` frames
-		/// (true) or maxFrames have run (false).</summary>
+		/// <summary>Whether the town has come up since Run started.</summary>
+		public static bool TownReached { get { return s_TownAt >= 0; } }
+
+		/// <summary>Registers the scenes, loads scene 0 and runs frames until the game has waited for a user for `after`
+		/// frames (true) or maxFrames have run (false).</summary>
 		public static bool Run(int maxFrames, int after)
 		{
-			int townAt = -1;
-			s_Level = -1;
+			int waitAt = -1;
+			s_Level = s_TownAt = -1;
 			s_Frame = 0;
 			s_Seen.Clear();
 			Scenes.Register();
 			Application.LoadLevel(0);
-			for (int f = 0; f < maxFrames && !EngineLoop.QuitRequested && (townAt < 0 || s_Frame - townAt < after); f++) {
+			for (int f = 0; f < maxFrames && !EngineLoop.QuitRequested && (waitAt < 0 || s_Frame - waitAt < after); f++) {
 				Step();
-				if (townAt < 0 && InTown())
-					Console.WriteLine("[player] frame " + (townAt = s_Frame) + ": in the town, UITownMain up, screen " + ScreenManager._ScreenName);
+				if (waitAt < 0 && WaitsForUser())
+					Console.WriteLine("[player] frame " + (waitAt = s_Frame) + ": waits for the user in scene " + Application.loadedLevel + " " + Application.loadedLevelName);
 			}
-			Console.WriteLine(townAt >= 0 ? "[player] reached the town" : "[player] did not reach the town (scene " + s_Level + " " + Application.loadedLevelName
+			if (waitAt < 0) Console.WriteLine("[player] the game never waited for a user (scene " + s_Level + " " + Application.loadedLevelName
 				+ ", loading screen " + UILoading._LoadingState + ", screen '" + ScreenManager._ScreenName + "')");
-			return townAt >= 0 && InTown();
+			return waitAt >= 0 && WaitsForUser();
 		}
 
-		/// <summary>`[maxFrames] [script...]`: into the town, then each script file in order, or standard input when none is named.</summary>
+		/// <summary>`[maxFrames] [script...]`: to the first frame the game waits for a user, then each script file in order,
+		/// or standard input when none is named; exit 1 when the town was never reached.</summary>
 		static int Main(string[] args)
 		{
 			using (GameServer server = StartServer()) {
-				if (!Run(args.Length > 0 ? int.Parse(args[0]) : 3000, 0)) return 1;
-				if (args.Length < 2) Script.Run(Console.In);
-				foreach (string file in args.Skip(1)) {
-					if (EngineLoop.QuitRequested) break;
-					using (var r = new StreamReader(file)) Script.Run(r);
+				if (Run(args.Length > 0 ? int.Parse(args[0]) : 3000, 0)) {
+					if (args.Length < 2) Script.Run(Console.In);
+					foreach (string file in args.Skip(1)) {
+						if (EngineLoop.QuitRequested) break;
+						using (var r = new StreamReader(file)) Script.Run(r);
+					}
 				}
-				return 0;
+				Console.WriteLine(TownReached ? "[player] reached the town" : "[player] did not reach the town");
+				return TownReached ? 0 : 1;
 			}
 		}
 	}

@@ -29,7 +29,7 @@ public sealed partial class Member
 	public readonly long No;
 	public string NickName, SessionKey, KeyRequest, KeyResponse;
 	public int Level = 1, RuneInvenMax = 30;
-	public long Exp, Coin = 10000, Kina = 100, Ticket = 1, FriendPoint = 100;
+	public long Exp, Coin = 10000, Kina = 0, Ticket = 1, FriendPoint = 100;
 	public long PotionHP, PotionSP, PotionCoolTime, PotionBpMax;
 	public DateTime BpFullAt = DateTime.MinValue, LastLogin = DateTime.Now, LastFreePoint = DateTime.MinValue;
 	public int StageIndex, MaxBattleLevel = 1, PlayBattleLevel = 1;
@@ -44,22 +44,14 @@ public sealed partial class Member
 	long _nextNum = 1;
 
 	/// <summary>
-	/// A new player: level 1, balances, the first hero card of CardTable as hero, the first two
-	/// deck cards in the deck, a third in the library, and the first rune in the inventory.
+	/// A new player: level 1, balances, no card, no rune and no stage cleared; the tutorial's
+	/// Card/DefaultFirstCard.php gives the first card.
 	/// </summary>
 	public Member(long no, string nick, Tables t)
 	{
 		_t = t;
 		No = no;
 		NickName = string.IsNullOrEmpty(nick) ? "T" + no % 100000 : nick;
-		var cards = t.Rows("CardTable");
-		var hero = cards.FirstOrDefault(r => r.I("PossibleHero") == 1);
-		if (hero != null) AddCard(int.Parse(hero.Key), HeroOrder);
-		int order = 2;
-		foreach (var r in cards.Where(r => r.I("PossibleDeck") == 1 && r.I("PossibleHero") == 0).Take(3))
-			AddCard(int.Parse(r.Key), order <= 3 ? order++ : LibraryOrder);
-		var rune = t.Rows("ItemTable").FirstOrDefault();
-		if (rune != null) AddRune(int.Parse(rune.Key), InvenOrder);
 	}
 
 	public Card AddCard(int index, int order)

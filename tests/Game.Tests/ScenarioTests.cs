@@ -7,13 +7,13 @@ public class ScenarioTests
 {
 	static void Do(params string[] lines) { foreach (string l in lines) Script.Do(l); }
 
-	// Town → scenario → area 1 → stage 1 → join → a helper → the battle by the buttons and a card → the result → the town.
+	// A new member's town → scenario → area 1 → stage 1 → join → a helper → the battle by the buttons and a card → the result → the town.
 	[Fact]
 	public void StageOneIsWonFromTheTownAndCountsAsCleared()
 	{
 		using (GameServer server = TestGame.Player()) {
-			server.Pages.Call("Auth/SessionReg_PC.php", new() { ["MemberNo"] = 940001L, ["NickName"] = "Helper" });
-			Assert.True(Program.Run(3000, 0));
+			TestGame.Member(server, 940001, "Helper");
+			TestGame.IntoTown();
 			Do("tap ScreenTown.btnGameStart", "tap UITownMenuStart.btnMode0.btnBG", "tap ScreenScenario.btnArea[0].btnBG",
 				"tap UIWindowScenarioStageList.scrList[0].btnJoin", "tap UIWindowScenarioInfo.btnJoin",
 				"tap UIPopupFriendList.scrFrinedList[0].btnBG", "tap UIPopupFriendList.btnStart", "tap", "tap");	// the begin event's two lines
@@ -42,10 +42,10 @@ public class ScenarioTests
 
 			Do("wait 30", "tap UIWindowScenarioResult.btnOK");	// the result window up a moment, as the user sees it
 			Assert.Equal((int)SCENE.eScene.TOWN, Application.loadedLevel);
-			Assert.Equal(ScreenScenario._Name, ScreenManager._ScreenName);
+			Assert.Equal(ScreenTown._Name, ScreenManager._ScreenName);	// the town's tutorial goes on there
 			Assert.Equal(1, M2Web_Scenario._ClearStageIndex);
 			Assert.Contains(WebCardData._Datas.Values, c => c._TableIndex == 11002000);
-			Assert.Equal("50%", ((ScreenScenario)Object.FindObjectOfType(typeof(ScreenScenario))).btnArea[0].barProgress.Text);
+			Assert.Equal("50%", Script.Resolve("ScreenScenario.btnArea[0].barProgress.Text"));	// one of area 1's two stages
 			Assert.Null(EngineLoop.LastException);
 		}
 	}

@@ -41,12 +41,14 @@ public class ServerCardTests
 	public void CardPagesMoveEnchantClassUpAndSellCards()
 	{
 		using GameServer server = Login(910001);
-		Send(new M2Web_Card.WebDefaultFirstCard(), new M2Web_Card.WebInsertCard(17001000), new M2Web_Card.WebInsertCard(12001000),
-			new M2Web_Card.WebInsertCard(12001000), new M2Web_Card.WebUserCard());
+		Send(new M2Web_Card.WebDefaultFirstCard(), new M2Web_Card.WebInsertCard(11001000), new M2Web_Card.WebInsertCard(11002000), new M2Web_Card.WebInsertCard(11003000),
+			new M2Web_Card.WebInsertCard(17001000), new M2Web_Card.WebInsertCard(12001000), new M2Web_Card.WebInsertCard(12001000), new M2Web_Card.WebUserCard());
 		Assert.Equal(7, WebCardData._Count);
+		WebCardData Card(int index) => WebCardData._Datas.Values.First(c => c._TableIndex == index);
 		WebCardData oldHero = WebCardData._HeroCard, newHero = WebCardData._Datas.Values.Last(c => c._TableIndex == 17001000);
-		WebCardData sword = WebCardData.DeckList()[0], archer = WebCardData.DeckList()[1], spear = WebCardData._Datas.Values.First(c => c._TableIndex == 11003000);
+		WebCardData sword = Card(11001000), archer = Card(11002000), spear = Card(11003000);
 		WebCardData[] pair = WebCardData._Datas.Values.Where(c => c._TableIndex == 12001000).ToArray();
+		Send(new M2Web_Card.WebChangeDeck(new List<WebCardData> { InSlot(sword, Loc.DECK_0), InSlot(archer, Loc.DECK_1) }));
 
 		Send(new M2Web_Card.WebChangeHero(newHero._Number), new M2Web_Card.WebChangeDeck(new List<WebCardData> { InSlot(spear, Loc.DECK_0), InSlot(sword, Loc.DECK_1) }));
 		Assert.Equal(newHero._Number, WebCardData._HeroCard._Number);
@@ -81,7 +83,8 @@ public class ServerCardTests
 	public void RunePagesEquipMixEnchantAndSellRunes()
 	{
 		using GameServer server = Login(910002);
-		Send(new M2Web_Rune.WebInsertRune(30201), new M2Web_Rune.WebInsertRune(30201), new M2Web_Rune.WebInsertRune(30201),
+		server.Pages.Members[910002].Kina = 100;
+		Send(new M2Web_Rune.WebInsertRune(30001), new M2Web_Rune.WebInsertRune(30201), new M2Web_Rune.WebInsertRune(30201), new M2Web_Rune.WebInsertRune(30201),
 			new M2Web_Rune.WebInsertRune(30001), new M2Web_Rune.WebUserRune());
 		WebRuneData[] r = WebRuneData._Datas.Values.ToArray();		// 30001, 30201 x3, 30001
 		Assert.Equal(new[] { 30001, 30201, 30201, 30201, 30001 }, r.Select(x => x._TableIndex));

@@ -33,7 +33,7 @@ public class ServerShopTests
 	[Fact]
 	public void OrdersSpendTheirCurrencyAndDrawFromTheBillingGroup()
 	{
-		Login(out GameServer server, 920001);
+		Login(out GameServer server, 920001).Kina = 100;
 		using var _ = server;
 		var got = new List<WebCardData>();
 		var names = new List<string>();
@@ -61,8 +61,8 @@ public class ServerShopTests
 		Assert.Equal(new[] { "RUNEBOX_COIN_1", "CARDBOOSTER_COIN_1", "CARDBOOSTER_POINT_1", "POTIONHP_KINA_1" }, names);
 		Assert.Equal(3, got.Count);
 		Assert.All(got, c => Assert.Contains(c._TableIndex, new[] { 11001000, 11002000, 11003000, 17002000 }));
-		Assert.Equal(7, WebCardData._Count);
-		Assert.Equal(2, WebRuneData._Count);
+		Assert.Equal(3, WebCardData._Count);
+		Assert.Equal(1, WebRuneData._Count);
 		Assert.Equal(7000, M2Web_User._Coin);
 		Assert.Equal(100, M2Web_User._FriendPoint);
 		Assert.Equal(95, M2Web_User._MCoin);
@@ -74,6 +74,7 @@ public class ServerShopTests
 	{
 		Member m = Login(out GameServer server, 920002);
 		using var _ = server;
+		m.Kina = 100;
 		Send(new M2Web_Order.WebShopItemList());
 		Assert.Equal(new[] { "PACKAGE_SP", "PACKAGE_MO" }, M2Web_Order._PackageList.Select(p => p._BillingName));
 		Assert.All(M2Web_Order._PackageList, p => Assert.Equal((1, 0), (p._BuyLimit, p._BuyCount)));
@@ -120,9 +121,9 @@ public class ServerShopTests
 		Assert.Equal(2, M2Web_Town._PresentCount);
 
 		// the rune doesn't fit and stays in the box
-		m.RuneInvenMax = 1;
+		m.RuneInvenMax = 0;
 		Send(new M2Web_Present.WebReceivePresentAll());
-		Assert.Equal(6, WebCardData._Count);
+		Assert.Equal(2, WebCardData._Count);
 		Assert.Equal(2, WebCardData._Datas.Values.Count(c => c._TableIndex == 11001000 && c._Location == WebCardData.eLocation.LIBRAY));
 		Assert.DoesNotContain(gifts[1]._Number, WebPresentData._Datas.Keys);
 		Assert.Contains(gifts[2]._Number, WebPresentData._Datas.Keys);

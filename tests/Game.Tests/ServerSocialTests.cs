@@ -9,11 +9,12 @@ public class ServerSocialTests
 {
 	const long Me = 910001;
 
-	// The server in-process, and the game logged in as Me through its own login request.
+	// The server in-process, and the game logged in as Me through its own login request, with the tutorial's first card.
 	static GameServer LogIn()
 	{
 		GameServer server = TestGame.Server();
 		TestGame.Login(Me, "Meiko");
+		TestGame.Send(new M2Web_Card.WebDefaultFirstCard());
 		return server;
 	}
 

@@ -84,13 +84,12 @@ public class ServerTests
 		}
 		Assert.Contains("CSV.unity3d", PatchManager.instance.PatchedBundlesList);
 		Assert.Equal(server.Pages.Members[900001].SessionKey, M2_WebInfo.INSTANCE.SessionKey);
-		Assert.NotNull(TableManager._CARD.GetRow(WebCardData._HeroCard._TableIndex));
-		Assert.Equal(4, WebCardData._Count);
-		Assert.Equal(4, WebCardData._AlbumList.Count);
+		Assert.Equal(0, WebCardData._Count);	// a new member: no card, no rune, no stage cleared
+		Assert.Empty(WebCardData._AlbumList);
 		Assert.Equal(1, M2Web_User._Level);
 		Assert.Equal(10000, M2Web_User._Coin);
 		Assert.Equal(TableManager._ACCOUNT.GetRow(1).m_MaxBp, M2Web_User._MaxBP);
-		Assert.Equal(1, WebRuneData._Count);
+		Assert.Equal(0, WebRuneData._Count);
 		Assert.Equal(0, M2Web_Scenario._ClearStageIndex);
 		Assert.Single(WebSpecialScenarioData._Datas);
 		Assert.Single(WebBoosterData._TicketBooster);

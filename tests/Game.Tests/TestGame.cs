@@ -51,6 +51,34 @@ static class TestGame
 		return StubPlayer.Program.StartServer(Root);
 	}
 
+	/// <summary>A new member's way from the prologue into the town, as README's example script takes it: the prologue's five
+	/// panels by taps; the tutorial's moves to its markers by held direction buttons, its monster fought, the attack and
+	/// skill buttons, and the last tap that sends Card/DefaultFirstCard.php.</summary>
+	public static readonly string[] NewMember = {
+		"tap", "tap", "tap", "tap", "tap",
+		"press UIControllButtonRight", "wait 200", "release UIControllButtonRight",
+		"press UIControllButtonLeft", "wait 200", "release UIControllButtonLeft", "wait 60",
+		"press UIControllButtonRight", "wait 250", "release UIControllButtonRight", "wait 60",
+		"press UIControllButtonRight", "wait 110", "release UIControllButtonRight", "wait 250",
+		"tap UIControllButtonStop", "wait 300",
+		"tap UIControllButtonSkill", "wait 60", "tap",
+	};
+
+	/// <summary>The Player's start for a new member, through the prologue and the tutorial into the town.</summary>
+	public static void IntoTown()
+	{
+		Assert.True(StubPlayer.Program.Run(3000, 0));
+		foreach (string line in NewMember) StubPlayer.Script.Do(line);
+		Assert.True(StubPlayer.Program.InTown(), "not in the town: scene " + Application.loadedLevelName);
+	}
+
+	/// <summary>Another member who has played the tutorial: registered, its first card from Card/DefaultFirstCard.php.</summary>
+	public static void Member(GameServer server, long no, string nick)
+	{
+		server.Pages.Call("Auth/SessionReg_PC.php", new() { ["MemberNo"] = no, ["NickName"] = nick });
+		server.Pages.Call("Card/DefaultFirstCard.php", new() { ["MemberNo"] = no, ["SessionTicket"] = server.Pages.Members[no].SessionKey, ["DefaultCard"] = 1 });
+	}
+
 	public static void LoadTables(GameServer server)
 	{
 		var www = new WWW(server.BaseUrl + "Patch/PatchData/x/" + GameServer.PatchVer + "/CSV.unity3d");

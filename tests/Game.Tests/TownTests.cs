@@ -29,6 +29,8 @@ public class TownTests
 	public void TownButtonsBringInTheirScreensAndPopupsAndComeBack()
 	{
 		using (GameServer server = TestGame.Player()) {
+			TestGame.Member(server, 950001, "Back");
+			PlayerPrefs.SetString("ID", "950001");	// the phone keeps the ID of a member who has played: no tutorial in the town
 			Assert.True(Program.Run(3000, 0));
 			var town = Find<ScreenTown>();
 			Visit(town.btnShop, ScreenBoosterShop._Name, () => Find<ScreenBoosterShop>().btnReturn);
