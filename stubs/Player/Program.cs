@@ -52,7 +52,7 @@ namespace StubPlayer
 		}
 
 		/// <summary>The first frame the game waits for a user: the town, or the prologue's first panel for a new member.</summary>
-		public static bool WaitsForUser()
+		static bool WaitsForUser()
 		{
 			return InTown() || (Application.loadedLevel == (int)SCENE.eScene.PROLOGUE && !UILoading._IsLoading);
 		}
@@ -78,7 +78,7 @@ namespace StubPlayer
 		}
 
 		/// <summary>Whether the town has come up since Run started.</summary>
-		public static bool TownReached { get { return s_TownAt >= 0; } }
+		static bool TownReached { get { return s_TownAt >= 0; } }
 
 		/// <summary>Registers the scenes, loads scene 0 and runs frames until the game has waited for a user for `after`
 		/// frames (true) or maxFrames have run (false).</summary>

@@ -17,12 +17,12 @@ namespace UnityEngine
 	{
 		internal readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
 		internal float m_Length;
-		public WrapMode wrapMode;
+		internal WrapMode m_Wrap;
 		public float length { get { return m_Length; } }
 		public void AddEvent(AnimationEvent evt) { m_Events.Add(new AnimationEvent { functionName = evt.functionName, time = evt.time }); }
 		internal AnimationClip Copy(string newName)
 		{
-			var c = new AnimationClip { name = newName, m_Length = m_Length, wrapMode = wrapMode };
+			var c = new AnimationClip { name = newName, m_Length = m_Length, m_Wrap = m_Wrap };
 			c.m_Events.AddRange(m_Events);
 			return c;
 		}
@@ -42,7 +42,7 @@ namespace UnityEngine
 			get { return m_Clip.length > 0f ? m_Time / m_Clip.length : 0f; }
 			set { m_Time = value * m_Clip.length; }
 		}
-		internal AnimationState(string n, AnimationClip c) { name = n; m_Clip = c; wrapMode = c.wrapMode; }
+		internal AnimationState(string n, AnimationClip c) { name = n; m_Clip = c; }
 	}
 
 	// Holds clips by name: the asset table's clips of the classes its object carries (RegisterClip, the first of a class
@@ -62,7 +62,7 @@ namespace UnityEngine
 		{
 			if (!s_Assets.TryGetValue(owner, out List<AnimationClip> clips)) s_Assets[owner] = clips = new List<AnimationClip>();
 			clips.RemoveAll(c => c.name == name);
-			var clip = new AnimationClip { name = name, m_Length = length, wrapMode = wrapMode };
+			var clip = new AnimationClip { name = name, m_Length = length, m_Wrap = wrapMode };
 			foreach (var e in events) clip.m_Events.Add(new AnimationEvent { functionName = e.function, time = e.time });
 			clips.Add(clip);
 		}
@@ -160,7 +160,7 @@ namespace UnityEngine
 					if (s.m_Playing && s.m_Run == run && !gameObject.m_Destroyed) gameObject.SendMessageToComponents(e.functionName, null);
 				if (!s.m_Playing || s.m_Run != run) return;
 				if (to < len) { s.m_Time = to; return; }
-				if ((s.wrapMode == WrapMode.Default ? s.m_Clip.wrapMode : s.wrapMode) != WrapMode.Loop || len <= 0f) { Halt(s); return; }
+				if ((s.wrapMode == WrapMode.Default ? s.m_Clip.m_Wrap : s.wrapMode) != WrapMode.Loop || len <= 0f) { Halt(s); return; }
 				to -= len;
 				from = 0f;
 				start = true;

@@ -32,7 +32,6 @@ namespace UnityEngine
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static bool operator ==(Vector3 a, Vector3 b) { Vector3 d = a - b; return d.x * d.x + d.y * d.y + d.z * d.z < 1e-10f; }
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 		public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
@@ -47,8 +46,8 @@ namespace UnityEngine
 		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 		public static Vector3 operator *(Quaternion q, Vector3 v)
 		{
-			Vector3 u = new Vector3(q.x, q.y, q.z), t = Cross(u, v) * 2f;	// v + w t + u × t, t = 2 u × v
-			return v + t * q.w + Cross(u, t);
+			Vector3 u = new Vector3(q.x, q.y, q.z), c = Cross(u, v), d = Cross(u, c);	// v + 2w (u × v) + 2 u × (u × v)
+			return new Vector3(v.x + 2f * (q.w * c.x + d.x), v.y + 2f * (q.w * c.y + d.y), v.z + 2f * (q.w * c.z + d.z));
 		}
 		static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		internal Quaternion Inverse => new Quaternion(-x, -y, -z, w);
