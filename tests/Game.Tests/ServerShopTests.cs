@@ -56,8 +56,8 @@ public class ServerShopTests
 		Assert.Equal(new[] { "RUNEBOX_COIN_1", "CARDBOOSTER_COIN_1", "CARDBOOSTER_POINT_1", "POTIONHP_KINA_1" }, names);
 		Assert.Equal(3, got.Count);
 		Assert.All(got, c => Assert.Contains(c._TableIndex, new[] { 11001000, 11002000, 11003000, 17002000 }));
-		Assert.Equal(7, WebCardData._Count);
-		Assert.Equal(2, WebRuneData._Count);
+		Assert.Equal(3, WebCardData._Count);
+		Assert.Equal(1, WebRuneData._Count);
 		Assert.Equal(7000, M2Web_User._Coin);
 		Assert.Equal(100, M2Web_User._FriendPoint);
 		Assert.Equal(95, M2Web_User._MCoin);
@@ -119,9 +119,9 @@ public class ServerShopTests
 		Assert.Equal(2, M2Web_Town._PresentCount);
 
 		// the rune doesn't fit and stays in the box
-		m.RuneInvenMax = 1;
+		m.RuneInvenMax = 0;
 		Send(new M2Web_Present.WebReceivePresentAll());
-		Assert.Equal(6, WebCardData._Count);
+		Assert.Equal(2, WebCardData._Count);
 		Assert.Equal(2, WebCardData._Datas.Values.Count(c => c._TableIndex == 11001000 && c._Location == WebCardData.eLocation.LIBRAY));
 		Assert.DoesNotContain(gifts[1]._Number, WebPresentData._Datas.Keys);
 		Assert.Contains(gifts[2]._Number, WebPresentData._Datas.Keys);

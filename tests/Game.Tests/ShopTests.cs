@@ -69,6 +69,7 @@ public class ShopTests
 			Assert.Equal(cards + 1, WebCardData._Count);
 
 			Clear(1);
+			cards = WebCardData._Count - 1;	// with the stage's clear card
 			m.Kina = 30 + 270 + 270;
 			Tap(shop.btnReturn);
 			Tap(Find<ScreenTown>().btnShop);

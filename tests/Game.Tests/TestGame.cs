@@ -51,18 +51,46 @@ static class TestGame
 		return StubPlayer.Program.StartServer(Root);
 	}
 
-	/// <summary>The Player's start in the town for a member who has been through the tutorial: its first card comes
-	/// from the tutorial's own request, then the Player boots and its debug login (PlayerPrefs "ID") is that member.</summary>
+	/// <summary>The Player's start in the town for a member who has been through the tutorial (Member), whose ID the
+	/// phone keeps (PlayerPrefs "ID", the debug login's), so the town has no tutorial.</summary>
 	public static GameServer Town(long no = 930001)
 	{
 		GameServer server = Player();
-		M2Web.PHP_URL_CONFIG_INFO = server.BaseUrl + "Game/";
-		Login(no);
-		Send(new M2Web_Card.WebDefaultFirstCard());
-		Reset();
+		Member(server, no);
 		PlayerPrefs.SetString("ID", no.ToString());
 		Assert.True(StubPlayer.Program.Run(3000, 0), "the town was not reached");
 		return server;
+	}
+
+	/// <summary>A new member's way from the prologue into the town, as README's example script takes it: the prologue's five
+	/// panels by taps; the tutorial's moves to its markers by held direction buttons, its monster fought, the attack and
+	/// skill buttons, and the last tap that sends Card/DefaultFirstCard.php.</summary>
+	public static readonly string[] NewMember = {
+		"tap", "tap", "tap", "tap", "tap",
+		"press UIControllButtonRight", "wait 200", "release UIControllButtonRight",
+		"press UIControllButtonLeft", "wait 200", "release UIControllButtonLeft", "wait 60",
+		"press UIControllButtonRight", "wait 250", "release UIControllButtonRight", "wait 60",
+		"press UIControllButtonRight", "wait 110", "release UIControllButtonRight", "wait 250",
+		"tap UIControllButtonStop", "wait 300",
+		"tap UIControllButtonSkill", "wait 60", "tap",
+	};
+
+	/// <summary>The Player's start for a new member, through the prologue and the tutorial into the town.</summary>
+	public static void IntoTown()
+	{
+		Assert.True(StubPlayer.Program.Run(3000, 0));
+		foreach (string line in NewMember) StubPlayer.Script.Do(line);
+		Assert.True(StubPlayer.Program.InTown(), "not in the town: scene " + Application.loadedLevelName);
+	}
+
+	/// <summary>A member who has played the tutorial: logged in, its first card from the tutorial's own request; then the
+	/// game's state is reset, as for another install.</summary>
+	public static void Member(GameServer server, long no, string nick = null)
+	{
+		M2Web.PHP_URL_CONFIG_INFO = server.BaseUrl + "Game/";
+		Login(no, nick);
+		Send(new M2Web_Card.WebDefaultFirstCard());
+		Reset();
 	}
 
 	public static void LoadTables(GameServer server)

@@ -77,6 +77,7 @@ public class TownTests
 			Assert.Equal("X" + M2Web_User._Potion_HP, ((UIPotionCountListItem)potions.GetItem(1)).txtCount.Text);
 			Tap(UIPopupInventory.instance.btnClose);
 
+			TestGame.Send(new M2Web_Order.WebOrder(TableManager._BILLING.GetRow(6)));	// a rune box, bought for coin
 			Tap(town.btnRune);
 			Assert.Equal(ScreenRune._Name, ScreenManager._ScreenName);
 			UIScrollList runes = Find<UIRuneInven>().scrInven;

@@ -44,6 +44,13 @@ namespace UnityEngine
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
+			Vector3 u = new Vector3(q.x, q.y, q.z), c = Cross(u, v), d = Cross(u, c);	// v + 2w (u × v) + 2 u × (u × v)
+			return new Vector3(v.x + 2f * (q.w * c.x + d.x), v.y + 2f * (q.w * c.y + d.y), v.z + 2f * (q.w * c.z + d.z));
+		}
+		static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		internal Quaternion Inverse => new Quaternion(-x, -y, -z, w);
 	}
 
 	public struct Color
