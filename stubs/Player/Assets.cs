@@ -33,6 +33,12 @@ namespace StubPlayer
 			Animation.RegisterClip(typeof(UICardBase), "drg", 0.3f, WrapMode.Once);
 			Animation.RegisterClip(typeof(UICardBase), "sta", 0.3f, WrapMode.Once);
 
+			// the card list's slide (its hide clip ends by deactivating it) and the screens' quick buttons (the same)
+			Animation.RegisterClip(typeof(UICardList), "show", 0.3f, WrapMode.Once);
+			Animation.RegisterClip(typeof(UICardList), "hide", 0.3f, WrapMode.Once, ("AnimationEventHideComplete", 0.3f));
+			Animation.RegisterClip(typeof(UIQuickButtons), "list_btn_on", 0.3f, WrapMode.Once);
+			Animation.RegisterClip(typeof(UIQuickButtons), "list_btn_off", 0.3f, WrapMode.Once, ("EventQuickEnd", 0.3f));
+
 			// the prologue's and epilogue's panels: a tap is taken once the panel's fade is over
 			Animation.RegisterClip(typeof(PrologueImage), "prologue_fadein", 0.5f, WrapMode.Once, ("EventFadeInEnd", 0.5f));
 			Animation.RegisterClip(typeof(PrologueImage), "prologue_fadeout", 0.5f, WrapMode.Once, ("EventFadeOutEnd", 0.5f));
