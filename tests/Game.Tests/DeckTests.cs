@@ -6,21 +6,14 @@ using StubServer;
 using UnityEngine;
 using Xunit;
 using Loc = WebCardData.eLocation;
+using static TestGame;
 
 // The deck screen's jobs, each started by taps from the town; the cards a job needs come from the special booster
 // (BillingTable 5106, ten cards of BoosterTable group 3) bought with Kina the test gives.
 public class DeckTests
 {
-	static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
-
 	// A finger on the control, then frames until its requests are answered and the card list is built.
-	static void Tap(AutoSpriteControlBase c)
-	{
-		c.Tap();
-		Assert.True(EngineLoop.RunUntil(() => !M2Web._IsConnect, 600));
-		EngineLoop.RunUntil(() => false, 30 + WebCardData._Count);
-		Assert.Null(EngineLoop.LastException);
-	}
+	static void Tap(AutoSpriteControlBase c) { TestGame.Tap(c, 30 + WebCardData._Count); }
 
 	// A finger on the screen (the direction scenes close on it), once their touch screen is up.
 	static void TapScreen(Func<GameObject> touchScreen)

@@ -5,24 +5,14 @@ using StubServer;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestGame;
 
 // The town's menus by taps: the main menu and the info bar, notices, friends between two members, the login bonus, quit.
 public class MenuTests
 {
 	const long Ann = 950001, Bob = 950002;
 
-	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
-
-	// Frames until the requests are answered and transitions are over; no exception on the way.
-	static void Settle()
-	{
-		Assert.True(EngineLoop.RunUntil(() => !M2Web._IsConnect, 600));
-		EngineLoop.RunUntil(() => false, 30);
-		Assert.Null(EngineLoop.LastException);
-	}
-	static void Tap(AutoSpriteControlBase b) { b.Tap(); Settle(); }
 	static void Key(KeyCode k) { Input.FeedKey(k); Settle(); }
-	static void TapScreen() { Input.FeedTap(); Settle(); }
 	static void Type(string text) { Assert.True(TouchScreenKeyboard.FeedText(text)); Settle(); }
 
 	static string Message() { return UIMessageBox._IsSafeShow ? UIMessageBox.instance.txtMessage.Text : null; }
@@ -104,7 +94,7 @@ public class MenuTests
 			Assert.Null(Find<UIPopupNotice>());	// the image comes first
 
 			// a tap closes the image; the new notices open, the newest one read
-			TapScreen();
+			Tap();
 			Assert.False(UIPopupNoticeImage._IsSafeShow);
 			UIScrollList list = Find<UIPopupNotice>().scrList;
 			UINoticeItem newest = (UINoticeItem)list.GetItem(0), older = (UINoticeItem)list.GetItem(1);
@@ -163,7 +153,7 @@ public class MenuTests
 			Assert.Equal(("1 / 30", 1, bobHero), (pick.txtFriedCount.Text, pick.scrFrinedList.Count, helper._Data._HeroCard));
 			Assert.EndsWith(M2String.To(TableManager._CARD.GetRow(bobHero).m_Name), helper.txtHeroName.Text);
 			Tap(pick.btnSort);
-			TapScreen();
+			Tap();
 			Assert.False(UIPopupSortFriend.instance.gameObject.activeSelf);
 			Assert.Equal(bobHero, ((UIArenaFriendListItem)pick.scrFrinedList.GetItem(0))._Data._HeroCard);
 			Tap(pick.btnClose);
@@ -210,7 +200,7 @@ public class MenuTests
 			var today = TableManager._LOGIN_EVENT.m_Data.Values.Single(r => r.m_Month_set == DateTime.Now.Month && r.m_Day_set == 1);
 			var slot = Object.FindObjectsOfType(typeof(UILoginEventSlot)).Cast<UILoginEventSlot>().Single(s => s.txtIndex.Text == "1");
 			Assert.Equal(M2String.ToName(TableManager._PRESENT.GetRow(today.m_PresentID)), slot.txtName.Text);
-			TapScreen();	// past the calendar's picture, the stamp and the gift message
+			Tap();	// past the calendar's picture, the stamp and the gift message
 			EngineLoop.RunUntil(() => UIMessageBox._IsSafeShow, 600);
 			Assert.Equal(Msg("MSG_LOGIN_EVENT_GIFT"), Message());
 

@@ -2,23 +2,11 @@ using System.Linq;
 using StubServer;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The rune screen's jobs, started by taps from the town. Runes come from the rune shop's coin box.
 public class RuneTests
 {
-	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
-
-	/// <summary>A finger taps the control (the screen when none), then frames run until its requests are answered
-	/// and the frames given have passed (a direction's show); nothing throws on the way.</summary>
-	static void Tap(UIButton b = null, int frames = 30)
-	{
-		if (b) b.Tap();
-		else Input.FeedTap();
-		Assert.True(EngineLoop.RunUntil(() => !M2Web._IsConnect, 600));
-		EngineLoop.RunUntil(() => false, frames);
-		Assert.Null(EngineLoop.LastException);
-	}
-
 	static UIRuneInvenListItem Item(int i) { return (UIRuneInvenListItem)Find<UIRuneInven>().scrInven.GetItem(i); }
 	static ItemTableRow Row(WebRuneData r) { return TableManager._ITEM.GetRow(r._TableIndex); }
 	static string Name(WebRuneData r) { return M2String.ToName_SingleLine(Row(r)); }

@@ -2,22 +2,12 @@ using System.Linq;
 using StubServer;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The shop's jobs by taps from the town: booster draws and the card-get list, potions and packages, a potion used,
 // the gift box and the coupon. Premium currency (Kina) is set by the test's own call on the server's member.
 public class ShopTests
 {
-	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
-
-	// A user's tap, then frames until its requests are answered and transitions are over; no exception on the way.
-	static void Tap(AutoSpriteControlBase c)
-	{
-		c.Tap();
-		Assert.True(EngineLoop.RunUntil(() => !M2Web._IsConnect, 600));
-		EngineLoop.RunUntil(() => false, 30);
-		Assert.Null(EngineLoop.LastException);
-	}
-
 	// The message the game shows in its message box; a tap on the screen closes it.
 	static string Message()
 	{

@@ -111,6 +111,23 @@ static class TestGame
 		Send(new M2Web_Auth.WebLogin());
 	}
 
+	public static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
+
+	/// <summary>A user's tap on the control, or on the screen when none, then frames until its requests are answered
+	/// and `frames` more (transitions, a direction's show); nothing throws on the way.</summary>
+	public static void Tap(AutoSpriteControlBase c = null, int frames = 30)
+	{
+		if (c != null) c.Tap();
+		else Input.FeedTap();
+		Settle(frames);
+	}
+	public static void Settle(int frames = 30)
+	{
+		Assert.True(EngineLoop.RunUntil(() => !M2Web._IsConnect, 600));
+		EngineLoop.RunUntil(() => false, frames);
+		Assert.Null(EngineLoop.LastException);
+	}
+
 	/// <summary>Sends the requests in order and runs frames until every reply is handled.</summary>
 	public static void Send(params M2Web.IWebData[] reqs)
 	{

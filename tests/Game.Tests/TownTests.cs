@@ -2,20 +2,10 @@ using StubPlayer;
 using StubServer;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class TownTests
 {
-	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
-
-	// A user's tap, then frames until its requests are answered and transitions are over; no exception on the way.
-	static void Tap(UIButton b)
-	{
-		b.Tap();
-		Assert.True(EngineLoop.RunUntil(() => !M2Web._IsConnect, 600));
-		EngineLoop.RunUntil(() => false, 30);
-		Assert.Null(EngineLoop.LastException);
-	}
-
 	static void Visit(UIButton open, string screen, System.Func<UIButton> back)
 	{
 		Tap(open);
