@@ -32,7 +32,7 @@ public sealed partial class Member
 	public long Exp, Coin = 10000, Kina, Ticket = 1, FriendPoint = 100;
 	public long PotionHP, PotionSP, PotionCoolTime, PotionBpMax;
 	public DateTime BpFullAt = DateTime.MinValue, LastLogin = DateTime.Now, LastFreePoint = DateTime.MinValue;
-	public int StageIndex, MaxBattleLevel = 1, PlayBattleLevel = 1;
+	public int StageIndex, MaxBattleLevel, PlayBattleLevel;	// battle levels count from 0 (UIWindowBattleLevelChange's lowest)
 	public readonly List<Card> Cards = new();
 	public readonly List<Rune> Runes = new();
 	public readonly List<Present> Presents = new();

@@ -132,7 +132,12 @@ public sealed partial class Pages
 			for (int i = 0; i < 5; ++i) reply["TownBannerURL" + i] = "";
 			return reply;
 		};
-		Map["Social/MobageFriendList.php"] = (m, r) => new() { ["FriendList"] = new List<object>() };
+		// the platform's friends who play: the member and his friends, with their best arena score (the ranking)
+		Map["Social/MobageFriendList.php"] = (m, r) => new() {
+			["FriendList"] = m.Friends.Where(f => f.Value == "A" && Members.ContainsKey(f.Key)).Select(f => Members[f.Key]).Prepend(m).Select(o => (object)new Dictionary<string, object> {
+				["NickName"] = o.NickName, ["MemberNo"] = o.No, ["InstallApp"] = 1, ["ImgUrl"] = "", ["Invite"] = 0, ["ArenaScore"] = o.ArenaScore,
+			}).ToList(),
+		};
 		Map["Social/FriendList.php"] = (m, r) => new() {
 			["FriendList"] = m.Friends.Where(f => f.Value == "A" && Members.ContainsKey(f.Key)).Select(f => (object)Members[f.Key].FriendRow("A")).ToList(),
 		};

@@ -99,8 +99,8 @@ sealed class PlayGroup
 		m.Playing = null;
 	}
 
-	static int Chance(Row r, string basic, string perLevel, string max, int level) =>
-		Math.Min(r.I(basic) + r.I(perLevel) * (level - 1), r.I(max));
+	static int Chance(Row r, string basic, string perLevel, string max, int steps) =>
+		Math.Min(r.I(basic) + r.I(perLevel) * steps, r.I(max));
 
 	/// <summary>count draws from BoosterTable's group given to the member: cards, and runes where a rune list is given.</summary>
 	void Booster(Member m, int group, int count, List<object> cards, List<object> runes)
@@ -214,7 +214,7 @@ sealed class PlayGroup
 		map["Battle/BattleStart.php"] = (m, r) => {
 			var (g, s) = Stage(r);
 			int lv = I(r, "Level");
-			if (lv < 1 || lv > m.MaxBattleLevel || I(r, "Wave") != 0) throw new PageError(Refused, "level or wave not open");
+			if (lv < 0 || lv > m.MaxBattleLevel || I(r, "Wave") != 0) throw new PageError(Refused, "level or wave not open");
 			var reply = Begin(m, $"Battle/{g.Key}/{s.Key}/{lv}", s.I("Bpcost"), Helper(m, Pages.L(r, "FriendMemberNo")));
 			m.PlayBattleLevel = lv;
 			m.PlayWave = 0;
@@ -228,7 +228,7 @@ sealed class PlayGroup
 			var waves = T.Rows("BattleWaveTable").Where(w => w.I("GroupID") == s.I("BattleWaveGroup")).ToList();
 			if (wave >= waves.Count) throw new PageError(Refused, "no wave " + wave);
 			var row = waves[wave];
-			long coin = row.I("WaveClearCoin") + row.I("LevelWaveClearCoin") * (lv - 1), exp = row.I("ClearExp") + row.I("LevelClearExp") * (lv - 1);
+			long coin = row.I("WaveClearCoin") + row.I("LevelWaveClearCoin") * lv, exp = row.I("ClearExp") + row.I("LevelClearExp") * lv;
 			m.Coin += coin;
 			m.GainExp(exp);
 			List<object> cards = new(), runes = new(), groupClear = new();
@@ -283,7 +283,7 @@ sealed class PlayGroup
 		int hp = st.I("BossDefaultHp") + st.I("BossRankHp") * (rank - 1);
 		_wars.Add(new BossWar {
 			Index = _wars.Count + 1, Detector = m.No, StageID = int.Parse(st.Key), Rank = rank, MaxHP = hp, HP = hp,
-			EndAt = DateTime.Now.AddSeconds(BossWarSec), Rare = Random.Shared.Next(100) < wave.I("RareBossChance") + wave.I("LevelRareBossChance") * (lv - 1),
+			EndAt = DateTime.Now.AddSeconds(BossWarSec), Rare = Random.Shared.Next(100) < wave.I("RareBossChance") + wave.I("LevelRareBossChance") * lv,
 		});
 		return true;
 	}
@@ -365,7 +365,7 @@ sealed class PlayGroup
 				var st = T.Get("BossStageTable", w.StageID);
 				if (st == null) continue;
 				Booster(m, st.I("ClearBooster"), Math.Max(1, st.I("BoosterCount")), cards, null);
-				if (Random.Shared.Next(100) < Chance(st, "BoosterChance", "Rank_BoosterChance", "BoosterChanceMax", w.Rank))
+				if (Random.Shared.Next(100) < Chance(st, "BoosterChance", "Rank_BoosterChance", "BoosterChanceMax", w.Rank - 1))
 					Booster(m, st.I("BonusBooster"), 1, cards, null);
 			}
 			return D("Reward", D("CardList", cards));
