@@ -71,8 +71,8 @@ public class UIBossListItem : UIListItemContainer {
 		txtBossName.Text = M2String.To(stage.m_StageName);
 		txtBP.Text = data._BPCost.ToString();
 
-		// Join shows only in the NONE state.
-		btnJoin.transform.localScale = WebBossData.eState.NONE == data._State ? Vector3.one : Vector3.zero;
+		// Join shows only while the war runs.
+		btnJoin.transform.localScale = WebBossData.eState.BATTLE == data._State ? Vector3.one : Vector3.zero;
 
 		switch(data._Reward){
 		case WebBossData.eReward.GOTTEN:

@@ -69,7 +69,7 @@ namespace StubPlayer
 				main._HUD = Battle(typeof(UIWindowWaveClear));
 			});
 			EngineLoop.RegisterScene((int)SCENE.eScene.BOSS, "Boss", () => { Add<MainLoopBossStage>()._HUD = Battle(typeof(BossWaveManager), typeof(UIDamageEffect)); });
-			EngineLoop.RegisterScene((int)SCENE.eScene.ARENA, "Arena", () => { Add<ArenaWaveManager>(); Add<MainLoopArenaStage>()._HUD = Battle(); });	// the wave manager counts a kill before the stage moves on
+			EngineLoop.RegisterScene((int)SCENE.eScene.ARENA, "Arena", () => { Add<ArenaWaveManager>(); Add<MainLoopArenaStage>()._HUD = Battle(typeof(UIWindowAreanResult)); });	// the wave manager counts a kill before the stage moves on
 			EngineLoop.RegisterScene((int)SCENE.eScene.SPECIAL_SCENARIO, "SpecialScenario", () => {
 				var main = Add<MainLoopSpecialScenario>();
 				main.waveManager = Add<BattleWaveManager>();

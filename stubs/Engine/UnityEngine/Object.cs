@@ -17,7 +17,8 @@ namespace UnityEngine
 			set { if (this is Component c && c.m_GameObject != null) c.m_GameObject.name = value; else m_Name = value; }
 		}
 
-		static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed; }
+		// a component made with `new` has no object in the engine: it compares equal to null, as in Unity
+		static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed && !(o is Component c && c.m_GameObject == null); }
 		public static implicit operator bool(Object o) { return Alive(o); }
 		public static bool operator ==(Object a, Object b)
 		{
