@@ -108,7 +108,7 @@ public class BattleRulesTests
 	{
 		using var run = new Rules();
 		TestGame.Login(930001);
-		TestGame.Send(new M2Web_Card.WebDefaultFirstCard(), new M2Web_Battle.WebBattleProgress(), new M2Web_Battle.WebBattleStart(1, 1, 1, 0));
+		TestGame.Send(new M2Web_Card.WebDefaultFirstCard(), new M2Web_Battle.WebBattleProgress(), new M2Web_Battle.WebBattleStart(1, 1, 0, 0));
 		MainLoopBattleStage.SetStage(1, 1);
 		TableManager._BATTLE_WAVE.GetRow(1).m_WaveBuff = 2;	// BuffTable 2: DAMAGE 150 % for 60 s
 		UILoading._LoadingState = UILoading.eState.WAIT_FADE_IN;

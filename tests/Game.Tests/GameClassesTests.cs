@@ -87,7 +87,7 @@ public class GameClassesTests
 	{
 		using GameServer server = Start(0);
 		TestGame.Login(920001);
-		TestGame.Send(new M2Web_User.WebUserInfo(), new M2Web_Battle.WebBattleProgress(), new M2Web_Battle.WebBattleStart(1, 1, 1, 0));
+		TestGame.Send(new M2Web_User.WebUserInfo(), new M2Web_Battle.WebBattleProgress(), new M2Web_Battle.WebBattleStart(1, 1, 0, 0));
 		var sent = new List<long>();
 		Page page = server.Pages.Map["Battle/WaveClear.php"];
 		server.Pages.Map["Battle/WaveClear.php"] = (m, r) => { sent.Add(Pages.L(r, "Wave")); return page(m, r); };

@@ -247,7 +247,7 @@ public class ShopTests
 			Tap(use.btnUse);
 			Assert.Equal(Text("MSG_BPPOTION_BPFULL"), Message());
 
-			TestGame.Send(new M2Web_Battle.WebBattleStart(1, 1, 1, 0));	// a battle's BP spent
+			TestGame.Send(new M2Web_Battle.WebBattleStart(1, 1, 0, 0));	// a battle's BP spent
 			Assert.True(M2Web_User._BP < M2Web_User._MaxBP);
 			Tap(use.btnUse);
 			Assert.Equal((M2Web_User._MaxBP, 0L), (M2Web_User._BP, M2Web_User._Potion_BpMax));
