@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using StubPlayer;
 using StubServer;
 using UnityEngine;
@@ -298,6 +299,39 @@ public class BattleModeTests
 			Do("tap UIWindowResult_battle.btnOK");
 			Assert.Equal(ScreenBattle._Name, ScreenManager._ScreenName);
 			Assert.Null(EngineLoop.LastException);
+		}
+	}
+
+	// The rules the boss raid rests on, by the game's requests: a stage's waves are reported in order; the boss its last
+	// wave finds shows in a friend's list once help is asked, at the helper's BP; a war whose boss fell takes no one more.
+	[Fact]
+	public void ABossWarIsSharedWithFriendsByThePushAndClosedByItsFall()
+	{
+		using (GameServer server = TestGame.Server()) {
+			TestGame.LoadTables(server);
+			TestGame.Login(950001);
+			Member friend = Friend(server, 950002, "Ann");
+			var bosses = new List<WebBossData>();
+			M2Web_Boss.WebBossList._EventSuccess = (r, l) => bosses = l;	// set, not added: a scene object of an earlier test may still listen
+			try {
+				TestGame.Send(new M2Web_Battle.WebBattleStart(1, 2, 0, 0));
+				TestGame.Refused(new M2Web_Battle.WebWaveClear(1, 2, 0, 1));	// wave 0 is on
+				for (int w = 0; w < 3; ++w) TestGame.Send(new M2Web_Battle.WebWaveClear(1, 2, 0, w));
+				TestGame.Login(friend.No);
+				TestGame.Send(new M2Web_Boss.WebBossList());
+				Assert.Empty(bosses);
+				TestGame.Login(950001);
+				TestGame.Send(new M2Web_Boss.WebBossFriendPush());
+				TestGame.Login(friend.No);
+				TestGame.Send(new M2Web_Boss.WebBossList());
+				WebBossData boss = Assert.Single(bosses);
+				Assert.False(boss._IsMyBoss);
+				Assert.Equal(TableManager._BOSS_STAGE.GetRow(boss._BossStageID).m_Bphelpcost, boss._BPCost);
+				TestGame.Send(new M2Web_Boss.WebStartBossWar(boss), new M2Web_Boss.WebEndBossWar(boss._BossWarIndex, boss._BossMaxHP));
+				TestGame.Refused(new M2Web_Boss.WebStartBossWar(boss));	// the boss has fallen
+			} finally {
+				M2Web_Boss.WebBossList._EventSuccess = null;
+			}
 		}
 	}
 }
