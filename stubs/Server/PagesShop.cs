@@ -22,34 +22,36 @@ public sealed partial class Pages
 		// A billing row paid in the page's currency: its booster group drawn, its package's gifts,
 		// or Count of its ItemType (coin, potions). The Point booster of one card is free once a day.
 		foreach (var (page, pay) in new[] { ("UseCoin", "Coin"), ("UseKina_CommitTrans", "Kina"), ("UseTicket", "Ticket"), ("UseFriendPoint", "Point") })
-			Map["Order/" + page + ".php"] = (m, r) => {
-				var b = T.Rows("BillingTable").FirstOrDefault(x => x.S("BillingName") == S(r, "BillingName") && x.S("Type") == pay)
-					?? throw new PageError(ShopErrState, "no " + pay + " item " + S(r, "BillingName"));
-				string name = b.S("BillingName"), item = b.S("ItemType");
-				int need = b.I("ScenarioClearActive");
-				if (b.I("Limit") > 0 && m.ShopBought.GetValueOrDefault(name) >= b.I("Limit")) throw new PageError(ShopErrState, name + " is sold out");
-				if (need != 0 && (T.Get("ScenarioStageTable", m.StageIndex)?.I("OpenRule") ?? -1) < (T.Get("ScenarioStageTable", need)?.I("OpenRule") ?? 0))
-					throw new PageError(ShopErrState, name + " opens after stage " + need);
-				var gifts = item is "CardBooster" or "SpecialBooster" or "RuneBox" ? Draw(b.I("Group"), b.I("Count"))
-					: item == "Package" ? T.Rows("PackageTable").Where(p => p.S("BillingName") == name).Select(p => Gift(p.I("PresentIndex"), p.I("Value") * p.I("EA"))).ToList()
-					: new() { (Kind(item), b.I("Count"), 1) };
-				if (gifts.Count == 0) throw new PageError(ShopErrState, name + " holds nothing");
-				bool free = pay == "Point" && b.I("Count") == 1 && m.LastFreePoint.Date != DateTime.Today;
-				var (cards, runes) = Give(m, gifts, () => {
-					ref long balance = ref Balance(m, pay.ToUpperInvariant());
-					if (free) m.LastFreePoint = DateTime.Now;
-					else if (balance < b.I("Price")) throw new PageError(ShopErrBalance, "not enough " + pay);
-					else balance -= b.I("Price");
-				});
-				m.ShopBought[name] = m.ShopBought.GetValueOrDefault(name) + 1;
-				var reply = Gained(m, cards, runes);
-				reply["BillingName"] = name;
-				return reply;
-			};
-		// The tutorial's free draw: a ticket booster paid with a ticket.
-		Map["User/TutorialTicket.php"] = (m, r) => Map["Order/UseTicket.php"](m, new() {
-			["BillingName"] = T.Rows("BillingTable").FirstOrDefault(b => b.S("Type") == "Ticket" && b.S("ItemType") == "CardBooster")?.S("BillingName"),
-		});
+			Map["Order/" + page + ".php"] = (m, r) => Order(m, S(r, "BillingName"), pay, null);
+		// The tutorial's free draw: a ticket booster paid with a ticket, drawing from its hero cards, as the tutorial's
+		// next step has the user make the drawn card the hero.
+		Map["User/TutorialTicket.php"] = (m, r) => Order(m, T.Rows("BillingTable").FirstOrDefault(b => b.S("Type") == "Ticket" && b.S("ItemType") == "CardBooster")?.S("BillingName"),
+			"Ticket", x => x.I("Type") == 1 && T.Get("CardTable", x.I("ResultID"))?.I("PossibleHero") == 1);
+		Dictionary<string, object> Order(Member m, string billing, string pay, Func<Row, bool> only)
+		{
+			var b = T.Rows("BillingTable").FirstOrDefault(x => x.S("BillingName") == billing && x.S("Type") == pay)
+				?? throw new PageError(ShopErrState, "no " + pay + " item " + billing);
+			string name = b.S("BillingName"), item = b.S("ItemType");
+			int need = b.I("ScenarioClearActive");
+			if (b.I("Limit") > 0 && m.ShopBought.GetValueOrDefault(name) >= b.I("Limit")) throw new PageError(ShopErrState, name + " is sold out");
+			if (need != 0 && (T.Get("ScenarioStageTable", m.StageIndex)?.I("OpenRule") ?? -1) < (T.Get("ScenarioStageTable", need)?.I("OpenRule") ?? 0))
+				throw new PageError(ShopErrState, name + " opens after stage " + need);
+			var gifts = item is "CardBooster" or "SpecialBooster" or "RuneBox" ? Draw(b.I("Group"), b.I("Count"), only)
+				: item == "Package" ? T.Rows("PackageTable").Where(p => p.S("BillingName") == name).Select(p => Gift(p.I("PresentIndex"), p.I("Value") * p.I("EA"))).ToList()
+				: new() { (Kind(item), b.I("Count"), 1) };
+			if (gifts.Count == 0) throw new PageError(ShopErrState, name + " holds nothing");
+			bool free = pay == "Point" && b.I("Count") == 1 && m.LastFreePoint.Date != DateTime.Today;
+			var (cards, runes) = Give(m, gifts, () => {
+				ref long balance = ref Balance(m, pay.ToUpperInvariant());
+				if (free) m.LastFreePoint = DateTime.Now;
+				else if (balance < b.I("Price")) throw new PageError(ShopErrBalance, "not enough " + pay);
+				else balance -= b.I("Price");
+			});
+			m.ShopBought[name] = m.ShopBought.GetValueOrDefault(name) + 1;
+			var reply = Gained(m, cards, runes);
+			reply["BillingName"] = name;
+			return reply;
+		}
 		Map["Order/ShopItemList.php"] = (m, r) => new() {
 			["PackageList"] = T.Rows("BillingTable").Where(b => b.S("ItemType") == "Package").Select(b => (object)new Dictionary<string, object> {
 				["UniqueIndex"] = b.I("UniqueIndex"), ["BuyLimit"] = b.I("Limit"), ["BuyCount"] = m.ShopBought.GetValueOrDefault(b.S("BillingName")), ["BillingName"] = b.S("BillingName"),
@@ -162,9 +164,9 @@ public sealed partial class Pages
 	}
 
 	/// <summary>count draws from BoosterTable's ChanceGroup by Chance: Type 2 a rune, else a card.</summary>
-	internal List<(string Type, int Value, int Amount)> Draw(int group, int count)
+	internal List<(string Type, int Value, int Amount)> Draw(int group, int count, Func<Row, bool> only = null)
 	{
-		var rows = T.Rows("BoosterTable").Where(b => b.I("ChanceGroup") == group).ToList();
+		var rows = T.Rows("BoosterTable").Where(b => b.I("ChanceGroup") == group && (only == null || only(b))).ToList();
 		var drawn = new List<(string, int, int)>();
 		for (Row pick; drawn.Count < count && (pick = Tables.Pick(rows, "Chance")) != null; )
 			drawn.Add((pick.I("Type") == 2 ? "RUNE" : "CARD", pick.I("ResultID"), 1));

@@ -166,9 +166,11 @@ public class ShopTests
 				var shop = Find<ScreenBoosterShop>();
 				Assert.True(shop.scrTuto.gameObject.activeSelf && !shop.scrMain.gameObject.activeSelf);
 				Assert.True(shop.btnFriendBooster.IsHidden() && shop.btnNormalBooster.IsHidden());
-				int cards = WebCardData._Count;
+				var held = new System.Collections.Generic.List<long>(WebCardData._Datas.Keys);
 				Tap(shop.btnFreeTicket_Tutorial);
-				Assert.Equal((cards + 1, 0L), (WebCardData._Count, M2Web_User._Ticket));
+				Assert.Equal((held.Count + 1, 0L), (WebCardData._Count, M2Web_User._Ticket));
+				WebCardData drawn = WebCardData._Datas.Values.Single(c => !held.Contains(c._Number));
+				Assert.Equal(1, TableManager._CARD.GetRow(drawn._TableIndex).m_PossibleHero);	// the hero the next step equips
 				Assert.True(TutorialManager.IsTutorial(TutorialManager.eTutorial.S2_TOWN_GET_FIRST_HERO_CARD));
 				Tap(Find<DirectionCardGet>().btnNext);
 				Assert.True(UICardViewer.instance.gameObject.activeSelf);
