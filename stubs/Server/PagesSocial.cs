@@ -32,8 +32,8 @@ public sealed partial class Pages
 		(WeekNotice, NoticeImage, Flash) = (f.Week ?? "", f.Image ?? "", f.Login);
 	}
 	/// <summary>The server's medal rewards: PresentTable rows given at a medal count, and by rank range (End 0 = open).</summary>
-	public static readonly (int Medal, int Present, int Count)[] MedalRewards = { (10, 11, 1), (30, 12, 1), (50, 13, 1) };
-	public static readonly (int Start, int End, int Present, int Count)[] RankRewards = { (1, 1, 12, 5), (2, 10, 12, 2), (11, 0, 11, 1) };
+	public static readonly (int Medal, int Present, int Count)[] MedalRewards = { (10, 11, 1), (30, 14, 1), (50, 13, 1) };
+	public static readonly (int Start, int End, int Present, int Count)[] RankRewards = { (1, 1, 13, 5), (2, 10, 13, 2), (11, 0, 11, 1) };
 
 	partial void SocialPages()
 	{
