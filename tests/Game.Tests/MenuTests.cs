@@ -82,6 +82,7 @@ public class MenuTests
 	public void TheServersNoticesShowAtLoginInTheTownAndInTheList()
 	{
 		using (GameServer server = TestGame.Town(Ann)) {
+			server.Pages.Notices.Clear();	// the test's own notices in place of data/Notice.json's
 			server.Pages.Notices.Add(new Pages.Notice(1, "Welcome", DateTime.Today.AddDays(-3), "Read the FAQ."));
 			server.Pages.Notices.Add(new Pages.Notice(2, "Maintenance", DateTime.Today, "Down at three."));
 			server.Pages.WeekNotice = "Boss week";

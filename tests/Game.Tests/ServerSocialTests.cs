@@ -102,6 +102,7 @@ public class ServerSocialTests
 	{
 		using GameServer server = LogIn();
 		Member me = server.Pages.Members[Me], bo = Player(server, 910002, "Bora");
+		server.Pages.Notices.Clear();	// the test's own notices in place of data/Notice.json's
 		server.Pages.Notices.Add(new Pages.Notice(1, "Maintenance", DateTime.Today, "Down at 3"));
 		server.Pages.Notices.Add(new Pages.Notice(2, "Event", DateTime.Today, "Boss week"));
 		Send(new M2Web_Town.WebTownNoticeList(), ref M2Web_Town.WebTownNoticeList._EventSuccess);
