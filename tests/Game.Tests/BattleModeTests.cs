@@ -56,9 +56,11 @@ public class BattleModeTests
 			var wave = Find<UIWindowWaveClear>();
 			Until(() => wave.gameObject.activeSelf, "no wave-clear window");
 			Assert.True(wave.btnOK.IsHidden() && !wave.btnBuff.IsHidden() && !wave.btnSoul.IsHidden());
+			int power = GameManager._MainHero._Data._Power;
 			Do("tap UIWindowWaveClear.btnBuff");
 			Assert.Equal(1, GameManager._LastWave);
-			Assert.NotEqual(0f, GameManager._MainHero._Buff.Get(DEFINE.eBuffType.DAMAGE));	// wave 1's buff (BuffTable 2)
+			Assert.NotEqual(0f, GameManager._MainHero._Buff.Get(DEFINE.eBuffType.DAMAGE));	// wave 1's buff (BuffTable 2: damage 150 %)
+			Assert.Equal(power * 3 / 2, GameManager._MainHero._Data._Power);
 			Until(() => wave.gameObject.activeSelf, "no second wave-clear window");
 			Assert.False(wave.btnOK.IsHidden());
 			Do("tap UIWindowWaveClear.btnOK");

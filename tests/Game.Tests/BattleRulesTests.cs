@@ -102,28 +102,4 @@ public class BattleRulesTests
 				ArenaWaveManager._KillCountMosnter, ArenaWaveManager._KillCountBoss));
 		}
 	}
-
-	[Fact]
-	public void WaveClearBuffChoiceReachesTheMainHero()
-	{
-		using var run = new Rules();
-		TestGame.Login(930001);
-		TestGame.Send(new M2Web_Card.WebDefaultFirstCard(), new M2Web_Battle.WebBattleProgress(), new M2Web_Battle.WebBattleStart(1, 1, 0, 0));
-		MainLoopBattleStage.SetStage(1, 1);
-		TableManager._BATTLE_WAVE.GetRow(1).m_WaveBuff = 2;	// BuffTable 2: DAMAGE 150 % for 60 s
-		UILoading._LoadingState = UILoading.eState.WAIT_FADE_IN;
-		Application.LoadLevel((int)SCENE.eScene.BATTLESTAGE);
-		EngineLoop.Frames(2);
-		UILoading._LoadingState = UILoading.eState.FINISHED;
-		EngineLoop.Frames(2);
-		BaseAction hero = GameManager._MainHero;
-		int power = hero._Data._Power;
-
-		Hit(hero, GameManager._EnemyBase.GetComponent<BaseAction>(), GameManager._EnemyBase._MaxHP);	// the enemy base falls
-		UIWindowWaveClear wnd = null;
-		Assert.True(EngineLoop.RunUntil(() => (wnd = Find<UIWindowWaveClear>()) != null, 30));
-		wnd.btnBuff.Tap();
-		Assert.True(EngineLoop.RunUntil(() => hero._Buff._IsBuff(DEFINE.eBuffType.DAMAGE), 300));
-		Assert.Equal(power * 3 / 2, hero._Data._Power);
-	}
 }
