@@ -134,12 +134,12 @@ public sealed partial class Pages
 		};
 		// the platform's friends who play: the member and his friends, with their best arena score (the ranking)
 		Map["Social/MobageFriendList.php"] = (m, r) => new() {
-			["FriendList"] = m.Friends.Where(f => f.Value == "A" && Members.ContainsKey(f.Key)).Select(f => Members[f.Key]).Prepend(m).Select(o => (object)new Dictionary<string, object> {
+			["FriendList"] = Related(m, "A").Prepend(m).Select(o => (object)new Dictionary<string, object> {
 				["NickName"] = o.NickName, ["MemberNo"] = o.No, ["InstallApp"] = 1, ["ImgUrl"] = "", ["Invite"] = 0, ["ArenaScore"] = o.ArenaScore,
 			}).ToList(),
 		};
 		Map["Social/FriendList.php"] = (m, r) => new() {
-			["FriendList"] = m.Friends.Where(f => f.Value == "A" && Members.ContainsKey(f.Key)).Select(f => (object)Members[f.Key].FriendRow("A")).ToList(),
+			["FriendList"] = Related(m, "A").Select(o => (object)o.FriendRow("A")).ToList(),
 		};
 		Map["Social/GetLinkWord.php"] = (m, r) => new();
 		Map["Order/FreePointChance.php"] = (m, r) => new() { ["FreePoint"] = m.LastFreePoint.Date != DateTime.Today ? 1 : 0 };

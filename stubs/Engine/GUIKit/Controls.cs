@@ -136,11 +136,10 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject
 		catch (System.Exception x) { Debug.LogException(x); }
 	}
 
-	/// <summary>Stand-in feed: one drag-and-drop event, dropping on dropTarget where one is given.</summary>
-	public void DragDrop(EZDragDropEvent evt, GameObject dropTarget = null)
+	// one drag-and-drop event to the control's delegate
+	void DragDrop(EZDragDropEvent evt)
 	{
 		if (!Touchable || !IsDraggable) return;
-		if (dropTarget != null) DropTarget = dropTarget;
 		try { if (m_DragDrop != null) m_DragDrop(new EZDragDropParams(evt, this)); }
 		catch (System.Exception x) { Debug.LogException(x); }
 	}

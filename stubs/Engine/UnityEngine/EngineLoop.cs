@@ -43,9 +43,7 @@ namespace UnityEngine
 		#region scenes and frames
 		public static void RegisterScene(int index, string name, Action build) { s_Scenes[index] = Tuple.Create(name, build); }
 		/// <summary>The asset table's part of a prefab whose name is not its class: `Resources.Load(path)` gives a blank template carrying it.</summary>
-		public static void RegisterPrefab(string path, params Type[] components) { RegisterPrefab(path, null, components); }
-		/// <summary>fill sets what the prefab holds beyond blank fields (e.g. an array's entries); objects it creates are the prefab's.</summary>
-		public static void RegisterPrefab(string path, Action<GameObject> fill, params Type[] components) { Resources.s_Prefabs[path] = (components, fill); }
+		public static void RegisterPrefab(string path, params Type[] components) { Resources.s_Prefabs[path] = components; }
 		/// <summary>The inspector data of one serialized field of owner (the class that declares it): wherever an object gets its
 		/// fields filled, in a scene or a prefab, this field holds what value makes, in place of rule (1).</summary>
 		public static void RegisterField(Type owner, string field, Func<Component, object> value) { s_FieldData[owner.FullName + "." + field] = value; }

@@ -24,7 +24,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
-		internal static readonly Dictionary<string, (Type[] types, Action<GameObject> fill)> s_Prefabs = new Dictionary<string, (Type[], Action<GameObject>)>(StringComparer.OrdinalIgnoreCase);
+		internal static readonly Dictionary<string, Type[]> s_Prefabs = new Dictionary<string, Type[]>(StringComparer.OrdinalIgnoreCase);
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)
@@ -54,16 +54,9 @@ namespace UnityEngine
 		static Object LoadPrefab(string path)
 		{
 			string last = path.Substring(path.LastIndexOf('/') + 1);
-			Type[] ts = s_Prefabs.TryGetValue(path, out var reg) ? reg.types : new[] { EngineLoop.FindType(last, typeof(MonoBehaviour)) };
+			Type[] ts = s_Prefabs.TryGetValue(path, out Type[] reg) ? reg : new[] { EngineLoop.FindType(last, typeof(MonoBehaviour)) };
 			if (ts[0] == null || ts[0].IsAbstract) return null;
-			EngineLoop.s_TemplateMode++;
-			try {
-				var go = new GameObject(last);
-				foreach (Type t in ts) EngineLoop.FillFields(go.AddComponent(t), new List<Type> { t }, 0);
-				reg.fill?.Invoke(go);
-				return go;
-			}
-			finally { EngineLoop.s_TemplateMode--; }
+			return EngineLoop.Prefab(last, ts);
 		}
 
 		/// <summary>The loaded objects of a type, inactive ones too.</summary>
