@@ -38,6 +38,18 @@ namespace StubPlayer
 			});
 		}
 
+		/// <summary>owner.scrList, a sort popup's wheel: one labelled item per sort key placed in the scene.</summary>
+		static void Wheel(Type owner, int keys)
+		{
+			EngineLoop.RegisterField(owner, "scrList", c => {
+				var wheel = (UIScrollList)EngineLoop.Blank(c, typeof(UIScrollList), "scrList");
+				wheel.itemSpacing = 40f;	// items further apart than the 10 units the popup's pick allows
+				wheel.sceneItems = ((UIListItem[])EngineLoop.Blanks(wheel, typeof(UIListItem), "sort", keys))
+					.Select(i => { EngineLoop.Blank(i, typeof(UIDynamicText), "label"); return i.gameObject; }).ToArray();
+				return wheel;
+			});
+		}
+
 		public static void Register()
 		{
 			#region town, menu and popups
@@ -46,6 +58,7 @@ namespace StubPlayer
 			Array(typeof(UIPopupCommunity), "tabList", Count(typeof(UIPopupCommunity.eTab)));
 			Prefab(typeof(UIPopupCommunity), "prefabFirendList", typeof(UIFriendListItem));
 			Prefab(typeof(UIPopupFriendList), "prefabFriendItem", typeof(UIArenaFriendListItem));
+			Wheel(typeof(UIPopupSortFriend), 4);	// UIPopupFriendList's four SORT_TYPE orders
 			Array(typeof(UIPopupAlbum), "btnTab", 7);	// one per m_Table list (card grades 0..6; Show opens tab 6)
 			Prefab(typeof(UIPopupAlbum), "prefabContainer", typeof(UIListItemContainer));	// SetList parents the album items under it
 			Prefab(typeof(UIPopupInventory), "prefabPotionCountListItem", typeof(UIPotionCountListItem));
@@ -67,6 +80,7 @@ namespace StubPlayer
 			#endregion
 
 			#region deck
+			EngineLoop.RegisterField(typeof(UICardSlot), "btnFrame", c => c.GetComponent<UIButton>());	// the slot's own button (RequireComponent), as its Awake takes it
 			Array(typeof(ScreenDeck), "imgSlotLock", 6);	// one per deck slot (DEFINE.MAX_HAND_CARD_COUNT)
 			Array(typeof(ScreenDeck), "txtSlotLock", 6);
 			Array(typeof(UICardList), "imgInfoItem", 7, typeof(UIDynamicText));	// SetInfoItem's indexes 0..6; Awake reads each one's text
@@ -77,13 +91,7 @@ namespace StubPlayer
 			Array(typeof(DirectionCardEnchant), "txtPrev", 5);	// SetText's rows 0..4
 			Array(typeof(DirectionCardEnchant), "txtNext", 5);
 			Array(typeof(DirectionCardEnchant), "spriteArrow", 5);	// one per row
-			EngineLoop.RegisterField(typeof(UIPopupSort), "scrList", c => {	// the sort wheel: one labelled item per sort key (UICardList's nine orders)
-				var wheel = (UIScrollList)EngineLoop.Blank(c, typeof(UIScrollList), "scrList");
-				wheel.itemSpacing = 40f;	// items further apart than the 10 units the popup's pick allows
-				wheel.sceneItems = ((UIListItem[])EngineLoop.Blanks(wheel, typeof(UIListItem), "sort", 9))
-					.Select(i => { EngineLoop.Blank(i, typeof(UIDynamicText), "label"); return i.gameObject; }).ToArray();
-				return wheel;
-			});
+			Wheel(typeof(UIPopupSort), 9);	// UICardList's nine orders
 			#endregion
 
 			#region rune

@@ -1,7 +1,7 @@
 // Stand-in for the Unity player (the engine's part of running the game) and the phone: starts the server stand-in
 // if none answers on Build's CONNECT_URL, registers the scene table, loads scene 0 and runs frames until the game
 // waits for a user (the town, or the prologue for a new member), then feeds a user's input from scripts (Script.cs).
-// `dotnet run --project stubs/Player -- [maxFrames] [script...]`; exit 0 when the town was reached.
+// `dotnet run --project stubs/Player -- [maxFrames] [--prefs FILE] [script...]`; exit 0 when the town was reached.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -100,18 +100,26 @@ namespace StubPlayer
 			return waitAt >= 0 && WaitsForUser();
 		}
 
-		/// <summary>`[maxFrames] [script...]`: to the first frame the game waits for a user, then each script file in order,
-		/// or standard input when none is named; exit 1 when the town was never reached.</summary>
+		/// <summary>`[maxFrames] [--prefs FILE] [script...]`: the phone's preferences kept in FILE (read now, written on Save and
+		/// at the end), else in memory (a new install); to the first frame the game waits for a user, then each script file
+		/// in order, or standard input when none is named; exit 1 when the town was never reached.</summary>
 		static int Main(string[] args)
 		{
+			var rest = args.ToList();
+			int prefs = rest.IndexOf("--prefs");
+			if (prefs >= 0 && prefs + 1 < rest.Count) {
+				PlayerPrefs.File = Path.GetFullPath(rest[prefs + 1]);
+				rest.RemoveRange(prefs, 2);
+			}
 			using (GameServer server = StartServer()) {
-				if (Run(args.Length > 0 ? int.Parse(args[0]) : 3000, 0)) {
-					if (args.Length < 2) Script.Run(Console.In);
-					foreach (string file in args.Skip(1)) {
+				if (Run(rest.Count > 0 ? int.Parse(rest[0]) : 3000, 0)) {
+					if (rest.Count < 2) Script.Run(Console.In);
+					foreach (string file in rest.Skip(1)) {
 						if (EngineLoop.QuitRequested) break;
 						using (var r = new StreamReader(file)) Script.Run(r);
 					}
 				}
+				PlayerPrefs.Save();
 				Console.WriteLine(TownReached ? "[player] reached the town" : "[player] did not reach the town");
 				return TownReached ? 0 : 1;
 			}

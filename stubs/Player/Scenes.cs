@@ -46,6 +46,8 @@ namespace StubPlayer
 			EngineLoop.RegisterScene((int)SCENE.eScene.TUTORIAL, "Tutorial", () => {
 				var main = Add<MainLoopTutorial1>();
 				main._HUD = Battle();
+				// held hidden in this scene: its pause button stays disabled and, unlike the other loops' Start, this loop never hides it
+				((Component)UnityEngine.Object.FindObjectOfType(typeof(UIWindowPause))).gameObject.SetActive(false);
 				main.textbox = TextBox();
 				main.efMovePoint = new GameObject("efMovePoint");	// the first move's marker, ahead of the hero (the step mirrors it for the second)
 				main.efMovePoint.transform.position = new Vector3(-120f, -210f, 500f);

@@ -25,7 +25,7 @@ namespace StubPlayer
 			while (!EngineLoop.QuitRequested && (line = reader.ReadLine()) != null) Do(line);
 		}
 
-		/// <summary>One line: tap/press/release PATH, tap (the screen), drag PATH PATH, scroll PATH N, type [PATH] TEXT, key NAME, wait N, show PATH.</summary>
+		/// <summary>One line: tap/press/release PATH, tap (the screen), drag PATH PATH, scroll PATH N, slide PATH V, type [PATH] TEXT, key NAME, wait N, show PATH.</summary>
 		public static void Do(string line)
 		{
 			line = line.Trim();
@@ -46,6 +46,13 @@ namespace StubPlayer
 					list.ScrollToItem(item, 0f);
 					Settle();
 					break;
+				case "slide/2":
+					float value;
+					UISlider slider = Resolve(w[1]) as UISlider ?? throw new ScriptException(w[1] + " is no slider");
+					if (!float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value)) throw new ScriptException("'" + w[2] + "' is no value");
+					slider.Slide(value);
+					Settle();
+					break;
 				case "type/n":	// into the control at PATH, else on the on-screen keyboard a tap opened
 					if (w.Length > 2 && w[1].Contains('.')) Control(w[1]).Text = string.Join(" ", w.Skip(2));
 					else if (!TouchScreenKeyboard.FeedText(string.Join(" ", w.Skip(1)))) throw new ScriptException("no keyboard is open");
@@ -63,7 +70,7 @@ namespace StubPlayer
 					for (; n > 0 && !EngineLoop.QuitRequested; n--) Program.Step();
 					break;
 				case "show/1": Console.WriteLine("[show] " + w[1] + " = " + Show(Resolve(w[1]))); break;
-				default: throw new ScriptException("no such command (tap [PATH], press PATH, release PATH, drag PATH PATH, scroll PATH N, type [PATH] TEXT, key NAME, wait N, show PATH)");
+				default: throw new ScriptException("no such command (tap [PATH], press PATH, release PATH, drag PATH PATH, scroll PATH N, slide PATH V, type [PATH] TEXT, key NAME, wait N, show PATH)");
 				}
 			}
 			catch (ScriptException e) { Console.WriteLine("[script] " + e.Message); }

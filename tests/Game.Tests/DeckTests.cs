@@ -91,6 +91,10 @@ public class DeckTests
 			Tap(deck.btnReturn);
 			Tap(town.btnDeck);
 			Assert.Equal(hero._Number, deck.uiHeroSlot._CD._Number);
+			Tap(deck.uiHeroSlot.btnFrame);	// the hero's slot shows the hero in the viewer
+			Assert.True(UICardViewer.instance.gameObject.activeSelf);
+			Assert.Equal(M2String.To(TableManager._CARD.GetRow(hero._TableIndex).m_Name), UICardViewer.instance.txtName.Text);
+			Tap(UICardViewer.instance.btnHide);
 			Assert.Equal(Loc.HERO, WebCardData._Datas[hero._Number]._Location);
 			Assert.Equal(Loc.LIBRAY, WebCardData._Datas[old._Number]._Location);
 		}
@@ -133,16 +137,21 @@ public class DeckTests
 		}
 	}
 
-	// The tab, the target from its list, the sacrifice from its list, start.
-	static void ClassUp(UIButton tab, UIWindowDeckTarget wnd, UIButton sacrifice, UIButton start, WebCardData target, WebCardData offer)
+	// The tab, the target from its list, a sacrifice from its list, changed for the offer by a tap on its slot, start.
+	static void ClassUp(UIButton tab, UIWindowDeckTarget wnd, UIButton sacrifice, UICardSlot slot, UIButton start, WebCardData target, WebCardData first, WebCardData offer)
 	{
 		Tap(tab);
 		Tap(wnd.btnTarget);
 		Pick(target);
 		Tap(UICardList.instance.btnOK);
 		Tap(sacrifice);
+		Pick(first);
+		Tap(UICardList.instance.btnOK);
+		Assert.Equal(first._Number, slot._CD._Number);
+		Tap(slot.btnFrame);
 		Pick(offer);
 		Tap(UICardList.instance.btnOK);
+		Assert.Equal(offer._Number, slot._CD._Number);
 		Tap(start);
 	}
 
@@ -150,26 +159,27 @@ public class DeckTests
 	public void ArousalThenRefineClassUpTheCardThroughTheirDirections()
 	{
 		using (GameServer server = TestGame.Town()) {
-			Draw(server, () => Library(12001000).Count > 2);
-			WebCardData[] c = Library(12001000).Take(3).ToArray();
+			Draw(server, () => Library(12001000).Count > 3);
+			WebCardData[] c = Library(12001000).Take(4).ToArray();
 			long coin = M2Web_User._Coin;
 			Tap(Find<ScreenTown>().btnDeck);
 			var deck = Find<ScreenDeck>();
 
-			ClassUp(deck.btnArousal, deck.mainArousal.wndTarget, deck.mainArousal.btnSacrificeSelect, deck.mainArousal.btnStart, c[0], c[1]);
+			ClassUp(deck.btnArousal, deck.mainArousal.wndTarget, deck.mainArousal.btnSacrificeSelect, deck.mainArousal.slotSacrifice, deck.mainArousal.btnStart, c[0], c[3], c[1]);
 			var arousal = Find<DirectionCardArousal>();
 			TapScreen(() => arousal.objTouchScreen);
 			Assert.Equal(12001100, arousal.mainSlot._CD._TableIndex);
 			Assert.False(arousal.gameObject.activeSelf);
 			Tap(UICardViewer.instance.btnHide);
 
-			ClassUp(deck.btnRefine, deck.mainRefine.wndTarget, deck.mainRefine.btnSacrificeSelect, deck.mainRefine.btnStart, c[0], c[2]);
+			ClassUp(deck.btnRefine, deck.mainRefine.wndTarget, deck.mainRefine.btnSacrificeSelect, deck.mainRefine.slotSacrifice, deck.mainRefine.btnStart, c[0], c[3], c[2]);
 			var refine = Find<DirectionCardRefine>();
 			TapScreen(() => refine.objTouchScreen);
 			Assert.Equal(12001200, refine.nextSlot._CD._TableIndex);
 			Assert.False(refine.gameObject.activeSelf);
 			Assert.Equal(12001200, WebCardData._Datas[c[0]._Number]._TableIndex);
 			Assert.False(WebCardData._Datas.ContainsKey(c[1]._Number) || WebCardData._Datas.ContainsKey(c[2]._Number));
+			Assert.True(WebCardData._Datas.ContainsKey(c[3]._Number));	// the sacrifice changed for another stays
 			Assert.Equal(coin - 500 - 1000, M2Web_User._Coin);	// the RevolutionCost of 12001000 and of 12001100
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using StubPlayer;
 using StubServer;
 using UnityEngine;
@@ -21,7 +22,7 @@ public class PlayerTests
 			var log = new StringWriter();
 			Console.SetOut(log);
 			try {
-				Script.Run(new StringReader("# prologue and tutorial\n\n" + string.Join("\n", TestGame.NewMember)
+				Script.Run(new StringReader("# prologue and tutorial\n\n" + string.Join("\n", TestGame.NewMember.Take(5)) + "\nshow UIWindowPause\n" + string.Join("\n", TestGame.NewMember.Skip(5))
 					+ "\nshow WebCardData._Datas.Count\nshow ScreenTown.btnShop\nshow ScreenTown.btnNothing\nhop\n"));
 			}
 			finally { Console.SetOut(console); }
@@ -30,11 +31,41 @@ public class PlayerTests
 			Assert.Contains("[server] Card/DefaultFirstCard.php", lines);
 			Assert.True(Program.InTown());
 			Assert.Equal(TutorialManager._Data.m_StartHeroCardID, WebCardData._HeroCard._TableIndex.ToString());
+			Assert.Contains("[show] UIWindowPause = (not up)", lines);	// the tutorial's pause window waits hidden
 			Assert.Contains("[show] WebCardData._Datas.Count = 1", lines);
 			Assert.Contains("[show] ScreenTown.btnShop = \"\" (up, disabled)", lines);	// the town's tutorial opens the start button only
 			Assert.Contains("[script] ScreenTown (ScreenTown) has no member 'btnNothing'", lines);
 			Assert.Contains(lines, l => l.StartsWith("[script] no such command"));
 			Assert.DoesNotContain(lines, l => l.StartsWith("> #") || l == "> ");
+		}
+	}
+
+	// The phone keeps its preferences in a file: the BGM volume the option's slider sets and the login ID outlast a quit by
+	// the back key, so the next launch is the same member, straight into the town with its setting and its cards met.
+	[Fact]
+	public void TheNextLaunchWithTheKeptPreferencesIsTheSameMemberWithItsSettings()
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+		using (GameServer server = TestGame.Player()) {
+			try {
+				PlayerPrefs.File = prefs;
+				TestGame.IntoTown();
+				long member = M2Web._MemberNo;
+				foreach (string l in new[] { "tap UIGlobalInfo.btnReturn", "tap UIPopupMainMenu.btnMenu[10]", "slide UIPopupOption.barBGM 0.3",
+					"tap UIPopupOption.btnReturn", "tap UIPopupMainMenu.btnReturn", "key Escape", "tap UIMessagePopup.btnYes", "wait 600" }) Script.Do(l);
+				Assert.True(EngineLoop.QuitRequested);
+
+				TestGame.Reset();	// a new launch
+				PlayerPrefs.File = prefs;
+				Assert.True(Program.Run(3000, 0));
+				Assert.True(Program.InTown());
+				Assert.Equal(member, M2Web._MemberNo);
+				foreach (string l in new[] { "tap UIGlobalInfo.btnReturn", "tap UIPopupMainMenu.btnMenu[10]" }) Script.Do(l);
+				Assert.Equal(0.3f, UIPopupOption.instance.barBGM.Value);
+				foreach (string l in new[] { "tap UIPopupOption.btnReturn", "tap UIPopupMainMenu.btnMenu[5]", "tap UIPopupAlbum.btnTab[0]" }) Script.Do(l);
+				Assert.Equal("1/" + TableManager._ALBUM.m_Data.Count, UIPopupAlbum.instance.txtCount.Text.Split('(')[0]);	// the tutorial's hero
+			}
+			finally { File.Delete(prefs); }
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using StubPlayer;
 using StubServer;
 using UnityEngine;
@@ -47,6 +48,25 @@ public class ScenarioTests
 			Assert.Contains(WebCardData._Datas.Values, c => c._TableIndex == 11002000);
 			Assert.Equal("50%", Script.Resolve("ScreenScenario.btnArea[0].barProgress.Text"));	// one of area 1's two stages
 			Assert.Null(EngineLoop.LastException);
+		}
+	}
+
+	// The helper list's sort wheel turned to its second key: a tap closes it and the helpers stand highest level first.
+	[Fact]
+	public void TheHelperListSortsByTheKeyItsWheelStopsAt()
+	{
+		using (GameServer server = TestGame.Town()) {
+			foreach (long no in new long[] { 940001, 940002 }) {
+				server.Pages.Call("Auth/SessionReg_PC.php", new() { ["MemberNo"] = no, ["NickName"] = "H" + no });
+				server.Pages.Call("Card/DefaultFirstCard.php", new() { ["MemberNo"] = no, ["SessionTicket"] = server.Pages.Members[no].SessionKey, ["DefaultCard"] = 1 });
+			}
+			server.Pages.Members[940002].Level = 5;
+			Do("tap ScreenTown.btnGameStart", "tap UITownMenuStart.btnMode0.btnBG", "tap ScreenScenario.btnArea[0].btnBG",
+				"tap UIWindowScenarioStageList.scrList[0].btnJoin", "tap UIWindowScenarioInfo.btnJoin",
+				"tap UIPopupFriendList.btnSort", "scroll UIPopupSortFriend.scrList 1", "tap");
+			UIScrollList list = UIPopupFriendList.instance.scrFrinedList;
+			Assert.Equal(1, UIPopupSortFriend._SortIndex);
+			Assert.Equal(new long[] { 940002, 940001 }, new[] { 0, 1 }.Select(i => ((UIArenaFriendListItem)list.GetItem(i))._Data._MemberNo));
 		}
 	}
 }

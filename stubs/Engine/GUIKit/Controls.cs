@@ -107,7 +107,7 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject
 	public void SetInputDelegate(EZInputDelegate del) { m_Input = del; }
 	public void SetDragDropDelegate(EZDragDropDelegate del) { m_DragDrop = del; }
 
-	bool Touchable { get { return controlIsEnabled && !m_Hidden && gameObject.activeInHierarchy; } }
+	protected bool Touchable { get { return controlIsEnabled && !m_Hidden && gameObject.activeInHierarchy; } }
 
 	/// <summary>Stand-in feed: a finger pressing and lifting on the control (PRESS, TAP, TAP_UP).</summary>
 	public void Tap() { if (Press()) Release(); }
@@ -194,6 +194,14 @@ public class UISlider : AutoSpriteControlBase
 	float m_Value;
 	UIScrollKnob m_Knob;
 	public float Value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
+	/// <summary>Stand-in feed: a finger drags the knob to value (0..1); the slider reports its new value, as the kit's knob does.</summary>
+	public void Slide(float value)
+	{
+		if (!Touchable) return;
+		Value = value;
+		try { if (m_Changed != null) m_Changed(this); }
+		catch (System.Exception x) { Debug.LogException(x); }
+	}
 	public UIScrollKnob GetKnob()
 	{
 		if (m_Knob == null) {

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -36,6 +37,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in EngineLoop.s_Behaviours.ToArray())
 				if (mb && mb.m_Awoken) EngineLoop.SendMessage(mb, "OnApplicationQuit");
 			EngineLoop.QuitRequested = !s_QuitCancelled;
+			if (EngineLoop.QuitRequested) PlayerPrefs.Save();
 		}
 		public static void CancelQuit() { s_QuitCancelled = true; }
 	}
@@ -87,7 +89,28 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { s_Values.Remove(key); }
 		public static void DeleteAll() { s_Values.Clear(); }
-		public static void Save() { }
+
+		internal static string s_File;
+		/// <summary>Stand-in: the file the phone keeps the preferences in, read when it is set (when there is one) and
+		/// written by Save; null, the default, keeps them in memory only, so each run is a new install.</summary>
+		public static string File {
+			get { return s_File; }
+			set {
+				s_File = value;
+				if (value == null || !System.IO.File.Exists(value)) return;
+				foreach (var e in JsonSerializer.Deserialize<Dictionary<string, string[]>>(System.IO.File.ReadAllText(value)))
+					s_Values[e.Key] = e.Value[0] == "int" ? int.Parse(e.Value[1], CultureInfo.InvariantCulture)
+						: e.Value[0] == "float" ? float.Parse(e.Value[1], CultureInfo.InvariantCulture) : (object)e.Value[1];
+			}
+		}
+		public static void Save()
+		{
+			if (s_File == null) return;
+			var kept = new Dictionary<string, string[]>();
+			foreach (var e in s_Values)
+				kept[e.Key] = new[] { e.Value is int ? "int" : e.Value is float ? "float" : "string", Convert.ToString(e.Value, CultureInfo.InvariantCulture) };
+			System.IO.File.WriteAllText(s_File, JsonSerializer.Serialize(kept));
+		}
 	}
 
 	public static class Caching

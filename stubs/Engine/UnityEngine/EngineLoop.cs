@@ -184,7 +184,7 @@ namespace UnityEngine
 			s_Objects.Clear(); s_Behaviours.Clear(); s_Deferred.Clear(); s_Destroys.Clear(); s_PendingLoads.Clear();
 			Coroutines.s_All.Clear();
 			Animation.Clear();
-			PlayerPrefs.s_Values.Clear(); Resources.s_Cache.Clear(); WWW.s_Cache.Clear();
+			PlayerPrefs.s_Values.Clear(); PlayerPrefs.s_File = null; Resources.s_Cache.Clear(); WWW.s_Cache.Clear();
 			s_DeferAwake = s_TemplateMode = s_Frame = 0;
 			Time.time = Time.realtimeSinceStartup = 0f;
 			Time.timeScale = 1f;
