@@ -225,7 +225,7 @@ public class DeckTests
 			Input.FeedTap();
 			EngineLoop.RunUntil(() => false, 30 + WebCardData._Count);
 			Assert.False(UIPopupSort.instance.gameObject.activeSelf);
-			Assert.Equal("TXT_SORT_4", UICardList.instance.txtSortButton.Text);
+			Assert.Equal(M2String.To("TXT_SORT_4"), UICardList.instance.txtSortButton.Text);
 			List<int> cost = Items.Select(i => TableManager._CARD.GetRow(i._CD._TableIndex).m_SC).ToList();
 			Assert.Equal(WebCardData._Datas.Values.Count(c => c._Location == Loc.LIBRAY), cost.Count);
 			Assert.Equal(cost.OrderBy(x => x), cost);
