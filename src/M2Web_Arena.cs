@@ -151,6 +151,7 @@ public class M2Web_Arena {
 			M2Web_User._Exp					= M2Web.LONG("Exp", userinfo);
 			M2Web_User._Coin				= M2Web.INT("Coin", userinfo);
 			M2Web_User._Ticket				= M2Web.INT("Ticket", userinfo);
+			M2Web_User._FriendPoint			= M2Web.LONG("KakaoFriendPoint", userinfo);
 			M2Web_User._MaxBP				= M2Web.INT("Bp_Max", userinfo);
 			M2Web_User._RemainBp			= M2Web.INT("Bp_MaxTime", userinfo);
 			M2Web_User.BP_CHARGE_TIME		= M2Web.INT("BPAutoChargeTime", userinfo);

@@ -280,6 +280,7 @@ public class M2Web_Battle
 			M2Web_User.BP_CHARGE_TIME	=	M2Web.INT( "BPAutoChargeTime", userinfojson );
 			M2Web_User._Coin 		=	M2Web.INT( "Coin", userinfojson );
 			M2Web_User._Ticket 		=	M2Web.INT( "Ticket", userinfojson );
+			M2Web_User._FriendPoint	=	M2Web.LONG( "KakaoFriendPoint", userinfojson );
 
 
 			Reward._LevelUpMessage	=	val.GetValue<string>( "LevelupPresentMessage" );

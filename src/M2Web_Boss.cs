@@ -229,6 +229,7 @@ public class M2Web_Boss
 			M2Web_User._Exp			=	M2Web.LONG( "Exp", jsonuser );
 			M2Web_User._Coin		=	M2Web.INT( "Coin", jsonuser );
 			M2Web_User._Ticket		=	M2Web.INT( "Ticket", jsonuser );
+			M2Web_User._FriendPoint	=	M2Web.LONG( "KakaoFriendPoint", jsonuser );
 			M2Web_User._MaxBP		=	M2Web.INT( "Bp_Max", jsonuser );
 			M2Web_User._RemainBp	=	M2Web.INT( "Bp_MaxTime", jsonuser );
 			M2Web_User.BP_CHARGE_TIME	=	M2Web.INT( "BPAutoChargeTime", jsonuser );

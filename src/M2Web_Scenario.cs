@@ -182,6 +182,7 @@ public class M2Web_Scenario{
 			M2Web_User._Exp		= M2Web.LONG("Exp", userdata);
 			M2Web_User._Coin	= M2Web.INT("Coin", userdata);
 			M2Web_User._Ticket	= M2Web.INT("Ticket", userdata);
+			M2Web_User._FriendPoint	= M2Web.LONG("KakaoFriendPoint", userdata);
 			M2Web_User._MaxBP	= M2Web.INT("Bp_Max", userdata);
 			// RemainBp is filled from "Bp_MaxTime", the same value that SpecialStart reads as
 			// "userBp_MaxTime".
@@ -356,6 +357,7 @@ public class M2Web_Scenario{
 			M2Web_User._Exp		= M2Web.LONG("Exp", userdata);
 			M2Web_User._Coin	= M2Web.INT("Coin", userdata);
 			M2Web_User._Ticket	= M2Web.INT("Ticket", userdata);
+			M2Web_User._FriendPoint	= M2Web.LONG("KakaoFriendPoint", userdata);
 			M2Web_User._MaxBP	= M2Web.INT("Bp_Max", userdata);
 			M2Web_User._RemainBp= M2Web.INT("Bp_MaxTime", userdata);
 			M2Web_User.BP_CHARGE_TIME= M2Web.INT("BPAutoChargeTime", userdata);

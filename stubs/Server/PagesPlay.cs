@@ -1,7 +1,7 @@
 // Stand-in for the game's server and CDN: the play pages (scenario, special scenario, battle mode,
 // boss wars, arena). Each start spends the stage's BP and remembers the run; its end pays the
-// rewards of data/CSV. A boss found in battle mode is fought by its finder and, once asked for
-// help, by the finder's friends; the town notice tells of running boss wars.
+// rewards of data/CSV and the helper's friend points. A boss found in battle mode is fought by its
+// finder and, once asked for help, by the finder's friends; the town notice tells of running boss wars.
 namespace StubServer;
 
 public sealed partial class Pages
@@ -15,7 +15,7 @@ public sealed partial class Pages
 public sealed partial class Member
 {
 	public string Playing;		// the run started and not ended: "Scenario/1", "Battle/1/2/1", "Boss/3", "Arena"
-	public int PlayWave, ArenaStartWave, ArenaBestWave, BossRank = 1;
+	public int PlayWave, ArenaStartWave, ArenaBestWave, BossRank = 1, HelperPoint;	// HelperPoint: paid at the run's end
 	public long ArenaScore;
 	public readonly Dictionary<long, DateTime> HelpersUsed = new();
 
@@ -34,7 +34,7 @@ public sealed partial class Member
 sealed class PlayGroup
 {
 	const int NoBp = 30001, Refused = 30002, NotPlaying = 30003, HelperBusy = 30004, BossOver = 30005, RewardReason = 0;
-	const int HelperCoolSec = 3600, BossWarSec = 7200, Helpers = 10;
+	const int HelperCoolSec = 3600, BossWarSec = 7200, Helpers = 10, FriendHelperPoint = 20, OtherHelperPoint = 5;	// the points UIArenaFriendListItem shows
 	readonly Pages P;
 	readonly Tables T;
 	readonly List<BossWar> _wars = new();
@@ -78,11 +78,14 @@ sealed class PlayGroup
 		return h;
 	}
 
-	/// <summary>Starts a run: BP spent, the helper marked used; the reply gets the BP left and the helper as Friend.</summary>
+	static bool IsFriend(Member m, Member x) => m.Friends.GetValueOrDefault(x.No) == "A";
+
+	/// <summary>Starts a run: BP spent, the helper marked used and its points kept for the end; the reply gets the BP left and the helper as Friend.</summary>
 	Dictionary<string, object> Begin(Member m, string run, int bp, Member helper, string timeKey = "UserBp_MaxTime")
 	{
 		if (!m.UseBp(bp)) throw new PageError(NoBp, "not enough BP");
 		m.Playing = run;
+		m.HelperPoint = helper == null ? 0 : IsFriend(m, helper) ? FriendHelperPoint : OtherHelperPoint;
 		var reply = D("UserBp_Max", m.BpMax, timeKey, m.BpMaxTime, "BPAutoChargeTime", Member.BpChargeSec);
 		if (helper != null) {
 			m.HelpersUsed[helper.No] = DateTime.Now;
@@ -97,6 +100,8 @@ sealed class PlayGroup
 	{
 		if (m.Playing != run) throw new PageError(NotPlaying, "not playing " + run);
 		m.Playing = null;
+		m.FriendPoint += m.HelperPoint;
+		m.HelperPoint = 0;
 	}
 
 	static int Chance(Row r, string basic, string perLevel, string max, int steps) =>
@@ -353,7 +358,7 @@ sealed class PlayGroup
 		map["Boss/EndBossWar.php"] = (m, r) => {
 			var w = War(m, r);
 			Fought(m, r);
-			m.Playing = null;
+			End(m, "Boss/" + w.Index);
 			return D("BossCurrHP", w.HP, "BossMaxHP", w.MaxHP, "Score", w.Fighters[m.No].Score, "BossDeadFlag", w.HP <= 0 ? 1 : 0, "UserInfo", m.UI());
 		};
 		// Each won war not yet claimed: a medal, BoosterCount cards of the stage's clear booster and, by the rank's chance, one of its bonus booster.
@@ -405,7 +410,7 @@ sealed class PlayGroup
 	{
 		var map = P.Map;
 		map["Arena/FriendHeroList.php"] = (m, r) => {
-			bool Friend(Member x) => m.Friends.GetValueOrDefault(x.No) == "A";
+			bool Friend(Member x) => IsFriend(m, x);
 			Dictionary<string, object> Hero(Member x)
 			{
 				var row = x.FriendRow(Friend(x) ? "A" : "");

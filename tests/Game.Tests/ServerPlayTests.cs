@@ -66,4 +66,27 @@ public class ServerPlayTests
 			M2Web_Scenario.WebSpecialClear._EventSuccess = null;
 		}
 	}
+
+	// A run with a helper pays at its end the points the helper list shows: a friend's 20 (a scenario stage), another
+	// member's 5 (a battle stage); the end's UserInfo carries the total.
+	[Fact]
+	public void AHelpersPointsArePaidAtTheRunsEnd()
+	{
+		using GameServer server = Login(910002);
+		Pages p = server.Pages;
+		foreach (long no in new long[] { 910003, 910004 }) p.Call("Auth/SessionReg_PC.php", new() { ["MemberNo"] = no });
+		Member ann = p.Members[910003];
+		p.Call("Social/FriendRequest.php", new() { ["MemberNo"] = ann.No, ["SessionTicket"] = ann.SessionKey, ["RequestMemberNo"] = 910002L });
+		Run(new M2Web_Social.WebFriendAgree(ann.No));
+		M2Web_User._HelpFriendData._MemberNo = ann.No;
+		Run(new M2Web_Scenario.WebStageStart(1));
+		Run(new M2Web_Scenario.WebStageClear(1));
+		Assert.Equal(120, M2Web_User._FriendPoint);
+		M2Web_User._HelpFriendData._MemberNo = 910004;
+		Run(new M2Web_Battle.WebBattleStart(1, 1, 0, 0));
+		Run(new M2Web_Battle.WebWaveClear(1, 1, 0, 0));
+		Assert.Equal(120, M2Web_User._FriendPoint);		// the stage goes on
+		Run(new M2Web_Battle.WebWaveClear(1, 1, 0, 1));
+		Assert.Equal(125, M2Web_User._FriendPoint);
+	}
 }
