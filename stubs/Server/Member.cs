@@ -31,7 +31,7 @@ public sealed partial class Member
 	public int Level = 1, RuneInvenMax = 30;
 	public long Exp, Coin = 10000, Kina, Ticket = 1, FriendPoint = 100;
 	public long PotionHP, PotionSP, PotionCoolTime, PotionBpMax;
-	public DateTime BpFullAt = DateTime.MinValue, LastLogin = DateTime.Now, LastFreePoint = DateTime.MinValue;
+	public DateTime BpFullAt = DateTime.MinValue, LastLogin = DateTime.Now, LastFreePoint = DateTime.MinValue, BlessEnd = DateTime.MinValue;
 	public int StageIndex, MaxBattleLevel, PlayBattleLevel;	// battle levels count from 0 (UIWindowBattleLevelChange's lowest)
 	public readonly List<Card> Cards = new();
 	public readonly List<Rune> Runes = new();
@@ -83,6 +83,10 @@ public sealed partial class Member
 	public long BpMaxTime => Math.Max(0, (long)Math.Ceiling((BpFullAt - DateTime.Now).TotalSeconds));
 	public long Bp => Math.Max(0, BpMax - (BpMaxTime + BpChargeSec - 1) / BpChargeSec);
 
+	/// <summary>Seconds left of the bless buff; a blessing potion adds its hours (UIAccountBuff shows hours:minutes).</summary>
+	public long BlessTime => Math.Max(0, (long)Math.Ceiling((BlessEnd - DateTime.Now).TotalSeconds));
+	public void Bless(int hours) => BlessEnd = (BlessEnd > DateTime.Now ? BlessEnd : DateTime.Now).AddHours(hours);
+
 	public bool UseBp(int cost)
 	{
 		if (Bp < cost) return false;
@@ -96,7 +100,7 @@ public sealed partial class Member
 		["FreePoint"] = LastFreePoint.Date != DateTime.Today ? 1 : 0,
 		["Bp_Max"] = BpMax, ["Bp_MaxTime"] = BpMaxTime, ["BPAutoChargeTime"] = BpChargeSec,
 		["Potion_HP"] = PotionHP, ["Potion_SP"] = PotionSP, ["Potion_CoolTime"] = PotionCoolTime, ["Potion_BpMax"] = PotionBpMax,
-		["BlessTime"] = 0, ["RuneInvenMax"] = RuneInvenMax,	// no page grants the bless buff
+		["BlessTime"] = BlessTime, ["RuneInvenMax"] = RuneInvenMax,
 	};
 
 	/// <summary>A friend row as the social pages list it.</summary>

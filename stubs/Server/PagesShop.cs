@@ -14,6 +14,8 @@ public sealed partial class Pages
 {
 	/// <summary>Refusals the client shows as a plain message (M2Web.Error default branch).</summary>
 	public const int ShopErrState = 20101, ShopErrBalance = 20102, ShopErrCoupon = 20103, CardMax = 200, PresentCoupon = 3;
+	/// <summary>The blessing potion's gift type: its Value is hours of bless time, not a balance.</summary>
+	const string Bless = "POTION_BUFF";
 	/// <summary>Coupon code -> the gift it puts in the gift box (PresentTable row, amount).</summary>
 	public readonly Dictionary<string, (int Present, int Amount)> Coupons = new(StringComparer.OrdinalIgnoreCase) { ["WELCOME"] = (13, 1) };
 
@@ -138,7 +140,7 @@ public sealed partial class Pages
 			int Sum(string type) => gifts.Where(g => g.Type == type).Sum(g => g.Amount);
 			if (m.Cards.Count + Sum("CARD") > CardMax) throw new PageError(ShopErrState, "card slots full");
 			if (m.Runes.Count + Sum("RUNE") > m.RuneInvenMax) throw new PageError(ShopErrState, "rune slots full");
-			foreach (var g in gifts)
+			foreach (var g in gifts.Where(g => g.Type != Bless))
 				if (g.Type is not ("CARD" or "RUNE")) Balance(m, g.Type);
 				else if (T.Get(g.Type == "CARD" ? "CardTable" : "ItemTable", g.Value) == null) throw new PageError(ShopErrState, "no " + g.Type + " " + g.Value);
 			pay();
@@ -149,7 +151,8 @@ public sealed partial class Pages
 					if (g.Type == "CARD") cards.Add(m.AddCard(g.Value, Member.LibraryOrder));
 					else runes.Add(m.AddRune(g.Value, Member.InvenOrder));
 			foreach (var g in gifts.Where(g => g.Type is not ("CARD" or "RUNE")))
-				Balance(m, g.Type) += (long)g.Value * g.Amount;
+				if (g.Type == Bless) m.Bless(g.Value * g.Amount);
+				else Balance(m, g.Type) += (long)g.Value * g.Amount;
 			return (cards, runes);
 		}
 

@@ -126,5 +126,12 @@ public class ServerShopTests
 		Assert.DoesNotContain(gifts[1]._Number, WebPresentData._Datas.Keys);
 		Assert.Contains(gifts[2]._Number, WebPresentData._Datas.Keys);
 		Assert.True(UIMessageBox._IsSafeShow);
+
+		// a blessing potion (PresentTable 5, Value 1): an hour of bless time, and the gift leaves the box
+		m.AddPresent(5, 1, 0);
+		Send(new M2Web_Present.WebViewPresent());
+		Send(new M2Web_Present.WebReceivePresent(WebPresentData._Datas.Values.Single(g => g._TableIndex == 5)));
+		Assert.Equal(1, M2Web_Town._PresentCount);
+		Assert.InRange(M2Web_User._RemainBless, 3590, 3600);
 	}
 }
