@@ -60,11 +60,12 @@ namespace StubPlayer
 		static int s_Level = -1, s_Frame, s_TownAt = -1;
 		static readonly HashSet<string> s_Seen = new HashSet<string>();
 
-		/// <summary>One frame as the phone runs it: the loading screen's wait is tapped, as a user does; scene changes,
-		/// the town's first coming up and each exception's first sighting at a place are logged.</summary>
+		/// <summary>One frame as the phone runs it: the loading screen's wait is tapped once, as a user does (its tab is gone
+		/// a frame before the wait ends); scene changes, the town's first coming up and each exception's first sighting at a
+		/// place are logged.</summary>
 		public static void Step()
 		{
-			if (UILoading._LoadingState == UILoading.eState.WAIT_SECOND) Input.FeedTap();
+			if (UILoading._LoadingState == UILoading.eState.WAIT_SECOND && UILoading.instance.btnTab.activeSelf) Input.FeedTap();
 			EngineLoop.Frame();
 			s_Frame++;
 			Exception e = EngineLoop.LastException;

@@ -236,7 +236,7 @@ public class BattleModeTests
 			Assert.Equal(1, special.scrStageList.Count);
 			Do("tap ScreenSpecial.scrStageList[0].btnJoin");
 			Assert.Equal("Goblin camp 1", special.wndInfo.txtTitle.Text);
-			Do("tap UIWindowSpecialScenarioInfo.btnJoin", "tap UIPopupFriendList.btnStart");
+			Do("tap UIWindowSpecialScenarioInfo.btnJoin", "tap UIPopupFriendList.btnStart", "tap", "tap");	// the begin event's two lines
 			Assert.Equal((int)SCENE.eScene.SPECIAL_SCENARIO, Application.loadedLevel);
 			Assert.Equal(bp - 5, M2Web_User._BP);
 

@@ -16,7 +16,8 @@ static class TestGame
 	public static readonly string Root = FindRoot();
 	static string FindRoot([CallerFilePath] string here = "") { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../..")); }
 
-	/// <summary>A request or message box an earlier test left in the game's static queues would hold back later ones.</summary>
+	/// <summary>A request or message box an earlier test left in the game's static queues would hold back later ones, and a
+	/// talk it left open holds the game's pause.</summary>
 	public static void Reset()
 	{
 		EngineLoop.Reset();
@@ -25,6 +26,7 @@ static class TestGame
 			((IList)typeof(M2Web).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		typeof(M2Web).GetField("m_bUnregisterUser", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		UIMessagePopup.m_Que.Clear();
+		((HashSet<string>)typeof(TimeManager).GetField("m_GamePause", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		M2Web_User._HelpFriendData.Empty();
 	}
 
@@ -64,7 +66,8 @@ static class TestGame
 
 	/// <summary>A new member's way from the prologue into the town, as README's example script takes it: the prologue's five
 	/// panels by taps; the tutorial's moves to its markers by held direction buttons, its monster fought, the attack and
-	/// skill buttons, and the last tap that sends Card/DefaultFirstCard.php.</summary>
+	/// skill buttons, the last tap that sends Card/DefaultFirstCard.php, and one for the town's talk (its first line went
+	/// with the loading screen's tap).</summary>
 	public static readonly string[] NewMember = {
 		"tap", "tap", "tap", "tap", "tap",
 		"press UIControllButtonRight", "wait 200", "release UIControllButtonRight",
@@ -72,7 +75,7 @@ static class TestGame
 		"press UIControllButtonRight", "wait 250", "release UIControllButtonRight", "wait 60",
 		"press UIControllButtonRight", "wait 110", "release UIControllButtonRight", "wait 250",
 		"tap UIControllButtonStop", "wait 300",
-		"tap UIControllButtonSkill", "wait 60", "tap",
+		"tap UIControllButtonSkill", "wait 60", "tap", "tap",
 	};
 
 	/// <summary>The Player's start for a new member, through the prologue and the tutorial into the town.</summary>
