@@ -26,6 +26,7 @@ public class DeckTests
 	static List<UICardContainer> Items { get { var s = UICardList.instance.scroll; return Enumerable.Range(0, s.Count).Select(i => (UICardContainer)s.GetItem(i)).ToList(); } }
 	static void Pick(params WebCardData[] cards) { foreach (var c in cards) Tap(Items.Single(i => i._CD._Number == c._Number)._UI._BTN); }
 	static List<WebCardData> Library(int index) { return WebCardData._Datas.Values.Where(c => c._TableIndex == index && c._Location == Loc.LIBRAY).ToList(); }
+	static bool Rare(WebCardData c) { return TableManager._CARD.GetRow(c._TableIndex).m_Rare >= 3000; }
 
 	// The game's order of the ten-card special booster, sent until the member holds enough; the Kina is the test's own grant.
 	static void Draw(GameServer server, Func<bool> enough)
@@ -100,9 +101,10 @@ public class DeckTests
 	public void EnchantSpendsTheSacrificesAndShowsTheLevelBeforeAndAfter()
 	{
 		using (GameServer server = TestGame.Town()) {
-			Draw(server, () => Library(11001000).Count > 0 && WebCardData._Datas.Values.Count(c => c._Location == Loc.LIBRAY) > 2);
+			// two sacrifices of no rare grade (a rare one asks first) give 100 to 200 exp: one level
+			Draw(server, () => Library(11001000).Count > 0 && WebCardData._Datas.Values.Count(c => c._Location == Loc.LIBRAY && !Rare(c)) > 2);
 			WebCardData target = Library(11001000)[0];
-			WebCardData[] offer = WebCardData._Datas.Values.Where(c => c._Location == Loc.LIBRAY && c != target).Take(2).ToArray();
+			WebCardData[] offer = WebCardData._Datas.Values.Where(c => c._Location == Loc.LIBRAY && c != target && !Rare(c)).Take(2).ToArray();
 			Tap(Find<ScreenTown>().btnDeck);
 			var deck = Find<ScreenDeck>();
 			UIDeckEnchant enchant = deck.mainEnchant;
@@ -178,8 +180,9 @@ public class DeckTests
 	public void SellRaisesCoinByThePriceAndTheCardsAreGone()
 	{
 		using (GameServer server = TestGame.Town()) {
-			Draw(server, () => WebCardData._Datas.Values.Count(c => c._Location == Loc.LIBRAY) > 1);
-			WebCardData[] sold = WebCardData._Datas.Values.Where(c => c._Location == Loc.LIBRAY).Take(2).ToArray();
+			Draw(server, () => Library(17002000).Count > 0 && WebCardData._Datas.Values.Count(c => c._Location == Loc.LIBRAY) > 1);
+			WebCardData hero = Library(17002000)[0];
+			WebCardData[] sold = { hero, WebCardData._Datas.Values.First(c => c._Location == Loc.LIBRAY && c != hero) };
 			int price = WebCardData.GetTotalSellCost(sold.ToList());
 			long coin = M2Web_User._Coin;
 			Tap(Find<ScreenTown>().btnDeck);
@@ -189,7 +192,10 @@ public class DeckTests
 			Pick(sold);
 			Tap(UICardList.instance.btnOK);
 			Assert.Equal(("2", price.ToString("N0")), (deck.mainSell.txtCardCount.Text, deck.mainSell.txtSellPrice.Text));
-			Tap(deck.mainSell.btnSell);
+			Tap(deck.mainSell.btnSell);	// a rare card among them (the hero, Rare 3000): the game asks first
+			Assert.Equal(M2String.To("POPUP_MESSAGE_RARE_SELL"), UIMessagePopup.instance.txtMessage.Text);
+			Assert.Equal(coin, M2Web_User._Coin);
+			Tap(UIMessagePopup.instance.btnYes);
 			Assert.Equal(coin + price, M2Web_User._Coin);
 			Assert.Equal(TableManager._MESSAGEBOX.GetRow("MSG_CARD_SELL_SUCCESS").m_MessageJp, UIMessageBox.instance.txtMessage.Text);
 			Tap(deck.mainSell.btnSelect);

@@ -50,10 +50,11 @@ public class MenuTests
 			}
 			Visit(0, () => UIPopupNotice.instance, () => UIPopupNotice.instance.btnClose);
 			Visit(3, () => UIPopupCommunity.instance, () => UIPopupCommunity.instance.btnReturn, () => Assert.Equal("0 / 30", UIPopupCommunity.instance.txtCount.Text));
-			// the album's tab 0 (the grade of every card of the tables) counts the cards met among all
+			// the album's tab 3 (Rare 3000-3999, the hero's grade) counts the cards met among its own
 			Visit(5, () => UIPopupAlbum.instance, () => UIPopupAlbum.instance.btnReturn, () => {
-				Tap(UIPopupAlbum.instance.btnTab[0]);
-				int all = TableManager._ALBUM.m_Data.Count, met = TableManager._ALBUM.m_Data.Values.Count(a => WebCardData._Datas.Values.Any(c => c._TableIndex == a.m_CardIndex));
+				Tap(UIPopupAlbum.instance.btnTab[3]);
+				var tab = TableManager._ALBUM.m_Data.Values.Where(a => TableManager._CARD.GetRow(a.m_CardIndex).m_Rare / 1000 == 3).ToList();
+				int all = tab.Count, met = tab.Count(a => WebCardData._Datas.Values.Any(c => c._TableIndex == a.m_CardIndex));
 				Assert.NotEqual(0, met);
 				Assert.Equal(met + "/" + all + "(" + met * 100 / all + "%)", UIPopupAlbum.instance.txtCount.Text);
 			});

@@ -71,9 +71,10 @@ public class ShopTests
 			Assert.True(list.gameObject.activeSelf);
 			Assert.Equal(WebCardData._Count.ToString(), list.txtCardCount.Text);
 
-			// two cards marked and sold; then one more draw of the same booster
+			// two cards of no rare grade (a rare one asks first) marked and sold; then one more draw of the same booster
 			UICardContainer[] containers = list.trCardPosition.GetComponentsInChildren<UICardContainer>();
 			Assert.Equal(10, containers.Length);
+			containers = containers.Where(c => c._Table.m_Rare < 3000).ToArray();
 			long coin = M2Web_User._Coin;
 			int price = containers[0]._Table.m_SellPrice + containers[1]._Table.m_SellPrice;
 			Tap(containers[0]._UI._BTN);
