@@ -40,7 +40,7 @@ public class ScenarioTests
 			Assert.Equal("Plains 1", result.txtTitle.Text);
 			Assert.Equal(11002000, ((UICardContainer)result.scrCardList.GetItem(0))._Table.m_UniqueIndex);	// the stage's ClearCard
 
-			Do("wait 30", "tap UIWindowScenarioResult.btnOK");	// the result window up a moment, as the user sees it
+			Do("wait 30", "tap UIMessagePopup.btnOK_One", "tap UIWindowScenarioResult.btnOK");	// the result window up a moment, as the user sees it; the ticket message's OK
 			Assert.Equal((int)SCENE.eScene.TOWN, Application.loadedLevel);
 			Assert.Equal(ScreenTown._Name, ScreenManager._ScreenName);	// the town's tutorial goes on there
 			Assert.Equal(1, M2Web_Scenario._ClearStageIndex);
