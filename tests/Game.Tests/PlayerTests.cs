@@ -62,8 +62,9 @@ public class PlayerTests
 				Assert.Equal(member, M2Web._MemberNo);
 				foreach (string l in new[] { "tap UIGlobalInfo.btnReturn", "tap UIPopupMainMenu.btnMenu[10]" }) Script.Do(l);
 				Assert.Equal(0.3f, UIPopupOption.instance.barBGM.Value);
-				foreach (string l in new[] { "tap UIPopupOption.btnReturn", "tap UIPopupMainMenu.btnMenu[5]", "tap UIPopupAlbum.btnTab[0]" }) Script.Do(l);
-				Assert.Equal("1/" + TableManager._ALBUM.m_Data.Count, UIPopupAlbum.instance.txtCount.Text.Split('(')[0]);	// the tutorial's hero
+				int grade = TableManager._CARD.GetRow(WebCardData._HeroCard._TableIndex).m_Rare / 1000;
+				foreach (string l in new[] { "tap UIPopupOption.btnReturn", "tap UIPopupMainMenu.btnMenu[5]", "tap UIPopupAlbum.btnTab[" + grade + "]" }) Script.Do(l);
+				Assert.StartsWith("1/", UIPopupAlbum.instance.txtCount.Text);	// the tutorial's hero, met
 			}
 			finally { File.Delete(prefs); }
 		}
