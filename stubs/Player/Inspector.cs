@@ -131,11 +131,6 @@ namespace StubPlayer
 			Array(typeof(MainLoopPrologue), "panels", 5);	// PlaySound voices pages 0..4 (SoundManagerTable's ProloguePage1..5)
 			Array(typeof(MainLoopEpilogue), "panels", 5);	// "the prologue version of the epilogue flow": as many panels
 			Array(typeof(MapSystem), "Movers", Count(typeof(MapMover.eType)));	// Start places each by its type: a far and a near layer
-			Array(typeof(ScreenScenario), "btnArea", 1);	// SetData(i + 1): one button a ScenarioGroupTable row
-			Array(typeof(UIWorldmap), "imgArea", 2);	// SetArea(row's UIArea), zero based: the table's area 1 is the second
-			Prefab(typeof(UIWindowScenarioStageList), "prefabScenarioListItem", typeof(UIScenarioListItem));
-			Prefab(typeof(UIPopupFriendList), "prefabFriendItem", typeof(UIArenaFriendListItem));
-			Prefab(typeof(UIWindowScenarioResult), "prefabCardContainer", typeof(UICardContainer));
 			#endregion
 		}
 	}
