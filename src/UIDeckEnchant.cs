@@ -175,7 +175,6 @@ public class UIDeckEnchant : MonoBehaviour
 		UICardList._EventCardTab += EventCardTab;
 		UICardList._EventButtonSelect += EventCardListButtonSelect;
 		M2Web_Card.WebEnchantCard._EventSuccess += WebEnchantCardSuccess;
-		DirectionCardEnchant._EventHide += EventDirectionHide;
 	}
 
 	void  OnDisable()
@@ -588,6 +587,9 @@ public class UIDeckEnchant : MonoBehaviour
 			yield return null;
 		}
 
+		// The direction clears its handler on each hide, so it is added again for each showing.
+		DirectionCardEnchant._EventHide -= EventDirectionHide;
+		DirectionCardEnchant._EventHide += EventDirectionHide;
 		m_direction_Enchant.Show(info);
 
 		yield return null;

@@ -105,8 +105,8 @@ public class DeckTests
 	public void EnchantSpendsTheSacrificesAndShowsTheLevelBeforeAndAfter()
 	{
 		using (GameServer server = TestGame.Town()) {
-			// two sacrifices of no rare grade (a rare one asks first) give 100 to 200 exp: one level
-			Draw(server, () => Library(11001000).Count > 0 && WebCardData._Datas.Values.Count(c => c._Location == Loc.LIBRAY && !Rare(c)) > 2);
+			// two sacrifices of no rare grade (a rare one asks first) give 100 to 200 exp: one level; four more the next
+			Draw(server, () => Library(11001000).Count > 0 && WebCardData._Datas.Values.Count(c => c._Location == Loc.LIBRAY && !Rare(c)) > 6);
 			WebCardData target = Library(11001000)[0];
 			WebCardData[] offer = WebCardData._Datas.Values.Where(c => c._Location == Loc.LIBRAY && c != target && !Rare(c)).Take(2).ToArray();
 			Tap(Find<ScreenTown>().btnDeck);
@@ -136,6 +136,14 @@ public class DeckTests
 			Assert.Equal(coin - WebCardData.GetTotalEnchantCost(offer.ToList()), M2Web_User._Coin);
 			Tap(enchant.btnSelectSacrifice);
 			Assert.DoesNotContain(Items, i => offer.Any(o => o._Number == i._CD._Number));
+
+			// a second enchant takes it to its top level, 11001002, whose awakening still follows: the direction's close says so
+			Pick(WebCardData._Datas.Values.Where(c => c._Location == Loc.LIBRAY && c != target && !Rare(c)).Take(4).ToArray());
+			Tap(UICardList.instance.btnOK);
+			Tap(enchant.btnEnchantStart);
+			TapScreen(() => dir.objTouchScreen);
+			Assert.Equal(11001002, enchant.wndTarget._CardData._TableIndex);
+			Assert.Equal(TableManager._MESSAGEBOX.GetRow("MSG_CARD_ENCHANT_LIMIT_NOTIFY").m_MessageJp, UIMessageBox.instance.txtMessage.Text);
 		}
 	}
 
