@@ -80,13 +80,13 @@ public class ActionBomb : BaseAction
         }
 
         m_fDistance = _Pos.x - m_vTargetPosition.x;
-        // m_fDistance is signed; landing needs it to be positive, since the remaining distance
-        // only triggers at or below 0.
+        // m_fDistance is signed; the remaining distance keeps its sign and landing triggers once
+        // it reaches 0 or crosses it.
         m_fRemainDistance = m_fDistance;
 
-        // The flight lasts 100 / _DirectionMoveSpeed seconds at any distance, e.g. 400 units at
-        // speed 50 gives 800 units/s, which takes 0.5 s.
-        m_fSpeed = m_fDistance / _Data._DirectionMoveSpeed * 100f;
+        // The flight lasts 100 / |_DirectionMoveSpeed| seconds at any distance, e.g. 400 units at
+        // speed 50 gives 800 units/s, which takes 0.5 s; the speed takes the distance's sign.
+        m_fSpeed = m_fDistance / Mathf.Abs(_Data._DirectionMoveSpeed) * 100f;
 
         m_fYLimit = _Pos.y;
         
@@ -116,7 +116,7 @@ public class ActionBomb : BaseAction
             transform.position = pos;
         }
 
-        if(m_fRemainDistance <= 0f)
+        if(m_fRemainDistance * m_fDistance <= 0f)
         {
             // Abilities, the effect and the return to the pool all happen in the frame the
             // distance runs out.

@@ -80,9 +80,9 @@ public class ActionBombLock : BaseAction
         m_fDistance = _Pos.x - m_vTargetPosition.x;
         m_fRemainDistance = m_fDistance;
 
-        // The flight time is 100 / _DirectionMoveSpeed seconds; a negative distance would give a
-        // negative speed.
-        m_fSpeed = m_fDistance / _Data._DirectionMoveSpeed * 100f;
+        // The flight time is 100 / |_DirectionMoveSpeed| seconds; the speed takes the distance's
+        // sign.
+        m_fSpeed = m_fDistance / Mathf.Abs(_Data._DirectionMoveSpeed) * 100f;
 
         m_fYLimit = _Pos.y;
         
@@ -113,7 +113,7 @@ public class ActionBombLock : BaseAction
         }
 
         // On landing the abilities play once, then the object returns to the pool.
-        if(m_fRemainDistance <= 0f)
+        if(m_fRemainDistance * m_fDistance <= 0f)
         {
             int[] abilitys = _Data.GetAbility(BaseData.eAbilityType.ATTACK);
             for(int i = 0; i < abilitys.Length; i++)

@@ -65,7 +65,7 @@ public class ActionBombMine : BaseAction
 
         // The flight time is 100 / _DirectionMoveSpeed seconds, e.g. 300 units at speed 100 gives
         // 300 units/s, which takes 1 s.
-        m_fSpeed = m_fDistance / _Data._DirectionMoveSpeed * 100f;
+        m_fSpeed = m_fDistance / Mathf.Abs(_Data._DirectionMoveSpeed) * 100f;
 
         m_fYLimit = _Pos.y;
         
@@ -94,7 +94,7 @@ public class ActionBombMine : BaseAction
 
         // When the remaining distance reaches zero, the attack abilities and effect play and the
         // object is pooled.
-        if(m_fRemainDistance <= 0f)
+        if(m_fRemainDistance * m_fDistance <= 0f)
         {
             int[] abilitys = _Data.GetAbility(BaseData.eAbilityType.ATTACK);
             for(int i = 0; i < abilitys.Length; i++)

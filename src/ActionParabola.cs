@@ -54,7 +54,7 @@ public class ActionParabola : BaseAction
         m_fDistance = _Pos.x - m_vTargetPosition.x;
         // This is signed, like the distance, so the subtraction in OnUpdate moves toward the
         // target. For example, distance 300 and speed 150 give 200 units per second.
-        m_fSpeed = (m_fDistance / _Data._DirectionMoveSpeed) * 100f;
+        m_fSpeed = (m_fDistance / Mathf.Abs(_Data._DirectionMoveSpeed)) * 100f;
         m_fYLimit = _Pos.y;
 
         // Arc height is 80% of the distance, clamped to 50..250. For example, distance 100 gives

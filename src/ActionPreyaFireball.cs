@@ -21,8 +21,8 @@ public class ActionPreyaFireball : BaseAction
             m_vTargetPosition.y = -235f; //캐릭터 기준 높이
         }
 
-        // The remaining distance is counted in x only, so it has to be positive for the fireball
-        // to move toward the target.
+        // The remaining distance is counted in x only and keeps the sign of m_vDir.x until the
+        // fireball reaches the target.
         m_fRemainDistance = _Pos.x - m_vTargetPosition.x;
         m_vDir = _Pos - m_vTargetPosition;
         m_vDir.Normalize();
@@ -45,7 +45,7 @@ public class ActionPreyaFireball : BaseAction
 
         transform.position = pos;
 
-        if(m_fRemainDistance <= 0f)
+        if(m_fRemainDistance * m_vDir.x <= 0f)
         {
             // Snapping to the target removes any overshoot from the last frame.
             transform.position = m_vTargetPosition;
