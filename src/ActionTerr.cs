@@ -17,10 +17,13 @@ public class ActionTerr : ActionUnits
     }
     protected override void OnCreate()
     {
-        // A new skill object is created on every OnCreate.
-        GameObject newObj = Instantiate(Resources.Load("FBX/unit/U_Terr/U_Terr00_skl_mov")) as GameObject;
-        Animation ani = newObj.GetComponentInChildren<Animation>();
-        m_DummySkill = ani.gameObject.AddComponent<AnimationTerrSkill>();
+        // The skill object is created on the first OnCreate and reused afterwards.
+        if (m_DummySkill == null)
+        {
+            GameObject newObj = Instantiate(Resources.Load("FBX/unit/U_Terr/U_Terr00_skl_mov")) as GameObject;
+            Animation ani = newObj.GetComponentInChildren<Animation>();
+            m_DummySkill = ani.gameObject.AddComponent<AnimationTerrSkill>();
+        }
 
         m_DummySkill._EventAnimationUpdate = UpdateAnimationSkillMove;
         m_DummySkill._EventAnimationEffect = UpdateAnimationSkillEffect;
