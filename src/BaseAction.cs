@@ -290,6 +290,8 @@ public abstract class BaseAction : MonoBehaviour
         _Owner = owner;
         if (WebCardData._MultipleCardList.Contains(_CardIndex))
             _AttackMulitiple = WebCardData._MultiplePower;
+        else
+            _AttackMulitiple = 0;
 
         HeroController hero = GetComponent<HeroController>();
         // Destroy is deferred until the end of the frame, so the component still exists during the
