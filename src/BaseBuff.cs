@@ -624,7 +624,9 @@ public class BaseData : MonoBehaviour
     public void SetItemTable ( ItemTableRow itemData )
     {
         _ItemTable = itemData;
-        // Appends without clearing, so calling this repeatedly adds the item abilities again.
+        // Rebuilds the attack list from the unit's own abilities followed by the new item's.
+        m_AbilityList [ ( int ) eAbilityType.ATTACK ].Clear();
+        GetAbility ( ref m_AbilityList [ ( int ) eAbilityType.ATTACK ], _DataTable.m_AttackAbility );
         GetAbility ( ref m_AbilityList [ ( int ) eAbilityType.ATTACK ], _ItemTable.m_AttackAbility );
     }
 
