@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BattleStageTableRow : BaseTableRow, ICloneable
 {
@@ -33,11 +34,11 @@ public class BattleStageTableRow : BaseTableRow, ICloneable
         m_StageName = fields[i++];
         int.TryParse( fields[i++], out m_BattleWaveGroup );
         int.TryParse( fields[i++], out m_HomeBaseCardID );
-        // float.TryParse follows the current culture. On a device whose decimal separator is a
-        // comma, a value like "1.5" can fail to parse and load as 0.
-        float.TryParse( fields[i++], out m_HomePosition );
+        // Floats are parsed with the invariant culture, so a value like "1.5" loads the same
+        // on every device regardless of its decimal separator.
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_HomePosition );
         int.TryParse( fields[i++], out m_EnemyBaseCardID );
-        float.TryParse( fields[i++], out m_EnemyPosition );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_EnemyPosition );
         // Camera limit and dead line are stored unparsed, so their inner format cannot use commas.
         m_CameraLimit = fields[i++];
         m_DeadLine = fields[i++];
