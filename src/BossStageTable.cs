@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BossStageTableRow : BaseTableRow, ICloneable
 {
@@ -60,16 +61,16 @@ public class BossStageTableRow : BaseTableRow, ICloneable
         int.TryParse( fields[i++], out m_Rank_BoosterChance );
         int.TryParse( fields[i++], out m_BoosterChanceMax );
         int.TryParse( fields[i++], out m_HomeBaseCardID );
-        float.TryParse( fields[i++], out m_HomePosition );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_HomePosition );
         int.TryParse( fields[i++], out m_WaveGroup );
         int.TryParse( fields[i++], out m_BossCardID );
         // Default HP and per-rank HP are ints, while the rank value on the next lines is a float
-        // and follows the current culture's decimal separator.
+        // and uses a dot as its decimal separator.
         int.TryParse( fields[i++], out m_BossDefaultHp );
         int.TryParse( fields[i++], out m_BossRankHp );
-        float.TryParse( fields[i++], out m_BossRank );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_BossRank );
         int.TryParse( fields[i++], out m_TargetEnemy );
-        float.TryParse( fields[i++], out m_EnemyPosition );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_EnemyPosition );
         // Camera limit, dead line and UI position stay as raw strings, so their own format must
         // avoid commas.
         m_CameraLimit = fields[i++];
