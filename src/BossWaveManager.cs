@@ -46,7 +46,11 @@ public class BossWaveManager : MonoBehaviour
 	public void InitWave(int groupID, int difficult)
 	{
 		m_LoopWaves.Clear();
-		m_Waves.Clear();
+		m_GroupIDs.Clear();
+		m_fElapsedTime = 0f;
+		m_fWaveElapsedTime = 0f;
+		m_nWaveID = 100;
+		m_nMaxWaveID = 0;
 		
 		// TryGetValue sets m_Waves to null on a miss, so the check below restores an empty list.
 		TableManager._BOSS_WAVE.TryGetValue(groupID, out m_Waves);
@@ -60,7 +64,7 @@ public class BossWaveManager : MonoBehaviour
 		{
 			if(null == r) continue;
 			
-			// m_nWaveID and m_nMaxWaveID are never reset here, so values from an earlier group can
+			// m_nWaveID and m_nMaxWaveID are reset above, so values from an earlier group do not
 			// carry over.
 			m_nWaveID = Mathf.Min(r.m_WaveID, m_nWaveID);
 			m_nMaxWaveID = Mathf.Max(r.m_WaveID, m_nMaxWaveID);
