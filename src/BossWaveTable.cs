@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BossWaveTableRow : BaseTableRow, ICloneable
 {
@@ -18,8 +19,8 @@ public class BossWaveTableRow : BaseTableRow, ICloneable
     }
     
     /// <summary>
-    /// Ten columns, with ints and floats interleaved. The float columns follow the current
-    /// culture's decimal separator.
+    /// Ten columns, with ints and floats interleaved. The float columns use '.' as the
+    /// decimal separator regardless of the current culture.
     /// </summary>
     public override void DoField ( string line )
     {
@@ -32,14 +33,14 @@ public class BossWaveTableRow : BaseTableRow, ICloneable
         int.TryParse( fields[i++], out m_CardID );
         int.TryParse( fields[i++], out m_AddtionTable );
         int.TryParse( fields[i++], out m_LevelTable );
-        // Delay and summon position are floats, so "0.5" can fail to parse on a comma-decimal
-        // locale and load as 0.
-        float.TryParse( fields[i++], out m_DelayTime );
-        float.TryParse( fields[i++], out m_SummonPosition );
+        // Delay and summon position are floats, parsed with the invariant culture so "0.5"
+        // reads the same on every locale.
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_DelayTime );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_SummonPosition );
 
         // Loop count is an int and loop time a float. A count that fails to parse becomes 0.
         int.TryParse( fields[i++], out m_LoopCount );
-        float.TryParse( fields[i++], out m_LoopTime );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_LoopTime );
     }
 
     public object Clone () {
