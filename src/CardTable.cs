@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class CardTableRow : BaseTableRow, ICloneable
 {
@@ -75,10 +76,10 @@ public class CardTableRow : BaseTableRow, ICloneable
         int.TryParse( fields[i++], out m_Rare );
         int.TryParse( fields[i++], out m_EnchantExp );
         int.TryParse( fields[i++], out m_SacrificeExp );
-        // Cool time and summon area are floats that follow the current culture's decimal
+        // Cool time and summon area are floats read with the invariant culture's decimal
         // separator. If parsing fails, they load as 0.
-        float.TryParse( fields[i++], out m_CoolTime );
-        float.TryParse( fields[i++], out m_SummonArea );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_CoolTime );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_SummonArea );
         // These two table references are strings, unlike the int table references that follow.
         m_illustTable = fields[i++];
         m_ResourceTable = fields[i++];
