@@ -27,9 +27,11 @@ public class Controller_Wave : MonoBehaviour {
 	{
 		m_WaveGroup = group;
 		m_Waves.Clear();
-		// TryGetValue overwrites m_Waves; an unknown group leaves it null, and Update would then
-		// throw on FindAll.
-		TableManager._WAVE.TryGetValue(m_WaveGroup, out m_Waves);
+		// m_Waves is replaced with a copy of the group's rows; an unknown group leaves it null, and
+		// Update would then throw on FindAll.
+		List<WaveTableRow> rows;
+		TableManager._WAVE.TryGetValue(m_WaveGroup, out rows);
+		m_Waves = rows != null ? new List<WaveTableRow>(rows) : null;
         
 	}
 	#endregion
