@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -62,16 +63,16 @@ public class DataTableRow : BaseTableRow , System.ICloneable
 		// A cell that fails to parse leaves the field at 0 with no error, so a typo in the data
 		// reads as zero.
 		int.TryParse(datas[count++] , out this.m_UniqueIndex);
-		// float.TryParse uses the current culture here, so on a device with a comma decimal
-		// separator "1.5" may not parse and gives 0.
-		float.TryParse(datas[count++], out this.m_LifeTime);
+		// float.TryParse uses the invariant culture here, so "1.5" parses the same whatever the
+		// device's decimal separator.
+		float.TryParse(datas[count++], NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_LifeTime);
 		int.TryParse(datas[count++] , out this.m_DataType);
 		int.TryParse(datas[count++] , out this.m_TargetOrder);
-		float.TryParse(datas[count++] , out this.m_UnitSize);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_UnitSize);
 		int.TryParse(datas[count++] , out this.m_MaxHP);
 		int.TryParse(datas[count++] , out this.m_Power);
-		float.TryParse(datas[count++] , out this.m_AttackSpeed);
-		float.TryParse(datas[count++] , out this.m_AttackDelay);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_AttackSpeed);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_AttackDelay);
 		int.TryParse(datas[count++] , out this.m_BulletTarget);
 		int.TryParse(datas[count++] , out this.m_MoveSpeed);
 		int.TryParse(datas[count++] , out this.m_SkillMoveSpeed);
@@ -85,7 +86,7 @@ public class DataTableRow : BaseTableRow , System.ICloneable
 		int.TryParse(datas[count++] , out this.m_MirrorDamage);
 		int.TryParse(datas[count++] , out this.m_BlowResistance);
 		int.TryParse(datas[count++] , out this.m_IgnoreKnockback);
-		float.TryParse(datas[count++] , out this.m_SkillCooltime);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_SkillCooltime);
 		// Text columns are stored as given; an empty cell becomes an empty string, not null.
 		this.m_StartAbility = datas[count++];
 		this.m_AttackAbility = datas[count++];
