@@ -174,6 +174,7 @@ public class DirectionCardGet : MonoBehaviour
 		}
 
 		mainSlot.ShowEmpty();
+		objTouchScreen.SetActive(false);
 		imgNewCard.Hide(true);
 		imgRareCard.Hide(true);
 		foreach (ParticleSystem ps in psBackground)
