@@ -93,7 +93,7 @@ public class DirectionRuneEnchant : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		ItemTableRow item = TableManager._ITEM.GetRow(result._TableIndex);
 		// Effect types outside the objResult array play no effect instead of throwing.
-		if (item.m_EffectType >= 0 && item.m_EffectType < objResult.Length)
+		if (item != null && item.m_EffectType >= 0 && item.m_EffectType < objResult.Length)
 		{
 			ParticleSystem[] particles = objResult[item.m_EffectType].GetComponentsInChildren<ParticleSystem>();
 			foreach (ParticleSystem ps in particles)
