@@ -50,6 +50,7 @@ public class GameObjectPool : MonoBehaviour {
 		DontDestroyOnLoad(transform.gameObject);
 
         s_this = this;
+        Init();
 	}
 
     void Init()

@@ -57,6 +57,7 @@ public class TexturePool : MonoBehaviour {
 		
 		s_this = this;
 		LoadRefCount = 0;
+		Init();
 	}
 
 	void Init() {
