@@ -230,7 +230,10 @@ public class GoogleAnalytics : MonoBehaviour
         _ret.AddField( "av", m_appVersion );
 
         // client ID..
-        _ret.AddField( "cid", USER_ID );
+        _ret.AddField( "cid", CLIENT_ID );
+
+        if ( !string.IsNullOrEmpty( USER_ID ) )
+            _ret.AddField( "uid", USER_ID );
 
         // 해상도 정보..
         if ( m_needSystemResolution )
