@@ -165,6 +165,7 @@ public class HeroController : MonoBehaviour
 
     void UpdateSkill()
     {
+        if( btnSkill == null ) { return; }
         btnSkill.barCoolTime.Value = _Act.m_tmSkillCoolTime.ReverseElapsedNormal();
         UpdateSkillButton( _Act.IsReadySkill() );
     }
