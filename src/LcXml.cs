@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using UnityEngine;
@@ -135,8 +136,8 @@ public class LcXml
 	}
 
     /// <summary>
-    /// float.Parse follows the current culture, so "1.5" reads differently where the decimal
-    /// separator is a comma.
+    /// float.Parse uses the invariant culture, so "1.5" reads the same whatever the device's
+    /// decimal separator.
     /// </summary>
     public static bool NodeTo(out float dest, XmlNode node, string parse, bool error)
 	{
@@ -151,7 +152,7 @@ public class LcXml
 		}
 		else
 		{
-			dest = float.Parse(node[parse].InnerText);
+			dest = float.Parse(node[parse].InnerText, CultureInfo.InvariantCulture);
 			return true;      	
 		}
     }
