@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Level record of eight columns, mixing int and float fields.
@@ -21,13 +22,13 @@ public class LevelDataTableRow : BaseTableRow , System.ICloneable
 		int count = 0;
 
 		int.TryParse(datas[count++] , out this.m_UniqueIndex);
-		// Float columns parse with the current culture; on failure the field is 0.
-		float.TryParse(datas[count++], out this.m_Revision);
+		// Float columns parse with the invariant culture; on failure the field is 0.
+		float.TryParse(datas[count++], NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_Revision);
 		int.TryParse(datas[count++] , out this.m_MaxHP);
 		int.TryParse(datas[count++] , out this.m_Power);
-		float.TryParse(datas[count++], out this.m_LifeTime);
-		float.TryParse(datas[count++], out this.m_PerMaxHP);
-		float.TryParse(datas[count++], out this.m_PerPower);
+		float.TryParse(datas[count++], NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_LifeTime);
+		float.TryParse(datas[count++], NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_PerMaxHP);
+		float.TryParse(datas[count++], NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_PerPower);
 		int.TryParse(datas[count++] , out this.m_BlowResistance);
 	}
 
