@@ -127,7 +127,7 @@ public class M2Sound {
     public static void PlayRandomVoice(string tableIDs)
     {
         string[] id_list = tableIDs.Split('/');
-        if (id_list.Length == 9)
+        if (id_list.Length == 0)
             return;
 
         Play(id_list[UnityEngine.Random.Range(0, id_list.Length)]);
