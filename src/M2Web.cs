@@ -93,7 +93,7 @@ public class M2Web : MonoBehaviour {
 	
 	#region ServerTime
 	public static string s_Time {
-		get { return Convert.ToInt64( (DateTime.Now - DateTime.Parse("1970-01-01 09:00:00")).TotalSeconds).ToString(); }
+		get { return Convert.ToInt64( (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds).ToString(); }
 	}
 	#endregion
 	
