@@ -92,10 +92,10 @@ public class M2Web_Card
             // as they are.
             if (MultipleList != null)
             {
+                WebCardData._MultipleCardList.Clear();
                 foreach (long player in MultipleList)
                 {
-                    // This list is never cleared here, so repeated calls append to what is already
-                    // there.
+                    // The list is cleared above, so it mirrors the reply on every call.
                     WebCardData._MultipleCardList.Add((int)player);
                 }
             }
