@@ -428,8 +428,8 @@ public class MainLoopBossStage : MonoBehaviour
 		bdata._IsHome = false;
 		bdata._IsBoss = true;
 
-		StartCoroutine(SendHp());
-		StartCoroutine(SyncHp());
+		StartCoroutine("SendHp");
+		StartCoroutine("SyncHp");
 	}
 
 	void InitStageMap()
@@ -547,7 +547,7 @@ public class MainLoopBossStage : MonoBehaviour
 		}
 
 		// This restarts itself, so reports repeat every SendTime until the coroutine is stopped.
-		StartCoroutine(SendHp());
+		StartCoroutine("SendHp");
 	}
 
 	IEnumerator SyncHp()
@@ -561,6 +561,6 @@ public class MainLoopBossStage : MonoBehaviour
 
 		// The reply lands in WebSendDamageSuccess, which pulls in damage from other players.
 		M2Web.SendData(new M2Web_Boss.WebSyncHP(_BossData._BossWarIndex), false);
-		StartCoroutine(SyncHp());
+		StartCoroutine("SyncHp");
 	}
 }

@@ -108,7 +108,7 @@ public class MaterialColor : MonoBehaviour
             }
         }
 
-        StartCoroutine(UpdateData());
+        StartCoroutine("UpdateData");
     }
 
     public void ChangeColor(Color cr)

@@ -156,9 +156,9 @@ public class UIEventBox : MonoBehaviour
 		
 		txtName.Text = play_row.m_Name;
 		
-		// A string-named StopCoroutine does not stop a coroutine started from an IEnumerator, so
-		// voices from earlier lines may still be pending.
-		StopCoroutine("PlayVoice");
+		// PlayVoice is the box's only coroutine, so stopping them all drops the voices still
+		// pending from earlier lines.
+		StopAllCoroutines();
 		StartCoroutine(PlayVoice(play_row.m_PlayVoice, play_row.m_VoiceDelay));		
 		
 		if ( M2Sound._PlayBGM != play_row.m_BGM  )
