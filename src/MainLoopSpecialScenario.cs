@@ -73,7 +73,8 @@ public class MainLoopSpecialScenario : MonoBehaviour
 		ObjectLoading();
 		
 
-		m_nHeroCardID = WebCardData._HeroCard._TableIndex;
+		if (m_nHeroCardID == 0)
+			m_nHeroCardID = WebCardData._HeroCard._TableIndex;
 
 		GameManager.ChangeGameState(GameManager.eGameState.READY);
 
@@ -241,8 +242,8 @@ public class MainLoopSpecialScenario : MonoBehaviour
 		switch (_DefeatTerms)
 		{
 		case DEFINE.eDefeatTerms.HERO_DEAD:
-			// The hero id is taken from the hero card in Start, then replaced by the card actually
-			// spawned in InitPlayerHero.
+			// The hero id is the card actually spawned in InitPlayerHero, or the hero card when none
+			// was stored.
 			if (act._CardIndex == m_nHeroCardID)
 				GameManager.ChangeGameState(GameManager.eGameState.DEFEAT);
 			break;

@@ -82,9 +82,12 @@ public class MainLoopStageScenario : MonoBehaviour
 
         ObjectLoading();
         
-        // Overwrites the hero ID InitPlayerHero stored, so HERO_DEAD defeat compares against the
-        // player's own hero card even when the stage forces another main hero.
-        m_nHeroCardID = WebCardData._HeroCard._TableIndex;
+        // Falls back to the player's hero card only when InitPlayerHero stored no hero ID, so
+        // HERO_DEAD defeat compares against the hero actually spawned.
+        if (m_nHeroCardID == 0)
+        {
+            m_nHeroCardID = WebCardData._HeroCard._TableIndex;
+        }
         GameManager.ChangeGameState(GameManager.eGameState.READY);
         AbilityManager.Init();
 
