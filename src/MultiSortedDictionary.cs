@@ -34,7 +34,11 @@ public class MultiSortedDictionary<TKey, TValue>
     {
         List<TValue> list;
         if (dic.TryGetValue(key, out list) && list.Remove(value))
+        {
             m_Count--;
+            if (list.Count == 0)
+                dic.Remove(key);
+        }
     }
     public bool ContainsKey(TKey key)
     {
