@@ -184,7 +184,7 @@ public class PatchManager : MonoBehaviour
 							if(bConfirmPatch)
 							{
 								Debug.Log(confirmMajor + " , " + confirmMinor);
-								if(tempMajor < confirmMajor || tempMinor < confirmMinor)
+								if(tempMajor < confirmMajor || (tempMajor == confirmMajor && tempMinor < confirmMinor))
 								{
 									tempMajor = confirmMajor;
 									tempMinor = confirmMinor;
@@ -215,7 +215,7 @@ public class PatchManager : MonoBehaviour
 							if(bConfirmPatch)
 							{
 								Debug.Log(confirmMajor + " , " + confirmMinor);
-								if(tempMajor < confirmMajor || tempMinor < confirmMinor)
+								if(tempMajor < confirmMajor || (tempMajor == confirmMajor && tempMinor < confirmMinor))
 								{
 									tempMajor = confirmMajor;
 									tempMinor = confirmMinor;
@@ -256,7 +256,7 @@ public class PatchManager : MonoBehaviour
 		if(bConfirmPatch)
 		{
 			Debug.Log(confirmMajor + " , " + confirmMinor);
-			if(tempMajor < confirmMajor || tempMinor < confirmMinor)
+			if(tempMajor < confirmMajor || (tempMajor == confirmMajor && tempMinor < confirmMinor))
 			{
 				finalMajor = confirmMajor;
 				finalMinor = confirmMinor;
@@ -395,6 +395,7 @@ public class PatchManager : MonoBehaviour
 		int saveMajorVer = tempMajorVer;
 		int saveMinorVer = LocalMinorVer;
 		string combinever = string.Empty;
+		bool bListError = false;
 
 		string PatchListText = string.Empty;
 
@@ -429,6 +430,7 @@ public class PatchManager : MonoBehaviour
 					else
 					{
 						Debug.Log(patchlist.error);
+						bListError = true;
 						LocalMinorVer++;
 						continue;
 					}
@@ -556,7 +558,7 @@ public class PatchManager : MonoBehaviour
 			}
 		}
 
-		if(ErrorCount == 0)
+		if(ErrorCount == 0 && !bListError)
 		{
 			PlayerPrefs.SetInt("LocalMajorPatchVer", MajorVer);
 			PlayerPrefs.SetInt("LocalMinorPatchVer", MinorVer);
@@ -622,8 +624,7 @@ public class PatchManager : MonoBehaviour
 			}
 			else
 			{
-				callback(bundlename, null);
-				AlreadyPatchBundle.Remove(bundlename);
+				RunBundleCallback(bundlename);
 				Debug.Log("Error : 1" + bundlename);
 				yield break;
 			}
@@ -631,8 +632,7 @@ public class PatchManager : MonoBehaviour
 		else
 		{
 			Debug.Log("Error : Download failed." + bundlename + " , " + www.error);
-			callback(bundlename, null);
-			AlreadyPatchBundle.Remove(bundlename);
+			RunBundleCallback(bundlename);
 		}
 	}
 
