@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Stage row with a fixed column order: 30 fields, each read by position from a comma split.
@@ -57,14 +58,14 @@ public class ScenarioStageTableRow : BaseTableRow, System.ICloneable
 		int.TryParse( temp[ index++ ] , out m_VictoryValue );
 		int.TryParse( temp[ index++ ] , out m_DefeatTerms );
 		int.TryParse( temp[ index++ ] , out m_DefeatValue );
-		// float.TryParse uses the current culture. Under a culture with a comma decimal separator,
-		// "1.5" fails and leaves 0.
-		float.TryParse( temp[ index++ ] , out m_LimitTime );
+		// float.TryParse uses the invariant culture, so "1.5" reads the same under any device
+		// culture.
+		float.TryParse( temp[ index++ ] , NumberStyles.Float | NumberStyles.AllowThousands , CultureInfo.InvariantCulture , out m_LimitTime );
 		int.TryParse( temp[ index++ ] , out m_WaveGroup );
 		int.TryParse( temp[ index++ ] , out m_HomeBaseCardID );
-		float.TryParse( temp[ index++ ] , out m_HomePosition );
+		float.TryParse( temp[ index++ ] , NumberStyles.Float | NumberStyles.AllowThousands , CultureInfo.InvariantCulture , out m_HomePosition );
 		int.TryParse( temp[ index++ ] , out m_EnemyBaseCardID );
-		float.TryParse( temp[ index++ ] , out m_WavePosition );
+		float.TryParse( temp[ index++ ] , NumberStyles.Float | NumberStyles.AllowThousands , CultureInfo.InvariantCulture , out m_WavePosition );
 		// Composite columns such as this one stay raw text. Any inner format has to avoid commas,
 		// or the outer split breaks it.
 		m_CameraLimit 		= temp[ index++ ];
