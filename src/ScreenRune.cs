@@ -61,9 +61,10 @@ public class ScreenRune : UIScreen
     //-------------------------------------------------------
     void EventTransitionComplete(UIPanelBase panel, EZTransition transition)
     {
-        // The info panel is shown again after the transition, so it ends visible even if another
-        // tab was picked while the panel was still animating.
-        mainRuneInfo.Show();
+        // The info panel is shown again after the transition only while the info tab is picked, so
+        // a tab picked while the panel was still animating stays the one visible.
+        if (m_eState == eButtonState.INFO)
+            mainRuneInfo.Show();
 
         CheckTutorial();
     }
