@@ -243,17 +243,17 @@ public class ScreenSpecial : UIScreen
             SpecialScenarioStageTableRow xTb = TableManager._SPECIAL_SCENARIO.GetRow(x._StageID);
             SpecialScenarioStageTableRow yTb = TableManager._SPECIAL_SCENARIO.GetRow(y._StageID);
             if (xTb == null && yTb == null)
-                return 1;
+                return 0;
 
-            if (xTb != null)
-                return -xTb.m_StageNumber;
-            else if (yTb != null)
-                return -yTb.m_StageNumber;
+            if (xTb == null)
+                return 1;
+            else if (yTb == null)
+                return -1;
 
             if (xTb.m_StageNumber == yTb.m_StageNumber)
-                return -xTb.m_StageNumber.CompareTo(yTb.m_StageNumber);
+                return 0;
             
-            return -xTb.m_StageNumber.CompareTo(yTb.m_StageNumber);
+            return xTb.m_StageNumber.CompareTo(yTb.m_StageNumber);
         }
     }
 
