@@ -100,7 +100,7 @@ public class ScreenTown : UIScreen
         // step does not allow.
         TutorialCheck();
 
-        imgScenarioNew.Hide(true);
+        CheckNewScenario();
 
         CheckExpCard();
 
