@@ -15,7 +15,7 @@ public class SoundTableRow : BaseTableRow, System.ICloneable {
 	}
 	
 	/// <summary>
-	/// Needs at least five fields. The delay goes through culture-dependent float.TryParse.
+	/// Needs at least five fields. The delay is parsed with the invariant culture.
 	/// </summary>
 	public override void DoField( string line ) {
 		string[] temp = line.Split( new char[] { ',' } );
@@ -25,7 +25,7 @@ public class SoundTableRow : BaseTableRow, System.ICloneable {
 		m_Path 			= temp[ index++ ];
 		int.TryParse( temp[ index++ ] , out m_Type );
 		int.TryParse( temp[ index++ ] , out m_Loop );
-		float.TryParse( temp[ index++ ] , out m_Delay );
+		float.TryParse( temp[ index++ ] , System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands , System.Globalization.CultureInfo.InvariantCulture , out m_Delay );
 	}
 	
 	public object Clone() {
