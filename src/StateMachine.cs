@@ -153,11 +153,11 @@ public class StateMachine : MonoBehaviour
 			this.m_PreviousState							= this.m_CurrentState.Clone() as State<BaseAction>;
 		}
 
-		// A null target still exits the old state and leaves it as current; listeners are told
+		// A null target still exits the old state and leaves no current state; listeners are told
 		// with null.
+		this.m_CurrentState									= s;
 		if (null != s)
 		{
-			this.m_CurrentState								= s;
 			this.m_CurrentState.Enter(this.m_Owner);
 		}
 
