@@ -56,7 +56,7 @@ public class State_Attack : State<BaseAction>
 			act._TargetingList.Add(arrFindList[i]);
 		}
 
-		// Rebuilds the list keeping only targets still found, inserted before the last entry whose
+		// Rebuilds the list keeping only targets still found, inserted before the first entry whose
 		// target order is higher.
 		BaseAction[] arrTargetList							= act._TargetingList.ToArray();
 		act._TargetingList.Clear();
@@ -65,7 +65,7 @@ public class State_Attack : State<BaseAction>
 			if (System.Array.FindIndex(arrFindList, rhs => rhs == arrTargetList[i]) == -1)
 				continue;
 
-			int findIndex									= act._TargetingList.FindLastIndex(a => a._Data._TargetOrder > arrTargetList[i]._Data._TargetOrder);
+			int findIndex									= act._TargetingList.FindIndex(a => a._Data._TargetOrder > arrTargetList[i]._Data._TargetOrder);
 			if (findIndex >= 0)
 			{
 				act._TargetingList.Insert(findIndex, arrTargetList[i]);
