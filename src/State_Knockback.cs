@@ -76,7 +76,7 @@ public class State_Knockback : State<BaseAction>
 		}
 		
 		// 기존 스피드의 10% 까지 낮으면 대기 상태로~
-		if(m_fSpeedValue < m_fStartSpeed * 0.1f)
+		if(m_fSpeedValue < m_fStartSpeed * 0.1f || !act._Ani.IsClip("dmg"))
 		{			
 			
 			// 기사들은 이동 상태로 돌아가게 한다
