@@ -208,14 +208,13 @@ public class TexturePool : MonoBehaviour {
 		}
 		
 		// "filelist" holds one texture name per line. A trailing CR is cut off and empty lines are
-		// skipped. Add throws if a name is already listed, so each name may come from one bundle
-		// only.
+		// skipped. A name already listed is skipped, so the first bundle to list it is kept.
 		Object o = bundle.Load ("filelist");
 		if (o != null) {
 			TextAsset text = (TextAsset)o;
 			string[] filelist = text.text.Split ('\n');
 			for (int h = 0; h < filelist.Length; h++) {
-				if(filelist[h].Length > 0) {
+				if(filelist[h].Split('\r')[0].Length > 0 && !ReadyTextureList.ContainsKey(filelist[h].Split('\r')[0])) {
 					if (filelist[h].Contains("\r")) {
 						string[] b = filelist[h].Split('\r');
 						ReadyTextureList.Add(b[0], name);			//	Texute Name : Bundle Name							
@@ -230,7 +229,7 @@ public class TexturePool : MonoBehaviour {
 			// With no filelist, every Texture2D is loaded just to read its name.
 			Object[] objects = bundle.LoadAll();
 			foreach (Object obj in objects){
-				if (obj.GetType () == typeof(Texture2D)) {
+				if (obj.GetType () == typeof(Texture2D) && !ReadyTextureList.ContainsKey(obj.name)) {
 					Debug.Log(name + " , " + obj.name);
 					ReadyTextureList.Add(obj.name, name);
 				}
@@ -273,8 +272,9 @@ public class TexturePool : MonoBehaviour {
 			TextAsset text = (TextAsset)o;
 			string[] filelist = text.text.Split ('\n');
 			for (int h = 0; h < filelist.Length; h++) {
-				if(filelist[h].Length > 0) {
-					m_dicBundleList.Add(filelist[h].Replace("\r", string.Empty), bundle);
+				string fname = filelist[h].Replace("\r", string.Empty);
+				if(fname.Length > 0 && !m_dicBundleList.ContainsKey(fname)) {
+					m_dicBundleList.Add(fname, bundle);
 				}
 			}
 		}
