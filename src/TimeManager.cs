@@ -74,6 +74,6 @@ public class TimeManager
 	static public void TimeScale(float time = DEFALUT_TIME_SCALE)
 	{
 		m_fTimeScale = time;
-		Time.timeScale = time;
+		Time.timeScale = (m_TimePause.Count == 0 ? m_fTimeScale : 0.0f);
 	}
 }
