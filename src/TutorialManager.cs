@@ -56,6 +56,7 @@ public class TutorialManager
 		// Keys are per member, so several accounts on one device keep separate progress. For
 		// member 42, BEGIN is stored under "TUTORIAL_42BEGIN".
 		TUTORIAL_KEY = "TUTORIAL_" + memberno.ToString();
+		m_Tutorial.Clear();
 	}
 
 
