@@ -131,6 +131,9 @@ public class UICardContainer : UIListItemContainer {
 			else if(table.m_Enchant == table.m_MaxEnchant) {
 				imgStateStep.SetToggleState("arousal");
 			}
+			else {
+				imgStateStep.SetToggleState(0);
+			}
 		}
 		else {
 			imgStateStep.SetToggleState(0);
