@@ -488,7 +488,7 @@ public class UICardList : MonoBehaviour
                 txtInfoItem[idx].Textanchor = EasyFontTextMesh.TEXT_ANCHOR.MiddleRight;
                 txtInfoItem[idx].Textalignment = EasyFontTextMesh.TEXT_ALIGNMENT.right;
                 txtInfoItem[idx].transform.localPosition = new Vector3(72.0f, 0.0f, 0.0f);
-                txtInfoItem[idx].SetColor(DEFINE.crCoin);
+                txtInfoItem[idx].SetColor(cr);
                 txtInfoItem[idx].Size = 24.0f;
                 break;
         }
@@ -845,7 +845,7 @@ public class UICardList : MonoBehaviour
                     }
                     else
                     {
-                        Destroy(m_DestoryPool[number]);
+                        Destroy(m_DestoryPool[number].gameObject);
                         m_DestoryPool.Remove(number);
                         container = scroll.CreateItem(prefabContainerItem) as UICardContainer;
                         container.Show((WebCardData) list[0].Clone(), DEF_SIZE);
