@@ -55,11 +55,6 @@ public class UICardSellContainer : UIListItemContainer {
 		msgPrice.Text = M2String.To("TXT_UI_ENCHANT_PRICE");
 
 		GameObject obj = (GameObject)(GameObject)Instantiate(card_prefab);
-		UICard card = obj.GetComponent<UICard>();
-		if(card != null) {
-			Destroy(card);
-		}
-		// This looks up the component again after Destroy was requested on it.
 		m_CardUI = obj.GetComponent<UICard>();
 		m_CardUI.SetSize(CARD_SIZE);
 		m_CardUI.SetData(table);
