@@ -70,6 +70,8 @@ public class UIDeckEnchant : MonoBehaviour
 	public void	Hide()
 	{
 		wndTarget.Hide(UIWindowDeckTarget.eType.ENCHANT);
+		wndTarget._EventTabButton -= EventTabTargetButton;
+		wndTarget._EventTabSlot -= EventTabTargetSlot;
 
 		m_SacrificeQueue.Clear();
 		UpdateSacrificeQueue();
@@ -93,8 +95,7 @@ public class UIDeckEnchant : MonoBehaviour
 		txtEnchantCost.SetColor(DEFINE.crCoin);
 
 		wndTarget.Show(UIWindowDeckTarget.eType.ENCHANT);
-		// Handlers are added on every Show and nothing shown here removes them, so repeated Show
-		// calls can register the same handler more than once.
+		// Handlers are added on every Show and removed again in Hide.
 		wndTarget._EventTabButton += EventTabTargetButton;
 		wndTarget._EventTabSlot += EventTabTargetSlot;
 

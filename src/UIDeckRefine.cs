@@ -52,6 +52,8 @@ public class UIDeckRefine : MonoBehaviour
 		this.gameObject.transform.localPosition = new Vector3(0f, 0f, 100f);
 		
 		wndTarget.Hide(UIWindowDeckTarget.eType.REFINE);
+		wndTarget._EventTabButton -= EventTabTargetButton;
+		wndTarget._EventTabSlot -= EventTabTargetSlot;
 
 		// The static selection is cleared on hide so it does not stay over to the next visit.
 		WebCardData._RefineTarget = null;
@@ -64,7 +66,7 @@ public class UIDeckRefine : MonoBehaviour
 		this.gameObject.transform.localPosition = Vector3.zero;
 
 		wndTarget.Show(UIWindowDeckTarget.eType.REFINE);
-		// Handlers are added on every Show and nothing shown here removes them.
+		// Handlers are added on every Show and removed again in Hide.
 		wndTarget._EventTabButton += EventTabTargetButton;
 		wndTarget._EventTabSlot += EventTabTargetSlot;
 		HideDir();
@@ -121,16 +123,16 @@ public class UIDeckRefine : MonoBehaviour
 
 	private void EventSacrificeButton(IUIObject obj)
 	{
-		// The list is opened with _ArousalSacrifice, while the choice that comes back is stored in
-		// _RefineSacrifice.
-		UICardList.Show(UICardList.eState.SHOW_REFINE_SACRIFICE, WebCardData._ArousalSacrifice);
+		// The list is opened with _RefineSacrifice, where the choice that comes back is also
+		// stored.
+		UICardList.Show(UICardList.eState.SHOW_REFINE_SACRIFICE, WebCardData._RefineSacrifice);
 
 		UpdateSacrificeSlot();
 	}
 
 	private void EventRefineSacrificeSlot(UICardSlot slot)
 	{
-		UICardList.Show(UICardList.eState.SHOW_REFINE_SACRIFICE, WebCardData._ArousalSacrifice);
+		UICardList.Show(UICardList.eState.SHOW_REFINE_SACRIFICE, WebCardData._RefineSacrifice);
 
 		UpdateSacrificeSlot();
 	}
