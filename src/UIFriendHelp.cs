@@ -125,6 +125,10 @@ public class UIFriendHelp : MonoBehaviour
 		
 			txtFriendName_follow.Hide( false );
 		}
+		else
+		{
+			m_tmHelpTime.Pause( false );
+		}
 	}
 
 	private void OnEnable()
