@@ -103,10 +103,17 @@ public class UIFriendHelpRandom : MonoBehaviour
 			m_HelpHero._Data._IsFriend													= true;
 		
 			txtFriendName_follow.Hide( false );
+
+			// Stay active so Update keeps moving the follow name and the death handler stays
+			// subscribed; only the help controls are hidden.
+			btnHelp.controlIsEnabled = false;
+			btnHelp.Hide( true );
+			txtFriendName.Hide( true );
+			iconHero.gameObject.SetActive( false );
+			return;
 		}
 
-		// Deactivating unsubscribes the death handler via OnDisable and stops Update, so the
-		// follow name is not moved afterwards.
+		// Deactivating unsubscribes the death handler via OnDisable and stops Update.
 		this.gameObject.SetActive( false );
 	}
 
