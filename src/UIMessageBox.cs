@@ -131,12 +131,12 @@ public class UIMessageBox : MonoBehaviour {
 	void Hide()
 	{
 		// The callback is cleared before closing, so it fires at most once per message.
-		if ( null != _EventClose )
-		{
-			_EventClose();
-			_EventClose = null;
-		}
+		System.Action eve = _EventClose;
+		_EventClose = null;
 		
 		gameObject.SetActive(false);
+		
+		if ( null != eve )
+			eve();
 	}
 }
