@@ -56,7 +56,9 @@ public class UIMinimap : MonoBehaviour
 		{
 			GameObject obj = (GameObject)Instantiate(prefabIcon);
 			obj.transform.parent = transform;
+			obj.transform.Rotate(Vector3.up, 180f);
 			img = obj.GetComponent<UIStateToggleBtn>();
+			img.SetOffset(new Vector3(0f, 0f, m_List.Count * 0.01f));
 		}
 		else
 		{
