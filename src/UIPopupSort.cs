@@ -87,9 +87,9 @@ public class UIPopupSort : MonoBehaviour {
             }
             if( Input.GetMouseButtonUp( 0 ) ) {
                 Vector3 vCurPos = LcTouch.GetMousePosition();
-                // A release within 0.15 s or under 10 units from the press counts as a tap and
-                // closes the picker; longer drags keep it open.
-                if( Time.realtimeSinceStartup - m_fTouchTime < 0.15f || 10 > Vector2.Distance( m_vTouchPosition, vCurPos ) )
+                // A release under 10 units from the press counts as a tap and closes the picker,
+                // however long it was held; a swipe, however quick, keeps it open.
+                if( 10 > Vector2.Distance( m_vTouchPosition, vCurPos ) )
                     Hide();
             }
             pos = scrList.ScrollPosition;
