@@ -87,9 +87,9 @@ public class UIPopupSortFriend : MonoBehaviour {
             }
             if( Input.GetMouseButtonUp( 0 ) ) {
                 Vector3 vCurPos = LcTouch.GetMousePosition();
-                // A short press (under 0.15 s) or small movement (under 10 units) is treated as a
-                // tap that confirms and closes.
-                if( Time.realtimeSinceStartup - m_fTouchTime < 0.15f || 10 > Vector2.Distance( m_vTouchPosition, vCurPos ) )
+                // A press with small movement (under 10 units), however long, is treated as a tap
+                // that confirms and closes.
+                if( 10 > Vector2.Distance( m_vTouchPosition, vCurPos ) )
                     Hide();
             }
             pos = scrList.ScrollPosition;
