@@ -102,10 +102,10 @@ public class UIPopupUsePotion : MonoBehaviour {
         gameObject.SetActive( false );
     }
     public void EventTabUse( IUIObject obj ) {
-        // With no stock this opens the BP potion buy list whatever the shown type.
+        // With no stock this opens the buy list for the shown potion type.
         if( m_bEmpty )
         {
-            UIPopupInventory.instance.ShowBuyList(M2Web_Item.eItemType.POTION_BP);
+            UIPopupInventory.instance.ShowBuyList(m_eType);
         }
         else
         {
