@@ -29,8 +29,9 @@ public class UIPotion : MonoBehaviour
 		BillingTableRow dummy = TableManager._BILLING.GetRow(12);
 		M2Web.SendData(new M2Web_Item.WebUseItem(dummy.m_BillingName));
 		GameManager.UsePotion_Health();
-		// The label shows the stored count minus one; the stored count is not changed here.
-		btnPotion_Hp.Text = (M2Web_User._Potion_HP - 1).ToString();
+		// The stored count is decremented here and the label shows it.
+		M2Web_User._Potion_HP--;
+		btnPotion_Hp.Text = M2Web_User._Potion_HP.ToString();
 	}
 
 	void EventTabPotionSoul(IUIObject obj)
@@ -42,7 +43,8 @@ public class UIPotion : MonoBehaviour
 		BillingTableRow dummy = TableManager._BILLING.GetRow(9);
 		M2Web.SendData(new M2Web_Item.WebUseItem(dummy.m_BillingName));
 		GameManager.UsePotion_Soul();
-		btnPotion_Soul.Text = (M2Web_User._Potion_SP - 1).ToString();
+		M2Web_User._Potion_SP--;
+		btnPotion_Soul.Text = M2Web_User._Potion_SP.ToString();
 	}
 
 	void EventTabPotionCT(IUIObject obj)
@@ -54,7 +56,8 @@ public class UIPotion : MonoBehaviour
 		BillingTableRow dummy = TableManager._BILLING.GetRow(15);
 		M2Web.SendData(new M2Web_Item.WebUseItem(dummy.m_BillingName));
 		GameManager.UsePotion_CT();
-		btnPotion_CT.Text = (M2Web_User._Potion_CoolTime - 1).ToString();
+		M2Web_User._Potion_CoolTime--;
+		btnPotion_CT.Text = M2Web_User._Potion_CoolTime.ToString();
 	}
 
 	// Update is called once per frame
