@@ -79,6 +79,7 @@ public class UIWindowScenarioStageList : MonoBehaviour {
         public int Compare(ScenarioStageTableRow a, ScenarioStageTableRow b)
         {
             // Sorts in descending order of open rule, so later stages come first.
+            if (a == null || b == null) return (a == null ? 1 : 0) - (b == null ? 1 : 0);
             return b.m_OpenRule.CompareTo(a.m_OpenRule);
         }
     }
