@@ -21,7 +21,7 @@ public class UUID
 		string uniqueID = Application.systemLanguage + 
 			"-" + Application.platform + 
 				"-" + string.Format("{0:X}", Convert.ToInt32(timestamp))+ 
-				"-" + string.Format("{0:X}", Convert.ToInt32(Time.time*1000000)) + 
+				"-" + string.Format("{0:X}", Convert.ToInt64(Time.time*1000000)) + 
 				"-" + string.Format("{0:X}", random.Next(1000000000)); 
 		Debug.Log("Generated Unique ID: "+uniqueID); 
 		if(PlayerPrefs.HasKey(key)){ uniqueID = PlayerPrefs.GetString(key); 
