@@ -81,7 +81,9 @@ public class WaveManager : MonoBehaviour
 	public void InitWave(int groupID)
 	{		
 		m_LoopWaves.Clear();
-		m_Waves.Clear();
+		m_GroupIDs.Clear();
+		m_fElapsedTime = 0;
+		m_fWaveElapsedTime = 0;
 
 		TableManager._WAVE.TryGetValue( groupID, out m_Waves );
 		if(null == m_Waves)	
