@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 // BattleStageWaveTable Row
@@ -35,11 +36,11 @@ public class WaveTableRow : BaseTableRow, ICloneable
 		int.TryParse(strArray[nIndex++], out m_WaveID);
 		int.TryParse(strArray[nIndex++], out m_CardID);
 		int.TryParse(strArray[nIndex++], out m_AddtionTable);
-		// float.TryParse uses the current culture, so a decimal comma locale can read "1.5" as 0.
-		float.TryParse(strArray[nIndex++], out m_DelayTime);
-		float.TryParse(strArray[nIndex++], out m_SummonPosition);
+		// Floats are parsed with the invariant culture, so "1.5" reads the same in every locale.
+		float.TryParse(strArray[nIndex++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_DelayTime);
+		float.TryParse(strArray[nIndex++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_SummonPosition);
 		int.TryParse(strArray[nIndex++], out m_LoopCount);
-		float.TryParse(strArray[nIndex++], out m_LoopTime);
+		float.TryParse(strArray[nIndex++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_LoopTime);
 		int.TryParse(strArray[nIndex++], out m_Difficult);
 	}
 	
