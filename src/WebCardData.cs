@@ -310,7 +310,7 @@ public class WebCardData : System.ICloneable
 
 			CardTableRow tableDeck = TableManager._CARD.GetRow(lhs._TableIndex);
 			// A queued card with no table row would make tableDeck null and throw here.
-			if (tableEquip.m_DeckUniqueID == tableDeck.m_DeckUniqueID)
+			if (tableEquip.m_DeckUniqueID != 0 && tableEquip.m_DeckUniqueID == tableDeck.m_DeckUniqueID)
 			{
 				isSameHand = true;
 				break;
