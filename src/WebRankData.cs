@@ -39,9 +39,9 @@ public class WebRankData : System.ICloneable
 
 	public void UpdateScore(long val)
 	{
-		// Keeps the higher score; going through float Mathf.Max can lose precision on very large
-		// long scores.
-		_Score = (long)Mathf.Max(_Score, val);
+		// Keeps the higher score; the comparison stays in long so large scores keep full
+		// precision.
+		_Score = System.Math.Max(_Score, val);
 	}
 
 	public void SendGift()
