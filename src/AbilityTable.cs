@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One ability row, read from one comma-separated line. The fields must stay in the same order as
@@ -49,18 +50,18 @@ public class AbilityTableRow : BaseTableRow, System.ICloneable {
 		int.TryParse(words[ii++], out m_DamageType);
 		// String cells such as m_BuffIndex and m_SoundFX are stored untrimmed.
 		m_BuffIndex = words[ii++];
-		float.TryParse(words[ii++], out m_KnockBack);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_KnockBack);
 		int.TryParse(words[ii++], out m_BlowChance);
-		float.TryParse(words[ii++], out m_Damage);
-		float.TryParse(words[ii++], out m_Healing);
-		float.TryParse(words[ii++], out m_Stun);
-		float.TryParse(words[ii++], out m_Sleep);
-		float.TryParse(words[ii++], out m_TimeStop);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_Damage);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_Healing);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_Stun);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_Sleep);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_TimeStop);
 		int.TryParse(words[ii++], out m_Summon);
 		int.TryParse(words[ii++], out m_Soul);
-		float.TryParse(words[ii++], out m_BackStep);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_BackStep);
 		int.TryParse(words[ii++], out m_Skill);
-		float.TryParse(words[ii++], out m_CameraShake);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_CameraShake);
 		m_SoundFX = words[ii++];
 	}
 

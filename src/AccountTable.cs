@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One account row per level, keyed by m_Level.
@@ -22,7 +23,7 @@ public class AccountTableRow : BaseTableRow, System.ICloneable {
 		m_Exp = words[ii++];
 		int.TryParse(words[ii++], out m_DeckMaxCost);
 		int.TryParse(words[ii++], out m_MaxSoul);
-		float.TryParse(words[ii++], out m_SoulRecovery);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_SoulRecovery);
 		int.TryParse(words[ii++], out m_DeckSlot);
 		int.TryParse(words[ii++], out m_MaxBp);
 	}

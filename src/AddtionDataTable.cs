@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Stat modifiers for one unit, read from a comma-separated line. The columns must stay in field
@@ -30,10 +31,10 @@ public class AddtionDataTableRow : BaseTableRow, System.ICloneable {
 		int ii = 0;
 		
 		int.TryParse(words[ii++], out m_UniqueIndex);
-		float.TryParse(words[ii++], out m_LifeTime);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_LifeTime);
 		int.TryParse(words[ii++], out m_MaxHP);
 		int.TryParse(words[ii++], out m_Power);
-		float.TryParse(words[ii++], out m_AttackSpeed);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_AttackSpeed);
 		int.TryParse(words[ii++], out m_MoveSpeed);
 		int.TryParse(words[ii++], out m_Sight);
 		int.TryParse(words[ii++], out m_HpRegen);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Arena stage setup; the camera limit, deadline, map and BGM columns are kept as raw text.
@@ -28,9 +29,9 @@ public class ArenaStageTableRow : BaseTableRow, System.ICloneable {
 		
 		int.TryParse(words[ii++], out m_UniqueIndex);
 		int.TryParse(words[ii++], out m_HomeBaseCardID);
-		float.TryParse(words[ii++], out m_HomePosition);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_HomePosition);
 		int.TryParse(words[ii++], out m_EnemyBaseCardID);
-		float.TryParse(words[ii++], out m_EnemyPosition);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_EnemyPosition);
 		m_CameraLimit = words[ii++];
 		m_DeadLine = words[ii++];
 		m_MapResources = words[ii++];

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Wave control row; m_KeyMonster is kept as raw text and not parsed.
@@ -32,7 +33,7 @@ public class ArenaWaveManagerTableRow : BaseTableRow, System.ICloneable {
 		int.TryParse(words[ii++], out m_Type);
 		m_KeyMonster = words[ii++];
 		int.TryParse(words[ii++], out m_Chance);
-		float.TryParse(words[ii++], out m_TimeLimit);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_TimeLimit);
 		int.TryParse(words[ii++], out m_TimeScore);
 		int.TryParse(words[ii++], out m_DefaultScore1);
 		int.TryParse(words[ii++], out m_DefaultScore2);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One monster entry in an arena wave group.
@@ -32,9 +33,9 @@ public class ArenaWaveTableRow : BaseTableRow, System.ICloneable {
 		int.TryParse(words[ii++], out m_LevelTable);
 		int.TryParse(words[ii++], out m_AddtionTable);
 		int.TryParse(words[ii++], out m_Score);
-		float.TryParse(words[ii++], out m_StartTime);
-		float.TryParse(words[ii++], out m_StartPosition);
-		float.TryParse(words[ii++], out m_DelayTimeMax);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_StartTime);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_StartPosition);
+		float.TryParse(words[ii++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_DelayTimeMax);
 		int.TryParse(words[ii++], out m_KeyMon);
 		int.TryParse(words[ii++], out m_StartRank);
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BuffTableRow : BaseTableRow, ICloneable
 {
@@ -25,9 +26,9 @@ public class BuffTableRow : BaseTableRow, ICloneable
         int i = 0;
         int.TryParse( fields[i++], out m_UniqueIndex );
 
-        // Active time is a float, so it is subject to the culture's decimal separator. An
+        // Active time is a float with a dot as its decimal separator, whatever the culture. An
         // unparsable value loads as 0.
-        float.TryParse( fields[i++], out m_ActiveTime );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_ActiveTime );
         int.TryParse( fields[i++], out m_BuffType );
         int.TryParse( fields[i++], out m_Value );
         m_Effect = fields[i++];

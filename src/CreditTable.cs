@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class CreditTableRow : BaseTableRow, ICloneable
 {
@@ -21,10 +22,10 @@ public class CreditTableRow : BaseTableRow, ICloneable
         
         int i = 0;
         int.TryParse( fields[i++], out m_UniqueIndex );
-        // Start time and string size are floats that follow the current culture's decimal
+        // Start time and string size are floats read with the invariant culture's decimal
         // separator. If parsing fails, they load as 0.
-        float.TryParse( fields[i++], out m_StartTime );
-        float.TryParse( fields[i++], out m_StringSize );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_StartTime );
+        float.TryParse( fields[i++], NumberStyles.Float, CultureInfo.InvariantCulture, out m_StringSize );
         m_Text = fields[i++];
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Event record read from twelve comma-separated columns in fixed order.
@@ -37,7 +38,7 @@ public class EventTableRow : BaseTableRow , System.ICloneable
 		int.TryParse(datas[count++] , out this.m_ImageRotation1);
 		this.m_PlayVoice = datas[count++];
 		// A line shorter than twelve columns throws IndexOutOfRangeException.
-		float.TryParse(datas[count++] , out this.m_VoiceDelay);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_VoiceDelay);
 	}
 
 	public object Clone()

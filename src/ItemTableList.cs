@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Item record of 36 columns read in fixed order.
@@ -67,9 +68,9 @@ public class ItemTableRow : BaseTableRow , System.ICloneable
 		int.TryParse(datas[count++] , out this.m_Grade);
 		int.TryParse(datas[count++] , out this.m_MaxHP);
 		int.TryParse(datas[count++] , out this.m_Power);
-		// Attack speed and the other float columns parse with the current culture, so a decimal
-		// point may fail on some locales and give 0.
-		float.TryParse(datas[count++] , out this.m_AttackSpeed);
+		// Attack speed and the other float columns parse with the invariant culture, so a decimal
+		// point reads the same on every locale.
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_AttackSpeed);
 		int.TryParse(datas[count++] , out this.m_MoveSpeed);
 		int.TryParse(datas[count++] , out this.m_Sight);
 		int.TryParse(datas[count++] , out this.m_HpRegen);
@@ -81,12 +82,12 @@ public class ItemTableRow : BaseTableRow , System.ICloneable
 		int.TryParse(datas[count++] , out this.m_MirrorDamage);
 		int.TryParse(datas[count++] , out this.m_BlowResistance);
 		int.TryParse(datas[count++] , out this.m_IgnoreKnockback);
-		float.TryParse(datas[count++] , out this.m_MaxHpRegen);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_MaxHpRegen);
 		int.TryParse(datas[count++] , out this.m_CardMaxHP);
 		int.TryParse(datas[count++] , out this.m_CardPower);
-		float.TryParse(datas[count++] , out this.m_CardCoolTime);
-		float.TryParse(datas[count++] , out this.m_SkillCoolTime);
-		float.TryParse(datas[count++] , out this.m_SoulRecovery);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_CardCoolTime);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_SkillCoolTime);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_SoulRecovery);
 		int.TryParse(datas[count++] , out this.m_MaxSoul);
 		// This is the only text column after the icon; a comma in it shifts the last three integer
 		// columns.

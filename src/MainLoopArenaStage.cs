@@ -3,6 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 public class MainLoopArenaStage : MonoBehaviour
 {
@@ -442,8 +443,8 @@ public class MainLoopArenaStage : MonoBehaviour
 			// The initial camera limits are applied only when exactly two values are given.
 			if(arrLimit.Length == 2) {
 				var limits = new float[2];
-				float.TryParse(arrLimit[0], out limits[0]);
-				float.TryParse(arrLimit[1], out limits[1]);
+				float.TryParse(arrLimit[0], NumberStyles.Float, CultureInfo.InvariantCulture, out limits[0]);
+				float.TryParse(arrLimit[1], NumberStyles.Float, CultureInfo.InvariantCulture, out limits[1]);
 				m_MapSystem.SetLimit(limits[0], limits[1]);
 			}
 		}

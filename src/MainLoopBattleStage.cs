@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Drives one battle stage: builds map, decks, hero and bases, runs waves, reports each wave clear
@@ -537,8 +538,8 @@ public class MainLoopBattleStage : MonoBehaviour
 			if( terms.Length == 2 )
 			{
 				float[] limits = new float[ 2 ];
-				float.TryParse( terms[ 0 ], out limits[ 0 ] );
-				float.TryParse( terms[ 1 ], out limits[ 1 ] );
+				float.TryParse( terms[ 0 ], NumberStyles.Float, CultureInfo.InvariantCulture, out limits[ 0 ] );
+				float.TryParse( terms[ 1 ], NumberStyles.Float, CultureInfo.InvariantCulture, out limits[ 1 ] );
 
 				m_MapSystem.SetLimit( limits[ 0 ], limits[ 1 ] );
 			}

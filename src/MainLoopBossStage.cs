@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class MainLoopBossStage : MonoBehaviour
 {
@@ -454,8 +455,8 @@ public class MainLoopBossStage : MonoBehaviour
 			if (set.Length == 2)
 			{
 				float[] pos = new float[2];
-				float.TryParse(set[0], out pos[0]);
-				float.TryParse(set[1], out pos[1]);
+				float.TryParse(set[0], NumberStyles.Float, CultureInfo.InvariantCulture, out pos[0]);
+				float.TryParse(set[1], NumberStyles.Float, CultureInfo.InvariantCulture, out pos[1]);
 
 				m_MapSystem.SetLimit(pos[0], pos[1]);
 			}

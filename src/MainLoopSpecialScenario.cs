@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 
 
@@ -567,8 +568,8 @@ public class MainLoopSpecialScenario : MonoBehaviour
 			if (2 == limit.Length)
 			{
 				float[] f = new float[2];
-				float.TryParse(limit[0], out f[0]);
-				float.TryParse(limit[1], out f[1]);
+				float.TryParse(limit[0], NumberStyles.Float, CultureInfo.InvariantCulture, out f[0]);
+				float.TryParse(limit[1], NumberStyles.Float, CultureInfo.InvariantCulture, out f[1]);
 				m_MapSystem.SetLimit(f[0], f[1]);
 			}
 		}

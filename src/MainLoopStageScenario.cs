@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Drives one scenario stage: builds both decks, the hero, the two bases, waves and map, then turns
@@ -707,8 +708,8 @@ public class MainLoopStageScenario : MonoBehaviour
             if (str.Length == 2)
             {
                 float[] fLimit = new float[2];
-                float.TryParse(str[0], out fLimit[0]);
-                float.TryParse(str[1], out fLimit[1]);
+                float.TryParse(str[0], NumberStyles.Float, CultureInfo.InvariantCulture, out fLimit[0]);
+                float.TryParse(str[1], NumberStyles.Float, CultureInfo.InvariantCulture, out fLimit[1]);
 
                 m_MapSystem.SetLimit(fLimit[0], fLimit[1]);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Wave record of twelve columns.
@@ -31,11 +32,11 @@ public class MonsterWaveTableRow : BaseTableRow , System.ICloneable
 		int.TryParse(datas[count++] , out this.m_MonsterID);
 		int.TryParse(datas[count++] , out this.m_AddtionTable);
 		int.TryParse(datas[count++] , out this.m_LevelTable);
-		// Time and position columns parse with the current culture, so a decimal point may fail on
-		// some locales.
-		float.TryParse(datas[count++] , out this.m_StartTime);
-		float.TryParse(datas[count++] , out this.m_StartPosition);
-		float.TryParse(datas[count++] , out this.m_DelayTimeMax);
+		// Time and position columns parse with the invariant culture, so a decimal point reads the
+		// same on every locale.
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_StartTime);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_StartPosition);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_DelayTimeMax);
 		int.TryParse(datas[count++], out this.m_KeyMon);
 		int.TryParse(datas[count++] , out this.m_LevelEqual);
 		int.TryParse(datas[count++] , out this.m_LevelOver);

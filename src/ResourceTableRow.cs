@@ -1,6 +1,7 @@
 using System;
 
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Resource record keyed by a string, with 21 columns in fixed order.
@@ -39,13 +40,13 @@ public class ResourceTableRow : BaseTableRow , System.ICloneable
 		m_UIPath = datas[count++];
 		m_Key_Hit = datas[count++];
 		// Float columns parse with the current culture; a failed parse gives 0.
-		float.TryParse(datas[count++] , out m_Key_HitEffect);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_Key_HitEffect);
 		m_Key_SkillHit = datas[count++];
-		float.TryParse(datas[count++] , out m_Key_Move_S);
-		float.TryParse(datas[count++] , out m_Key_Move_E);
-		float.TryParse(datas[count++] , out m_Key_SkillMove_S);
-		float.TryParse(datas[count++] , out m_Key_SkillMove_E);
-		float.TryParse(datas[count++] , out m_MovePitch);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_Key_Move_S);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_Key_Move_E);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_Key_SkillMove_S);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_Key_SkillMove_E);
+		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_MovePitch);
 		m_Effect_Attack0 = datas[count++];
 		m_Effect_Create = datas[count++];
 		m_Effect_Hit = datas[count++];

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Special stage row: 31 columns read strictly by position.
@@ -64,12 +65,12 @@ public class SpecialScenarioStageTableRow : BaseTableRow, System.ICloneable
 		int.TryParse( temp[ index++ ] , out m_DefeatValue );
 		
 		// Culture-dependent float parse. A failure leaves 0 and raises no error.
-		float.TryParse( temp[ index++ ] , out m_LimitTime );
+		float.TryParse( temp[ index++ ] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_LimitTime );
 		int.TryParse( temp[ index++ ] , out m_WaveGroup );
 		int.TryParse( temp[ index++ ] , out m_HomeBaseCardID );
-		float.TryParse( temp[ index++ ] , out m_HomePosition );
+		float.TryParse( temp[ index++ ] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_HomePosition );
 		int.TryParse( temp[ index++ ] , out m_EnemyBaseCardID );
-		float.TryParse( temp[ index++ ] , out m_WavePosition );
+		float.TryParse( temp[ index++ ] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_WavePosition );
 		// Kept as raw text; any sub-format inside must avoid commas.
 		m_CameraLimit 		= temp[ index++ ];
 		m_DeadLine 			= temp[ index++ ];

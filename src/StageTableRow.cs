@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Stage row of 34 positional columns. m_StageGroup is text here, though other tables use ints for
@@ -72,12 +73,12 @@ public class StageTableRow : BaseTableRow, System.ICloneable
 		int.TryParse( temp[ index++ ] , out m_DefeatValue );
 
 		// Culture-dependent float parse; on failure the value is 0.
-		float.TryParse( temp[ index++ ] , out m_LimitTime );
+		float.TryParse( temp[ index++ ] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_LimitTime );
 		int.TryParse( temp[ index++ ] , out m_WaveGroup );
 		int.TryParse( temp[ index++ ] , out m_HomeBaseCardID );
-		float.TryParse( temp[ index++ ] , out m_HomePosition );
+		float.TryParse( temp[ index++ ] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_HomePosition );
 		int.TryParse( temp[ index++ ] , out m_EnemyBaseCardID );
-		float.TryParse( temp[ index++ ] , out m_WavePosition );
+		float.TryParse( temp[ index++ ] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_WavePosition );
 		// Composite columns stay as raw text, and any inner separator must not be a comma.
 		m_CameraLimit 		= temp[ index++ ];
 		m_DeadLine 			= temp[ index++ ];

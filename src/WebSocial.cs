@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using Debug = UnityEngine.Debug;
 using LitJson;
+using System.Globalization;
 
 public class M2Web_Social
 {
@@ -899,7 +900,7 @@ public class M2Web_Town
             // Writes straight into the backing field, so no change notification fires. If the
             // string is missing or not a number, TryParse leaves the multiplier at 0, not at its
             // previous value.
-            float.TryParse(val.GetValue<string>("CardExpMul"),out m_CardExpMul);
+            float.TryParse(val.GetValue<string>("CardExpMul"),NumberStyles.Float, CultureInfo.InvariantCulture, out m_CardExpMul);
             // Stamped with local time when the response is processed, not when the request was
             // sent.
             _LastUpdataTime = DateTime.Now;
