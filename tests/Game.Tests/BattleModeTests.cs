@@ -134,6 +134,13 @@ public class BattleModeTests
 			Until(() => Find<UIWindowResult_boss>().gameObject.activeSelf, "no second boss result", 20000);
 			Assert.Equal(GameManager.eGameState.VICTORY, GameManager._GameState);
 			Assert.False(Find<UIWindowResult_boss>().imgVictory.IsHidden());
+			int reports = 0;
+			foreach (string page in new[] { "Boss/SendDamage.php", "Boss/SyncHP.php" }) {
+				var served = server.Pages.Map[page];
+				server.Pages.Map[page] = (m, r) => { reports++; return served(m, r); };
+			}
+			Do("wait 330");
+			Assert.Equal(0, reports);	// the war's damage and HP reports stop with its end
 			Do("tap UIWindowResult_boss.btnOK");
 			Assert.Equal(ScreenTown._Name, ScreenManager._ScreenName);
 
@@ -288,6 +295,8 @@ public class BattleModeTests
 			Until(() => M2Web_User._Potion_HP == 2, "the potion's use was not answered", 600);
 			Assert.Equal(1, GameManager._ItemUseCount_HP);
 			Assert.Equal("2", Find<UIPotion>().btnPotion_Hp.Text);
+			for (int i = 0; i < 3; i++) Find<UIPotion>().btnPotion_Hp.Tap();	// three taps before any answer: the two potions left are used
+			Assert.Equal((3, "0"), (GameManager._ItemUseCount_HP, Find<UIPotion>().btnPotion_Hp.Text));
 
 			if (Find<UIWindowWaveClear>().gameObject.activeSelf) Do("tap UIWindowWaveClear.btnSoul");	// the first wave fell meanwhile
 			Do("tap UIFriendHelp.btnHelp");

@@ -158,6 +158,9 @@ public class DeckTests
 		Pick(first);
 		Tap(UICardList.instance.btnOK);
 		Assert.Equal(first._Number, slot._CD._Number);
+		Tap(slot.btnFrame);		// the list opened again holds the sacrifice chosen, so OK without a pick keeps it
+		Tap(UICardList.instance.btnOK);
+		Assert.Equal(first._Number, slot._CD._Number);
 		Tap(slot.btnFrame);
 		Pick(offer);
 		Tap(UICardList.instance.btnOK);

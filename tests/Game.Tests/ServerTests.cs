@@ -28,9 +28,16 @@ public class ServerTests
 		Assert.Equal(GameServer.PatchVer, PlayerPrefs.GetInt("LocalMajorPatchVer") + "_" + PlayerPrefs.GetInt("LocalMinorPatchVer"));
 		Assert.Contains("CSV.unity3d", pm.PatchedBundlesList);
 
+		// on a phone whose decimal separator is a comma, the tables' decimals read as written
 		bool loaded = false;
-		pm.RunLoadBundle("CSV.unity3d", (name, bundle) => { TableManager.instance.AllLoadTable(bundle); loaded = true; });
-		Assert.True(EngineLoop.RunUntil(() => loaded, 600));
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try {
+			pm.RunLoadBundle("CSV.unity3d", (name, bundle) => { TableManager.instance.AllLoadTable(bundle); loaded = true; });
+			Assert.True(EngineLoop.RunUntil(() => loaded, 600));
+		} finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		Assert.Equal((1.2f, 0.3f), (TableManager._DATA.GetRow(17001000).m_UnitSize, TableManager._DATA.GetRow(17001000).m_AttackDelay));
+		Assert.Equal((1.5f, 1.5f), (TableManager._BOSS_STAGE.GetRow(1).m_BossRank, TableManager._ABILITY.GetRow(2).m_Damage));
 
 		// every table of data/CSV has rows, and the rows refer to each other
 		foreach (PropertyInfo p in typeof(TableManager).GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.Name.StartsWith("m_"))) {

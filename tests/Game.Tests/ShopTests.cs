@@ -66,6 +66,8 @@ public class ShopTests
 			Tap(shop.btnCash1);
 			Tap(shop.btnCash10);
 			Assert.Equal(cards + 12, WebCardData._Count);
+			Tap(dir.btnNext, 1);
+			Assert.False(dir.objTouchScreen.activeSelf);	// the next card's reveal takes no tap until it ends
 			Tap(dir.btnSkip);
 			UIPopupCardGetList list = UIPopupCardGetList.instance;
 			Assert.True(list.gameObject.activeSelf);
