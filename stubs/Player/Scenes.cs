@@ -1,5 +1,5 @@
 // Stand-in for the Unity player (the engine's part of running the game): the build's scene table, index -> the
-// objects each scene holds, as JOBS.md §1 infers them (no scene files exist); only objects wired together.
+// objects each scene holds, as the scripts' own lookups infer them (no scene files exist); only objects wired together.
 using System;
 using UnityEngine;
 
@@ -10,7 +10,7 @@ namespace StubPlayer
 		static T Add<T>() where T : Component { return new GameObject(typeof(T).Name).AddComponent<T>(); }
 		static void Add(params Type[] types) { foreach (Type t in types) new GameObject(t.Name).AddComponent(t); }
 
-		// What every battle scene holds besides its MainLoop: camera, decks, the HUD (JOBS.md §3 B: top bar and its pause
+		// What every battle scene holds besides its MainLoop: camera, decks, the HUD (top bar and its pause
 		// window, hero frame, hand, soul, potions, helper, minimap, wave bar), controls, the end animation; its Hud comes back.
 		static Hud Battle(params Type[] more)
 		{

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The battle rules of issue 7's mends, through the decks, units, wave managers and main loop of a battle scene.
+// The battle rules, through the decks, units, wave managers and main loop of a battle scene.
 public class BattleRulesTests
 {
 	sealed class Arena : M2Web_Arena { public static void Start(int wave) { _StartArenaWave = wave; } }

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Issue 6's classes through their callers: pools, hero controls, GameEndAnimation, the wave-clear and result windows.
+// The battle scene's classes through their callers: pools, hero controls, GameEndAnimation, the wave-clear and result windows.
 public class GameClassesTests
 {
 	// A fresh engine, server and tables, the Player's scene table, and the given hero card (0: none, no hero spawns).
