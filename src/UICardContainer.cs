@@ -66,7 +66,7 @@ public class UICardContainer : UIListItemContainer {
 			GameObject.Destroy(m_CardUI.gameObject);
 			m_CardUI = null;
 		}
-		GameObject obj = (GameObject)(GameObject)Instantiate(card_prefab);
+		GameObject obj = (GameObject)Instantiate(card_prefab);
 		m_CardUI = obj.GetComponent<UICard>();
 		m_CardUI.SetSize(size);
 		m_CardUI.SetData(_Table);

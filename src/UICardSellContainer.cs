@@ -54,7 +54,7 @@ public class UICardSellContainer : UIListItemContainer {
 		txtPrice.SetColor(DEFINE.crCoin);
 		msgPrice.Text = M2String.To("TXT_UI_ENCHANT_PRICE");
 
-		GameObject obj = (GameObject)(GameObject)Instantiate(card_prefab);
+		GameObject obj = (GameObject)Instantiate(card_prefab);
 		m_CardUI = obj.GetComponent<UICard>();
 		m_CardUI.SetSize(CARD_SIZE);
 		m_CardUI.SetData(table);

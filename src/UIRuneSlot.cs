@@ -20,7 +20,7 @@ public class UIRuneSlot : MonoBehaviour {
 	void Awake() {
 		if(null == imgIcon) {
 			// The icon is created once, in Awake, so SetSize and Show can rely on imgIcon.
-			GameObject obj = (GameObject)(GameObject)Instantiate(prefabIcon);
+			GameObject obj = (GameObject)Instantiate(prefabIcon);
 			obj.transform.parent = this.transform;
 			obj.transform.localPosition = Vector3.back;
 			obj.transform.localRotation = Quaternion.identity;
