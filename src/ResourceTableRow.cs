@@ -39,7 +39,7 @@ public class ResourceTableRow : BaseTableRow , System.ICloneable
 		m_UniqueIndex = datas[count++];
 		m_UIPath = datas[count++];
 		m_Key_Hit = datas[count++];
-		// Float columns parse with the current culture; a failed parse gives 0.
+		// Float columns parse with the invariant culture; a failed parse gives 0.
 		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_Key_HitEffect);
 		m_Key_SkillHit = datas[count++];
 		float.TryParse(datas[count++] , NumberStyles.Float, CultureInfo.InvariantCulture, out m_Key_Move_S);
