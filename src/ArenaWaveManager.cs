@@ -199,10 +199,11 @@ public class ArenaWaveManager : MonoBehaviour
 
     public void NextWave()
     {
+        // The cleared rank's time left is scored before the rank moves on.
+        UpdateScore();
         // Rank stops at one past the number of groups, and that value is what signals the end of
         // the wave. The table lookup below still wraps, so it cannot go out of range.
         _Rank = Mathf.Min((m_MonsterKeys.Count + 1), _Rank + 1);
-        UpdateScore();
 
         if ((m_MonsterKeys.Count < _Rank) && null != _EventEndWave)
         {

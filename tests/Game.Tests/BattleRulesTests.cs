@@ -84,7 +84,7 @@ public class BattleRulesTests
 	}
 
 	[Fact]
-	public void ArenaKillsScoreAsMonstersInEnemyWavesAndAsBossesInBossWaves()
+	public void ArenaKillsScoreAsMonstersInEnemyWavesAndAsBossesInBossWavesAndAClearedWaveItsTimeLeft()
 	{
 		Arena.Start(0);	// no wave skipped: the first NextWave plays rank 1
 		using var run = new Rules(typeof(DeckAI), typeof(ArenaWaveManager));
@@ -93,7 +93,9 @@ public class BattleRulesTests
 		GameManager.ChangeGameState(GameManager.eGameState.INPLAY);
 		// ArenaWaveManagerTable: rank 1 an Enemy wave (type 0) of goblins worth 10, rank 2 a boss wave (type 1) of a troll king worth 500
 		foreach (var (rank, monster, boss) in new[] { (1, 10, 0), (2, 10, 500) }) {
+			int bonus = (int)(ArenaWaveManager._LimitTime.remain * (rank - 1));	// the cleared rank's time left, times that rank
 			waves.NextWave();
+			Assert.Equal(bonus, ArenaWaveManager._Score_Time);
 			Assert.Equal(rank, ArenaWaveManager._Rank);
 			BaseAction unit = null;
 			Assert.True(EngineLoop.RunUntil(() => (unit = BaseAction._TARGET_LIST.Find(u => u._Data._Alliance == DEFINE.eAlliance.RIGHT)) != null, 300));
